@@ -1,0 +1,21 @@
+using UnityEngine;
+using UnityEngine.UI;
+using DG.Tweening;
+
+
+public class AbillityImg : MonoBehaviour
+{
+	public Image icon;
+
+	public void Init (ItemCfg cfg, Vector3 endValue)
+	{
+		var rect = GetComponent<RectTransform>();
+		icon.sprite = cfg.icon;
+
+		// Jumps to endValue with power 30, one bounce, over one second.
+		rect.DOJumpAnchorPos(endValue, 30, 1, 1).OnComplete(() =>
+		{
+			gameObject.SetActive(false);
+		});
+	}
+}

@@ -1,0 +1,42 @@
+using UniRx;
+using UnityEngine;
+
+/// <summary>
+/// Provider that is always ready and rewards instantly.
+/// </summary>
+public class AdsUnity : AdsBase
+{
+    public override bool IsReady(AdsType adsType)
+    {
+        return true;
+    }
+
+    public override void PreloadAd()
+    {
+    }
+
+    public override void ReportRemoveAds(string isoCurrency, float price)
+    {
+    }
+
+    /// <summary>
+    /// Emits the full sequence synchronously, and Closed comes before Rewarded, so Closed
+    /// subscribers see the previous result.
+    /// </summary>
+    public override void ShowAd(AdsType adsType)
+    {
+        stateSubject.OnNext(AdsState.Started);
+        resultSubject.OnNext(AdsResult.newRound);
+        stateSubject.OnNext(AdsState.Closed);
+        resultSubject.OnNext(AdsResult.Rewarded);
+    }
+
+    public override void ShowTestView(AdsType adsType)
+    {
+    }
+
+    protected override string GetSceneId(AdsType adsType)
+    {
+        return string.Empty;
+    }
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+using UniRx;
+
+[CreateAssetMenu(fileName = "BoolValue", menuName = "Data/BoolValue", order = 0)]
+public class BoolValue : ScriptableObject {
+    public BoolReactiveProperty prop = new BoolReactiveProperty ();
+}

@@ -1,0 +1,20 @@
+using UnityEngine;
+
+[CreateAssetMenu(fileName = "ChooseAdsBoxCfg", menuName = "Data/ChooseAdsBoxCfg", order = 0)]
+public class ChooseAdsBoxCfg:ChooseBoxCfg
+{
+    /// <summary>
+    /// Puts the first prefab on the map, and only when an AdBox ad is ready; no weighted roll is
+    /// made.
+    /// </summary>
+    public override void PutOnMap(Transform parent, Vector3 pos)
+    {
+        if(AdsManager.Instance!=null && AdsManager.Instance.IsReady(AdsType.AdBox))
+        {
+            Box dropBox = prefabs[0].prefab;
+            Box temp = Instantiate(dropBox, parent);
+            temp.transform.localPosition = pos;
+            temp.Init();
+        }
+    }
+}

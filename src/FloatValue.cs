@@ -1,0 +1,7 @@
+using UnityEngine;
+using UniRx;
+
+[CreateAssetMenu(fileName = "FloatValue", menuName = "Data/FloatValue", order = 0)]
+public class FloatValue : ScriptableObject {
+	public FloatReactiveProperty prop =  new FloatReactiveProperty();
+}

@@ -1,0 +1,42 @@
+using UniRx;
+using UnityEngine;
+
+/// <summary>
+/// Ad-free provider: always ready, grants the reward at once without showing anything.
+/// </summary>
+public class NoAds : AdsBase
+{
+    public override bool IsReady(AdsType adsType)
+    {
+        return true;
+    }
+
+    public override void PreloadAd()
+    {
+    }
+
+    public override void ReportRemoveAds(string isoCurrency, float price)
+    {
+    }
+
+    /// <summary>
+    /// Closed fires before Rewarded, so a Closed handler pairs with the last result already
+    /// emitted.
+    /// </summary>
+    public override void ShowAd(AdsType adsType)
+    {
+        stateSubject.OnNext(AdsState.Started);
+        resultSubject.OnNext(AdsResult.newRound);
+        stateSubject.OnNext(AdsState.Closed);
+        resultSubject.OnNext(AdsResult.Rewarded);
+    }
+
+    public override void ShowTestView(AdsType adsType)
+    {
+    }
+
+    protected override string GetSceneId(AdsType adsType)
+    {
+        return string.Empty;
+    }
+}

@@ -1,0 +1,21 @@
+using UnityEngine;
+
+[CreateAssetMenu(fileName = "RandomBoxCfg", menuName = "Data/RandomBoxCfg", order = 0)]
+public class RandomBoxCfg:ScriptableObject
+{
+    public BoxCfg boxCfg;
+    public Box boxPrefab;
+
+    public void PutOnMap(Transform box, MapManager map)
+    {
+        // The box is made with no parent first, then parented and moved to the world position of
+        // the spawn point.
+        Box temp = Instantiate(boxPrefab);
+        // The config is set before Init so the item roll uses this asset.
+        temp.boxCfg = boxCfg;
+        temp.transform.SetParent(box);
+        temp.transform.position = box.position;
+
+        temp.Init();
+    }
+}
