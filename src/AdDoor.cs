@@ -77,8 +77,8 @@ public class AdDoor : EKeyDoor
     }
 
     /// <summary>
-    /// Pauses the game and tweens the player to targetPos over 0.3 s after a 0.1 s delay. The 0.5 s
-    /// timer calls AfterEnter again, so it runs twice.
+    /// Pauses the game and tweens the player to targetPos over 0.3 s after a 0.1 s delay, then
+    /// AfterEnter runs once.
     /// </summary>
     private void OnAdsRewarded()
     {
@@ -88,8 +88,6 @@ public class AdDoor : EKeyDoor
         localPlayer.prop.Value.transform.DOMove(targetPos.position, 0.3f)
             .SetDelay(0.1f)
             .OnComplete(AfterEnter);
-        Observable.Timer(TimeSpan.FromSeconds(0.5f))
-            .Subscribe(_ => { AfterEnter(); });
     }
 
     private void OnNoReward()

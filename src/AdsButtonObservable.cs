@@ -38,7 +38,7 @@ public class AdsButtonObservable : MonoBehaviour
         }
     }
 
-    public UniRx.IObservable<bool> OnAdsClickRewardObservable()
+    public IObservable<bool> OnAdsClickRewardObservable()
     {
         return rewardSignal.AsObservable();
     }
@@ -52,14 +52,12 @@ public class AdsButtonObservable : MonoBehaviour
     }
 
     /// <summary>
-    /// Each Closed emits twice: once with the rewarded flag and again from the branch below. For
-    /// newRound, only the first emission happens.
+    /// Each Closed emits once: true when rewarded, false on Error or Skip, nothing for newRound.
     /// </summary>
     private void OnAdsStateChange(AdsState item1, AdsResult item2)
     {
         if (item1 == AdsState.Closed)
         {
-            rewardSignal.OnNext(item2 == AdsResult.Rewarded);
             if (AnalyticManager.Instance != null)
             {
                 AnalyticManager.Instance.AdFinish(adsType);

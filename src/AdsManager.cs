@@ -97,7 +97,7 @@ public class AdsManager : AdsBase
     /// Logs an offer on every subscription. The provider is picked at subscribe time, so a later
     /// ShowAd that picks another provider is not seen by this stream.
     /// </summary>
-    public override UniRx.IObservable<UniRx.Tuple<AdsState, AdsResult>> AdsStateResutOb(AdsType adsType)
+    public override IObservable<UniRx.Tuple<AdsState, AdsResult>> AdsStateResutOb(AdsType adsType)
     {
         AnalyticManager.Instance.AdOffer(adsType);
         return GetAds(adsType).AdsStateResutOb(adsType).Where(_ => IsCurrent(adsType));

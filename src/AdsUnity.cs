@@ -20,15 +20,15 @@ public class AdsUnity : AdsBase
     }
 
     /// <summary>
-    /// Emits the full sequence synchronously, and Closed comes before Rewarded, so Closed
-    /// subscribers see the previous result.
+    /// Emits the full sequence synchronously, Rewarded before Closed as the SDK reports them, so
+    /// Closed subscribers see the reward.
     /// </summary>
     public override void ShowAd(AdsType adsType)
     {
         stateSubject.OnNext(AdsState.Started);
         resultSubject.OnNext(AdsResult.newRound);
-        stateSubject.OnNext(AdsState.Closed);
         resultSubject.OnNext(AdsResult.Rewarded);
+        stateSubject.OnNext(AdsState.Closed);
     }
 
     public override void ShowTestView(AdsType adsType)

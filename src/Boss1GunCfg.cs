@@ -100,9 +100,8 @@ public class Boss1GunCfg : EnemyWeaponCfg
         }
 
         EnemyBullet bullet = bulletPooler.Rent();
-        // The angle is spread over attack2bulletNum steps rather than attack1bulletNum, so 8 shots
-        // of 20 steps sweep 8/20 of a circle.
-        PutOneItem(bullet.gameObject, 0.1f, gun.weapon, attack2bulletNum, i);
+        // The angle is spread over attack1bulletNum steps, so its shots make one ring around the rod.
+        PutOneItem(bullet.gameObject, 0.1f, gun.weapon, attack1bulletNum, i);
         // Shakes the camera along the bullet's heading, so this must run after PutOneItem has set
         // its rotation.
         bossAttack1Shake.Shake(bullet.transform.right);

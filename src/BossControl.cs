@@ -68,7 +68,7 @@ public class BossControl : EnemyController, IAfterEnter
     /// Publishes the timeline with a forced notify so the same asset plays again even if it was the
     /// last value, hides the boss, and emits once after the timeline's duration.
     /// </summary>
-    private UniRx.IObservable<long> WaitTimeLine(PlayableAsset timeline)
+    private IObservable<long> WaitTimeLine(PlayableAsset timeline)
     {
         showStream.prop.SetValueAndForceNotify(timeline);
         gameObject.SetActive(false);

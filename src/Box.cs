@@ -128,8 +128,8 @@ public class Box : MonoBehaviour {
 
     protected virtual void DecressPlayerMoney() {
         IntReactiveProperty playerMoney = boxCfg.localPlayer.prop.Value.playerMoney;
-        // The price is added, not subtracted, so a cost must be set up as a negative initPrice.
-        playerMoney.Value = playerMoney.Value+ boxCfg.InitPrice();
+        // The player pays the shown price.
+        playerMoney.Value = playerMoney.Value- boxCfg.InitPrice();
     }
 
     protected virtual bool CanOpen() {

@@ -43,7 +43,7 @@ public class ConsoleBox : Box
     protected override void DecressPlayerMoney() {
         IntReactiveProperty playerMoney = boxCfg.localPlayer.prop.Value.playerMoney;
         // The price is read before sellTime goes up, so the player pays the current price.
-        playerMoney.Value = playerMoney.Value+ price.Value;
+        playerMoney.Value = playerMoney.Value- price.Value;
     }
 
     protected override bool CanOpen()

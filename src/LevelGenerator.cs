@@ -80,7 +80,7 @@ public class LevelGenerator : MonoBehaviour, IPutable
         return res;
     }
 
-    public UniRx.IObservable<MapGenerateState> GenerateState()
+    public IObservable<MapGenerateState> GenerateState()
     {
         return stateStream.AsObservable();
     }

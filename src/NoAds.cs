@@ -20,15 +20,15 @@ public class NoAds : AdsBase
     }
 
     /// <summary>
-    /// Closed fires before Rewarded, so a Closed handler pairs with the last result already
-    /// emitted.
+    /// Rewarded fires before Closed, as the SDK reports them, so a Closed handler pairs with the
+    /// reward.
     /// </summary>
     public override void ShowAd(AdsType adsType)
     {
         stateSubject.OnNext(AdsState.Started);
         resultSubject.OnNext(AdsResult.newRound);
-        stateSubject.OnNext(AdsState.Closed);
         resultSubject.OnNext(AdsResult.Rewarded);
+        stateSubject.OnNext(AdsState.Closed);
     }
 
     public override void ShowTestView(AdsType adsType)

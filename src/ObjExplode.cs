@@ -45,7 +45,7 @@ public class ObjExplode : MonoBehaviour, IAttackable
     /// The returned stream fires on every Restart or PreLoading message; the caller uses it to hand
     /// this object back to the pool.
     /// </summary>
-    public UniRx.IObservable<Unit> InitOnMap(MapManager map)
+    public IObservable<Unit> InitOnMap(MapManager map)
     {
         Init();
         var b = MessageBroker

@@ -466,8 +466,7 @@ public class OutSideBrush : IMapBrush
                 if (map[i, j] == 0)
                 {
                     treeChooser = Mathf.PerlinNoise(i * treeModifier, j * treeModifier);
-                    // The tree threshold is fixed at 0.2; treeRatio is not read here.
-                    if (treeChooser < 0.2f)
+                    if (treeChooser < treeRatio)
                     {
                         PutPrefabOnMap(map, grid, treePrefabs[UnityEngine.Random.Range(0, treePrefabs.Length)],
                             new Vector3Int(i, j, 0), PrefabType.tree);

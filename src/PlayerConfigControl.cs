@@ -29,10 +29,10 @@ public class PlayerConfigControl : MonoBehaviour
             playerExp.Subscribe(e => 
             {
                 // Experience is compared against the current level's exp threshold, and only one
-                // level is gained per change.
+                // level is gained per change, up to the last index of the level list.
                 if (e >= prop.Value.exp)
                 {
-                    playerLevel.Value = Mathf.Clamp(playerLevel.Value + 1, 0, levelList.cfgs.Length);
+                    playerLevel.Value = Mathf.Clamp(playerLevel.Value + 1, 0, levelList.cfgs.Length - 1);
                 }
                 // fullLevel becomes true at the last index of the level list.
                 fullLevel = playerLevel.Select(l => l == levelList.cfgs.Length-1).ToReactiveProperty();

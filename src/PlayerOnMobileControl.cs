@@ -16,13 +16,10 @@ public class PlayerOnMobileControl : PlayerMotion
     private Vector2 temp = Vector2.zero;
     private bool _isGround = true;
 
-    /// <summary>
-    /// Physics stays off after Init; nothing in this class turns it back on.
-    /// </summary>
     public override void Init(PlayerControl aplayer)
     {
         player = aplayer;
-        rb.simulated = false;
+        rb.simulated = true;
         playerAnim.Rebind();
         deadId = Animator.StringToHash("dead");
     }

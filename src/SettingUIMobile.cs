@@ -20,7 +20,7 @@ public class SettingUIMobile : MonoBehaviour
         // The toggle shows auto focus, the stored value is hand focus, so it is inverted both
         // ways.
         autoFocusTogge.isOn = !handFocusValue.prop.Value;
-        dir8Toggle.isOn = enable8dirValue;
+        dir8Toggle.isOn = enable8dirValue.prop.Value;
     }
 
     private void OnEnable()
@@ -92,6 +92,6 @@ public class SettingUIMobile : MonoBehaviour
 
     public void OnDir8Toggle(bool on)
     {
-        enable8dirValue.prop.Value = !on;
+        enable8dirValue.prop.Value = on;
     }
 }

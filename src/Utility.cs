@@ -3,7 +3,7 @@ using UnityEngine.UI;
 using System.IO;
 using UnityEngine.Audio;
 
-public class Utility {
+public static class Utility {
     // Direction Vector
     public static Vector2 Direction(Vector3 to, Vector3 from) {
         Vector2 dir = Vector2.zero;
@@ -30,7 +30,7 @@ public class Utility {
         return new Vector3(v2.x, v2.y, 0);
     }
 
-    public static bool CheckLayer(Collision2D col, LayerMask mask)
+    public static bool CheckLayer(this Collision2D col, LayerMask mask)
     {
         return Contains(col.gameObject.layer, mask);
     }

@@ -1,0 +1,7 @@
+/// <summary>
+/// Something under a map that places its content on it; MapManager calls PutOn once per map.
+/// </summary>
+public interface IPutable
+{
+    void PutOn(MapManager map);
+}

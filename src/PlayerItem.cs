@@ -1,0 +1,171 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// The player's owned items (counts by ItemCfg.id) and the item-driven combat formulas; bullets,
+/// rockets and nets carry it to the enemies they hit.
+/// </summary>
+public class PlayerItem : MonoBehaviour
+{
+    public PlayerControl player;
+    public AudioSource audioSource;
+    /// <summary>
+    /// Enemy layers, for the dead bomb's blast.
+    /// </summary>
+    public ContactFilter2D enemyFilter;
+    /// <summary>
+    /// Share of the unscaled attack healed on every hit (life steal); 0 heals nothing.
+    /// </summary>
+    public float suckBloodRatio = 0;
+    public int petNum;
+    public Dictionary<int, ItemCfgAndNum> itemCountDic = new Dictionary<int, ItemCfgAndNum>();
+
+    private RaycastHit2D[] hit2Ds = new RaycastHit2D[10];
+
+    void Awake()
+    {
+        if (player == null) player = GetComponent<PlayerControl>();
+        if (audioSource == null) audioSource = GetComponent<AudioSource>();
+    }
+
+    PlayerConfig Config()
+    {
+        return player.playerConfigValue.Value;
+    }
+
+    public void AddItem(ItemCfg cfg, int num)
+    {
+        ItemCfgAndNum entry;
+        if (!itemCountDic.TryGetValue(cfg.id, out entry))
+        {
+            entry = new ItemCfgAndNum(cfg, 0);
+            itemCountDic.Add(cfg.id, entry);
+        }
+        entry.num.Value += num;
+    }
+
+    /// <summary>
+    /// Whether an owned item (count above 0) has a cfg of the given type.
+    /// </summary>
+    public bool HasCfg(Type cfgType)
+    {
+        return Find(cfgType) != null;
+    }
+
+    ItemCfgAndNum Find(Type cfgType)
+    {
+        foreach (var entry in itemCountDic.Values)
+        {
+            if (entry.num.Value > 0 && cfgType.IsInstanceOfType(entry.cfg))
+            {
+                return entry;
+            }
+        }
+        return null;
+    }
+
+    /// <summary>
+    /// A critical hit, with the level's bigAttackPossibility.
+    /// </summary>
+    public bool IsBigAttack()
+    {
+        return UnityEngine.Random.Range(0f, 1f) < Config().bigAttackPossibility;
+    }
+
+    /// <summary>
+    /// The critical bonus: a big attack deals attack * (1 + bigAttack).
+    /// </summary>
+    public float BigAttackRatio()
+    {
+        return Config().bigAttack;
+    }
+
+    /// <summary>
+    /// The player's base damage against an enemy, the level's damage; bullets multiply it by their
+    /// damageRatio and the weapon's ratio.
+    /// </summary>
+    public float StickEffect(EnemyController enemy)
+    {
+        return Config().damage;
+    }
+
+    public float RocketEffect(EnemyController enemy)
+    {
+        return Config().damage;
+    }
+
+    public float NetDamage()
+    {
+        return Config().damage;
+    }
+
+    /// <summary>
+    /// Heals suckBloodRatio of the attack, up to max HP.
+    /// </summary>
+    public void SuckBlood(float attack)
+    {
+        if (suckBloodRatio <= 0 || player.playerHP.Value <= 0) return;
+        player.playerHP.Value = Mathf.Min(player.playerHP.Value + attack * suckBloodRatio, player.playerMaxHP.Value);
+    }
+
+    /// <summary>
+    /// The dying enemy explodes: every other living enemy within the owned DeadBombCfg's radius
+    /// takes damage * EffectRatio(count) and, if it survives, is stunned.
+    /// </summary>
+    public void DeadBomb(EnemyController enemy)
+    {
+        var entry = Find(typeof(DeadBombCfg));
+        if (entry == null) return;
+        var bomb = (DeadBombCfg)entry.cfg;
+        float damage = bomb.damage * bomb.EffectRatio(entry.num.Value);
+        int count = Physics2D.CircleCast(enemy.transform.position, bomb.radius, Vector2.zero, enemyFilter, hit2Ds, 0);
+        // Copied first: the hits below can set off further bombs that reuse the buffer.
+        var targets = new List<EnemyController>();
+        for (int i = 0; i < count; i++)
+        {
+            if (hit2Ds[i].rigidbody == null) continue;
+            var other = hit2Ds[i].rigidbody.GetComponent<EnemyController>();
+            if (other != null && other != enemy && other.state.Value == EnemyState.active && other.hp.Value > 0)
+            {
+                targets.Add(other);
+            }
+        }
+        foreach (var other in targets)
+        {
+            if (other.hp.Value <= 0) continue;
+            other.OnAttacked(damage, this);
+            var move = other.GetComponent<EnemyMove>();
+            if (move != null)
+            {
+                move.HitByBomb();
+            }
+        }
+    }
+
+    public void PlaySound(AudioClip clip)
+    {
+        if (audioSource != null && clip != null)
+        {
+            audioSource.PlayOneShot(clip);
+        }
+    }
+
+    public void SetPetNum(int num)
+    {
+        petNum = num;
+    }
+
+    /// <summary>
+    /// Drops every owned item for a new run; each cfg gets its OnReset.
+    /// </summary>
+    public void Clear()
+    {
+        foreach (var entry in itemCountDic.Values)
+        {
+            entry.cfg.OnReset();
+        }
+        itemCountDic.Clear();
+        petNum = 0;
+    }
+}

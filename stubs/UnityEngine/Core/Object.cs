@@ -1,0 +1,113 @@
+// Stand-in for UnityEngine.Object: name, Unity's null semantics (a destroyed object compares equal to null,
+// implicit bool), Instantiate (deep clone, see Cloner.cs), Destroy (at the end of the frame), DestroyImmediate,
+// DontDestroyOnLoad, FindObjectOfType(s). Does not do: hideFlags, instance IDs shared with native code, asset loading.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public class Object
+    {
+        static int s_nextId;
+        internal readonly int m_id = ++s_nextId;
+        internal bool m_destroyed;
+        internal bool m_destroying;
+        string m_name = "";
+
+        public string name
+        {
+            get { return GetName(); }
+            set { SetName(value); }
+        }
+
+        internal virtual string GetName() => m_name;
+        internal virtual void SetName(string value) => m_name = value ?? "";
+
+        public int GetInstanceID() => m_id;
+
+        public override string ToString() => name + " (" + GetType().FullName + ")";
+
+        static bool IsNullOrDestroyed(Object o) => o is null || o.m_destroyed;
+
+        public static bool operator ==(Object a, Object b)
+        {
+            bool aNull = a is null, bNull = b is null;
+            if (aNull && bNull) return true;
+            if (bNull) return a.m_destroyed;
+            if (aNull) return b.m_destroyed;
+            return ReferenceEquals(a, b);
+        }
+
+        public static bool operator !=(Object a, Object b) => !(a == b);
+
+        public static implicit operator bool(Object o) => !IsNullOrDestroyed(o);
+
+        public override bool Equals(object other)
+        {
+            if (other != null && !(other is Object)) return false;
+            return this == (Object)other;
+        }
+
+        public override int GetHashCode() => m_id;
+
+        // ---- Instantiate ----
+        public static T Instantiate<T>(T original) where T : Object
+        {
+            return (T)Cloner.Instantiate(original, null, false, default(Vector3), default(Quaternion));
+        }
+
+        public static T Instantiate<T>(T original, Transform parent) where T : Object
+        {
+            return (T)Cloner.Instantiate(original, parent, false, default(Vector3), default(Quaternion));
+        }
+
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
+        {
+            return (T)Cloner.Instantiate(original, null, true, position, rotation);
+        }
+
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
+        {
+            return (T)Cloner.Instantiate(original, parent, true, position, rotation);
+        }
+
+        // ---- Destroy ----
+        public static void Destroy(Object obj) => Destroy(obj, 0f);
+
+        public static void Destroy(Object obj, float t)
+        {
+            if (IsNullOrDestroyed(obj)) return;
+            EngineLoop.QueueDestroy(obj, t);
+        }
+
+        public static void DestroyImmediate(Object obj)
+        {
+            if (IsNullOrDestroyed(obj)) return;
+            EngineLoop.DestroyNow(obj);
+        }
+
+        public static void DontDestroyOnLoad(Object target)
+        {
+            GameObject go = target as GameObject;
+            if (go is null && target is Component c) go = c.gameObject;
+            if (go is null) return;
+            go.transform.root.gameObject.m_dontDestroy = true;
+        }
+
+        // ---- Find ----
+        public static T FindObjectOfType<T>() where T : Object
+        {
+            foreach (Component c in EngineLoop.SceneComponents(false))
+                if (c is T t) return t;
+            return null;
+        }
+
+        public static T[] FindObjectsOfType<T>() where T : Object
+        {
+            List<T> list = new List<T>();
+            foreach (Component c in EngineLoop.SceneComponents(false))
+                if (c is T t) list.Add(t);
+            return list.ToArray();
+        }
+    }
+}

@@ -1,0 +1,32 @@
+// Stands in for the UNET HLAPI's NetworkConnection, NetworkClient, [Command] and [ClientRpc]:
+// plain records for one local host connection. Nothing is sent over a network; Command and
+// ClientRpc methods are ordinary local calls, as on a host.
+using System;
+
+namespace UnityEngine.Networking
+{
+    public class NetworkConnection
+    {
+        public int connectionId;
+        public string address = "localhost";
+        public bool isReady;
+    }
+
+    public class NetworkClient
+    {
+        public NetworkConnection connection { get; internal set; }
+        public bool isConnected => connection != null;
+    }
+
+    [AttributeUsage(AttributeTargets.Method)]
+    public class CommandAttribute : Attribute
+    {
+        public int channel;
+    }
+
+    [AttributeUsage(AttributeTargets.Method)]
+    public class ClientRpcAttribute : Attribute
+    {
+        public int channel;
+    }
+}

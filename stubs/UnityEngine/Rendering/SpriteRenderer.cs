@@ -1,0 +1,11 @@
+// Stands in for UnityEngine.SpriteRenderer: a record of the sprite, color and flipX.
+// Nothing is drawn.
+namespace UnityEngine
+{
+    public class SpriteRenderer : Renderer
+    {
+        public Sprite sprite;
+        public Color color = Color.white;
+        public bool flipX;
+    }
+}
