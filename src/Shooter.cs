@@ -11,7 +11,8 @@ using UnityEngine;
 public class Shooter : MonoBehaviour
 {
     /// <summary>
-    /// Bullets leave from here; it is turned to the aim every frame.
+    /// Bullets leave from here; it is turned to the aim every frame, so it is a child of the player
+    /// (a gun pivot), not the player itself.
     /// </summary>
     public Transform firePoint;
     public GameStatus gameStatus;
@@ -38,7 +39,6 @@ public class Shooter : MonoBehaviour
         player = aplayer;
         disposables.Clear();
         nextFireTime = 0;
-        if (firePoint == null) firePoint = transform;
         Observable.EveryUpdate()
             .Subscribe(_ => OnFrame())
             .AddTo(disposables).AddTo(this);
