@@ -20,8 +20,21 @@ public static class Host {
     /// <summary>Resets the engine and builds the Main scene, as Unity does at launch.</summary>
     public static void Boot() {
         EngineLoop.Reset();
+        ClearStaticPools();
         World.BuildMain();
         EngineLoop.Frame();
+    }
+
+    /// <summary>
+    /// Unity reloads the scripts' domain on each play, which empties static fields; the game keeps
+    /// its pools of scene objects in a few, so a fresh world starts them empty here too.
+    /// </summary>
+    static void ClearStaticPools() {
+        foreach (var t in typeof(MainManager).Assembly.GetTypes())
+            foreach (var f in t.GetFields(System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic))
+                if (!t.ContainsGenericParameters && !f.IsLiteral && !f.IsInitOnly && f.FieldType.IsGenericType
+                    && (f.FieldType.GetGenericTypeDefinition() == typeof(ObjectPooler<>) || f.FieldType.GetGenericTypeDefinition() == typeof(ActorPooler<>)))
+                    f.SetValue(null, null);
     }
 
     public static string Run(string line) {

@@ -397,11 +397,11 @@ public static partial class World {
     }
 
     static void LevelAssets() {
+        levelModel = Asset<LevelModel>("LevelModel");
         menuCover = MenuCover();
         var covers = DoorCfg("CutSceneDoor", CoverMap("FireBaseCover", MapType.FireBase), CoverMap("OnRoadCover", MapType.OnRoad), CoverMap("LiftCover", MapType.Lift));
         var ch1 = new[] { DoorCfg("Door 1-1", FirstMap()), DoorCfg("Door 1-2", GeneratedMap()) };
         var ch2 = new[] { DoorCfg("Door 2-1", SwarmMap()) }.Concat(BossMaps().Select(m => DoorCfg(m.name + " door", m))).ToArray();
-        levelModel = Asset<LevelModel>("LevelModel");
         levelModel.chapterNum = new IntReactiveProperty();
         levelModel.travelBossCount = new IntReactiveProperty();
         levelModel.levels = new[] { Level("Chapter1 BGM", covers, ch1), Level("Chapter2 BGM", covers, ch2) };
@@ -491,7 +491,7 @@ public static partial class World {
     static MapManager CoverMap(string name, MapType type) {
         var map = NewMap(name, type, 0, 0);
         var cut = Go("CutScene", map.transform).AddComponent<CutSceneManager>();
-        cut.levelModel = null;
+        cut.levelModel = levelModel;
         cut.levelText = Text<TextMeshPro>("LevelText", cut.transform);
         cut.durationTime = 2;
         cut.hasAd = true;

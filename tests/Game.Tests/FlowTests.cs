@@ -1,0 +1,79 @@
+using System.Linq;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+/// <summary>Issue 3: launch, menu, new game, doors, cutscenes, chapters, end.</summary>
+public class FlowTests : GameTest {
+    [Fact]
+    public void LaunchShowsTheMenuWithItsCoverAfterTheSplash() {
+        Run("wait 3");
+        Assert.NotEqual("Menu", SceneManager.ActiveSceneName);
+        Run("wait 1");
+        var show = Host.Show();
+        Assert.Equal("Menu", SceneManager.ActiveSceneName);
+        Assert.Contains("buttons: Start, Continue, Multi", show);
+        var cloud = Object.FindObjectsOfType<CoverScrollObj>().First();
+        float x = cloud.transform.position.x;
+        Run("wait 1");
+        Assert.True(cloud.transform.position.x < x);
+        // Each level model plays its level's BGM on MainManager's source through AudioClipVolume.
+        var bgm = MainManager.Instance.BgmAudioSource;
+        var pick = World.multiLevelModel.levels[0].bgm.clips.Single(c => c.clip == bgm.clip);
+        Assert.Equal(pick.volume, bgm.volume);
+    }
+
+    [Fact]
+    public void StartPutsALevelZeroPlayerWithTheDefaultWeaponOnTheFirstMap() {
+        StartGame();
+        var show = Host.Show();
+        Assert.Equal("Game", SceneManager.ActiveSceneName);
+        Assert.Contains("map: Map 1-1(Clone)", show);
+        Assert.Contains("hp 100/100", show);
+        Assert.Contains("level 0 exp 0", show);
+        Assert.Contains("current Pistol", show);
+        Assert.Same(MainPlayer.Instance.transform, VCamSwitch.Instance.mainVcam.Follow);
+    }
+
+    [Fact]
+    public void DoorsEnterSubMapsGoBackAndLeaveTheLevelThroughTheCutscene() {
+        StartGame();
+        var dispatch = GameManager.Instance.mapDispatch;
+        Run("goto SubDoor", "e", "wait 0.5");
+        Assert.Equal("SubMap(Clone)", dispatch.current.name);
+        Run("goto BackDoor", "wait 0.5");
+        Assert.Equal("Map 1-1(Clone)", dispatch.current.name);
+        Run("goto NormalDoor", "wait 0.2");
+        Assert.True(Host.FindObject("NearRoom") != null);
+        Run("goto ExitDoor", "wait 1");
+        Assert.Contains("LevelText=\"1 - 2\"", Host.Show());
+        Assert.Equal(1, World.levelModel.travelBossCount.Value);
+        Assert.Equal(1, DataStore.Instance.travelTime);
+        Run("wait 3");
+        Assert.Equal("Map 1-2(Clone)", GameManager.Instance.mapDispatch.current.name);
+    }
+
+    [Fact]
+    public void TheLiftWalksThePlayerInAndChangesLevel() {
+        StartGame();
+        Run("goto Lift", "wait 3");
+        Assert.Equal(1, World.levelModel.travelBossCount.Value);
+    }
+
+    [Fact]
+    public void PassingEveryLevelDoorEndsTheGameAndReturnBringsBackTheMenu() {
+        StartGame();
+        for (int i = 0; i < 20 && SceneManager.ActiveSceneName == "Game"; i++) {
+            // Each level map is left through the door that ends it, as MapDoor with isCover does.
+            GameManager.Instance.EnterDoor(null, Vector3.zero, World.DoorCfg("exit"));
+            Run("wait 3");
+            if (i == 1) Assert.Equal(1, World.levelModel.chapterNum.Value);
+        }
+        Assert.Equal("End", SceneManager.ActiveSceneName);
+        Assert.False(Host.FindObject("Return") != null);
+        Run("wait 3.5");
+        Run("click Return", "wait 1");
+        Assert.Equal("Menu", SceneManager.ActiveSceneName);
+        Assert.Equal(0, World.levelModel.chapterNum.Value);
+    }
+}
