@@ -19,7 +19,10 @@ public static class Host {
 
     /// <summary>Resets the engine and builds the Main scene, as Unity does at launch.</summary>
     public static void Boot() {
+        // The language the host set (--lang) outlives the engine's reset.
+        var language = Application.systemLanguage;
         EngineLoop.Reset();
+        Application.systemLanguage = language;
         ClearStaticPools();
         World.BuildMain();
         EngineLoop.Frame();

@@ -137,6 +137,8 @@ public static partial class World {
 
     /// <summary>Builds the Main scene and registers the other scenes' builders.</summary>
     public static void BuildMain() {
+        showLines.Clear();
+        coverMaps.Clear();
         items.Clear();
         weapons.Clear();
         SceneManager.RegisterBuilder("Menu", BuildMenu);
@@ -376,6 +378,11 @@ public static partial class World {
         mobile.boxCollider2D = hitBox;
         mobile.whatIsGround = LayerMask.GetMask("Wall", "Floor");
         pc.onMobileMotion = mobile;
+        var levelUp = Go("LevelUp", body.transform).AddComponent<LevelUpTrigger>();
+        levelUp.anim = Go("LevelUpEffect", levelUp.transform).AddComponent<Animator>();
+        levelUp.anim.AddState("play", "Base Layer.LevelUp", 1.5f, new AnimationEvent { functionName = "OnEnd", time = 1.5f });
+        levelUp.anim.gameObject.AddComponent<AnimEndClose>();
+        levelUp.anim.gameObject.SetActive(false);
         PlayerExtras(go);
         return mp;
     }

@@ -222,7 +222,8 @@ public class GameUI : MonoBehaviour
         }
     }
     /// <summary>
-    /// The restart subscription goes only into disposables, which OnRestart clears.
+    /// The restart and relive subscriptions go only into disposables, which OnRestart clears; a
+    /// rewarded relive ad revives the player.
     /// </summary>
     private void OnEndLose()
     {
@@ -231,6 +232,10 @@ public class GameUI : MonoBehaviour
         endLose.OnRestartClick().Subscribe(_ =>
         {
             OnRestart();
+        }).AddTo(disposables);
+        endLose.ReliveBtn.OnAdsClickRewardObservable().Where(b => b).Subscribe(_ =>
+        {
+            Relive();
         }).AddTo(disposables);
     }
     private void Relive()
@@ -358,11 +363,15 @@ public class GameUI : MonoBehaviour
         }
     }
     /// <summary>
-    /// Pauses whenever the app is paused or resumed, since pauseStatus is ignored.
+    /// Pauses when the app goes to the background; the resume and start calls (false) leave the
+    /// game as it is.
     /// </summary>
     private void OnApplicationPause(bool pauseStatus)
     {
-        OnPause();
+        if (pauseStatus)
+        {
+            OnPause();
+        }
     }
 
 

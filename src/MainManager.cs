@@ -259,7 +259,7 @@ public class MainManager : MonoBehaviour {
         if (nextMap != null) {
             var map = Instantiate(nextMap) as MapManager;
             map.GenerateMap();
-            var offset = nextMap.bornPt.localPosition;
+            var offset = map.bornPt.localPosition;
             // Places the map so its born point lands on the player's current position.
             map.transform.position = MainPlayer.Instance.playerPos.prop.Value - offset;
             if (sceneName.StartsWith("Game") && GameManager.Instance != null) {

@@ -26,6 +26,9 @@ public class PlayerConfigControl : MonoBehaviour
         if (prop == null)
         {
             prop = playerLevel.Select(l => levelList.GetLevel(l)).ToReactiveProperty();
+            // fullLevel becomes true at the last index of the level list; built once, before the
+            // level can change, so the HUD's Max sees it turn true.
+            fullLevel = playerLevel.Select(l => l == levelList.cfgs.Length-1).ToReactiveProperty();
             playerExp.Subscribe(e => 
             {
                 // Experience is compared against the current level's exp threshold, and only one
@@ -34,8 +37,6 @@ public class PlayerConfigControl : MonoBehaviour
                 {
                     playerLevel.Value = Mathf.Clamp(playerLevel.Value + 1, 0, levelList.cfgs.Length - 1);
                 }
-                // fullLevel becomes true at the last index of the level list.
-                fullLevel = playerLevel.Select(l => l == levelList.cfgs.Length-1).ToReactiveProperty();
             }).AddTo(this);
         }
     }

@@ -31,7 +31,16 @@ public class PlayerInput : MonoBehaviour
         {
             move = Snap8(move);
         }
-        playerMoveAxis.prop.Value = move;
+        // A held stick is sent every frame, so the motion takes it up again once a dash or hit
+        // reaction gives control back.
+        if (move != Vector2.zero)
+        {
+            playerMoveAxis.prop.SetValueAndForceNotify(move);
+        }
+        else
+        {
+            playerMoveAxis.prop.Value = move;
+        }
         playerFireAxis.prop.Value = new Vector2(CnInputManager.GetAxis(fireHorizontal), CnInputManager.GetAxis(fireVertical));
         firePress.prop.Value = CnInputManager.GetButton(fireButton);
         playerEButton.prop.Value = CnInputManager.GetButton(eButton) || CnInputManager.GetButtonDown(eButton);

@@ -1,10 +1,11 @@
 using System;
 using System.Collections.Generic;
+using UniRx;
 using UnityEngine;
 
 /// <summary>
 /// The player's owned items (counts by ItemCfg.id) and the item-driven combat formulas; bullets,
-/// rockets and nets carry it to the enemies they hit.
+/// rockets and nets carry it to the enemies they hit. Owned RocketCfg and NetCfg items launch here.
 /// </summary>
 public class PlayerItem : MonoBehaviour
 {
@@ -22,11 +23,79 @@ public class PlayerItem : MonoBehaviour
     public Dictionary<int, ItemCfgAndNum> itemCountDic = new Dictionary<int, ItemCfgAndNum>();
 
     private RaycastHit2D[] hit2Ds = new RaycastHit2D[10];
+    private float nextRocketTime, nextNetTime;
+    private Transform launchPt;
 
     void Awake()
     {
         if (player == null) player = GetComponent<PlayerControl>();
         if (audioSource == null) audioSource = GetComponent<AudioSource>();
+    }
+
+    void Start()
+    {
+        // Owned rockets and nets launch by themselves while the living player is in a level.
+        Observable.EveryUpdate()
+            .Where(_ => player.gameStatus != null && player.gameStatus.gameState.Value == GameState.InLevel && player.playerHP.Value > 0)
+            .Subscribe(_ => LaunchItems())
+            .AddTo(this);
+    }
+
+    /// <summary>
+    /// Each owned launcher fires at the nearest living enemy within its range, then waits its
+    /// interval; with no enemy in range it waits for one.
+    /// </summary>
+    void LaunchItems()
+    {
+        var rocket = Find(typeof(RocketCfg));
+        if (rocket != null && Time.time >= nextRocketTime)
+        {
+            var cfg = (RocketCfg)rocket.cfg;
+            var target = NearestEnemy(cfg.range);
+            if (target != null)
+            {
+                nextRocketTime = Time.time + cfg.interval;
+                if (launchPt == null)
+                {
+                    launchPt = new GameObject("LaunchPt").transform;
+                    launchPt.SetParent(transform, false);
+                }
+                Vector3 dir = target.transform.position - transform.position;
+                launchPt.rotation = Quaternion.Euler(0, 0, Mathf.Atan2(dir.y, dir.x) * Mathf.Rad2Deg);
+                cfg.Launch(launchPt, this);
+            }
+        }
+        var net = Find(typeof(NetCfg));
+        if (net != null && Time.time >= nextNetTime)
+        {
+            var cfg = (NetCfg)net.cfg;
+            var target = NearestEnemy(cfg.range);
+            if (target != null)
+            {
+                nextNetTime = Time.time + cfg.interval;
+                cfg.Launch(target.transform.position, this);
+            }
+        }
+    }
+
+    EnemyController NearestEnemy(float range)
+    {
+        int count = Physics2D.CircleCast(transform.position, range, Vector2.zero, enemyFilter, hit2Ds, 0);
+        EnemyController best = null;
+        float bestDistance = float.MaxValue;
+        for (int i = 0; i < count; i++)
+        {
+            if (hit2Ds[i].rigidbody == null) continue;
+            var enemy = hit2Ds[i].rigidbody.GetComponent<EnemyController>();
+            if (enemy == null || enemy.state.Value != EnemyState.active || enemy.hp.Value <= 0) continue;
+            float d = (enemy.transform.position - transform.position).sqrMagnitude;
+            if (d < bestDistance)
+            {
+                bestDistance = d;
+                best = enemy;
+            }
+        }
+        return best;
     }
 
     PlayerConfig Config()
@@ -90,14 +159,29 @@ public class PlayerItem : MonoBehaviour
         return Config().damage;
     }
 
+    /// <summary>
+    /// A rocket hit: the level's damage times the owned RocketCfg's EffectRatio(count).
+    /// </summary>
     public float RocketEffect(EnemyController enemy)
     {
-        return Config().damage;
+        return Config().damage * ItemRatio(typeof(RocketCfg));
     }
 
+    /// <summary>
+    /// A net hit: the level's damage times the owned NetCfg's EffectRatio(count).
+    /// </summary>
     public float NetDamage()
     {
-        return Config().damage;
+        return Config().damage * ItemRatio(typeof(NetCfg));
+    }
+
+    /// <summary>
+    /// EffectRatio(count) of the owned item of that cfg type; 0 when none is owned.
+    /// </summary>
+    float ItemRatio(Type cfgType)
+    {
+        var entry = Find(cfgType);
+        return entry == null ? 0 : entry.cfg.EffectRatio(entry.num.Value);
     }
 
     /// <summary>

@@ -1,0 +1,128 @@
+using System.Collections.Generic;
+using System.Linq;
+using UniRx;
+using UnityEngine;
+using UnityEngine.Playables;
+using Xunit;
+
+/// <summary>Issue 6: enemies and the three bosses.</summary>
+public class EnemyTests : GameTest {
+    static List<EnemyController> Enemies() =>
+        EngineLoop.AllObjects.Where(g => g.activeInHierarchy).Select(g => g.GetComponent<EnemyController>()).Where(e => e != null).ToList();
+
+    static int Active<T>() where T : Component => EngineLoop.AllObjects.Count(g => g.activeInHierarchy && g.GetComponent<T>() != null);
+
+    static int OilOnMap() => EngineLoop.AllObjects.Count(g => g.activeInHierarchy && g.GetComponent<GoldOnMap>() != null && g.name.StartsWith("Oil"));
+
+    /// <summary>Loads a map into the Game scene as the level flow does.</summary>
+    void Enter(MapManager map) {
+        MainManager.Instance.SwitchScene("Game", map);
+        Run("wait 0.5");
+    }
+
+    [Fact]
+    public void SwarmEnemiesHurtThePlayerAndDropOil() {
+        StartGame();
+        Enter(World.swarmMap);
+        var enemies = Enemies();
+        Assert.Equal(4, enemies.Count); // one on each SwarmDifficulty cell
+        Assert.Contains(enemies, e => e.cfg == World.gunEnemy);
+        Assert.Contains(enemies, e => e.cfg == World.knifeEnemy);
+        Assert.Contains("enemies: ", Run("show"));
+        Run("wait 3");
+        Assert.True(Player.playerHP.Value < 100);
+        Run("fire on", "wait 3");
+        Assert.True(Enemies().Count < 4);
+        Assert.True(OilOnMap() > 0);
+    }
+
+    [Theory]
+    [InlineData(1)]
+    [InlineData(2)]
+    [InlineData(3)]
+    public void BossIntroAttacksDeathAndOutro(int n) {
+        var map = new[] { World.boss1Map, World.boss2Map, World.boss3Map }[n - 1];
+        var shows = World.bossShows[map];
+        StartGame();
+        Enter(map);
+        var director = Object.FindObjectOfType<StartShow>().director;
+        Assert.Same(shows[0], director.playableAsset);
+        Assert.DoesNotContain(Enemies(), e => e.cfg.isBoss); // hidden while the intro plays
+        Run("wait 2");
+        var boss = Enemies().Single(e => e.cfg.isBoss);
+        Assert.Equal(100, World.bossHp.prop.Value);
+        Assert.Contains("boss hp 100/100", Run("show"));
+        bool attacked = false;
+        for (int i = 0; i < 16 && !attacked; i++) {
+            Run("wait 0.5");
+            attacked = Player.playerHP.Value < 100 || Active<EnemyBullet>() > 0 || Active<Boss3Attack1bullet>() > 0 || Enemies().Count > 1;
+        }
+        Assert.True(attacked);
+        int exp = Player.cfgCtrl.playerExp.Value;
+        Run("fire on");
+        for (int i = 0; i < 30 && boss.hp.Value > 0; i++) Run("wait 0.5");
+        Run("fire off", "wait 1.2");
+        Assert.Equal(GameState.EndWin, World.gameStatus.gameState.Value);
+        Assert.Same(shows[1], director.playableAsset);
+        Run("wait 2.2");
+        Assert.Equal(GameState.InLevel, World.gameStatus.gameState.Value);
+        Assert.Equal(exp + 30, Player.cfgCtrl.playerExp.Value);
+        Assert.NotNull(Host.FindObject("ShotgunPickup"));
+    }
+
+    [Fact]
+    public void MoveStateFollowsPlayerDistance() {
+        StartGame();
+        var move = Enemies().Single().GetComponent<EnemyMove>();
+        var seen = new List<MoveState>();
+        move.stateStream.Subscribe(s => { if (seen.LastOrDefault() != s) seen.Add(s); });
+        Assert.Same(World.stopState, move.stateStream.Value); // 15 away: beyond the chase's 12
+        Run("move 1 0", "wait 1", "move 0 0", "wait 8");
+        Assert.Equal(new MoveState[] { World.stopState, World.knifeChase, World.knifeCircle }, seen.Take(3));
+    }
+
+    [Fact]
+    public void BossAttackIsAWeightedPick() {
+        StartGame();
+        Enter(World.boss1Map);
+        Run("wait 2");
+        var boss = Enemies().Single(e => e.cfg.isBoss);
+        var gun = boss.GetComponent<EnemyWeapon>();
+        var slam = boss.GetComponent<PlayableDirector>();
+        var cfg = (Boss1GunCfg)World.boss1Cfg.weaponCfg;
+        cfg.attack1weight = 1;
+        cfg.attack2weight = 0;
+        for (int i = 0; i < 5; i++) cfg.Fire(gun);
+        Run("wait 0.05");
+        Assert.Equal("Base Layer.attack", gun.anim.currentStateName);
+        Assert.Equal(PlayState.Paused, slam.state);
+        cfg.attack1weight = 0;
+        cfg.attack2weight = 1;
+        cfg.Fire(gun);
+        Assert.Equal(PlayState.Playing, slam.state);
+    }
+
+    [Fact]
+    public void SecondLethalHitDropsNothingMore() {
+        StartGame();
+        var enemy = Enemies().Single();
+        enemy.OnAttacked(100, Player.playerItem);
+        enemy.OnAttacked(100, Player.playerItem);
+        Assert.Equal(EnemyState.dead, enemy.state.Value);
+        Assert.Equal(3, OilOnMap());
+        Run("wait 0.5");
+        Assert.Equal(EnemyState.InPool, enemy.state.Value);
+        Assert.False(enemy.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void RestartReturnsEnemiesToThePool() {
+        StartGame();
+        var enemy = Enemies().Single();
+        Assert.NotNull(enemy.GetComponentInParent<MapManager>());
+        World.gameStatus.gameState.Value = GameState.Restart;
+        Assert.Equal(EnemyState.InPool, enemy.state.Value);
+        Assert.False(enemy.gameObject.activeSelf);
+        Assert.Null(enemy.GetComponentInParent<MapManager>());
+    }
+}
