@@ -49,7 +49,7 @@ public static class Host {
             case "move": SetStick(MoveX, MoveY, F(p[1]), F(p[2])); EngineLoop.Frame(); return "";
             case "aim": SetStick(FireX, FireY, F(p[1]), F(p[2])); EngineLoop.Frame(); return "";
             case "fire": CnInputManager.SetButton(FireButton, p[1] == "on"); EngineLoop.Frame(); return "";
-            case "jump": CnInputManager.SetButtonDown(SkillButton); EngineLoop.Frame(); return "";
+            case "jump": CnInputManager.SetButtonDown(SkillButton); Input.SetButtonDown(SkillButton); EngineLoop.Frame(); return "";
             case "e": CnInputManager.SetButtonDown(EButton); EngineLoop.Frame(); return "";
             case "esc": Input.SetKeyDown(KeyCode.Escape); EngineLoop.Frame(); return "";
             case "toggle": {
@@ -68,9 +68,12 @@ public static class Host {
         }
     }
 
+    /// <summary>The on-screen stick and the keyboard/gamepad axes of the same name move together.</summary>
     static void SetStick(string x, string y, float vx, float vy) {
         CnInputManager.SetAxis(x, vx);
         CnInputManager.SetAxis(y, vy);
+        Input.SetAxis(x, vx);
+        Input.SetAxis(y, vy);
     }
 
     /// <summary>The active object with that name (or, failing that, one whose name starts with it).</summary>

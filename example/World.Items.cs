@@ -15,6 +15,7 @@ public static partial class World {
     public static PetItemCfg petItem;
     public static PetCfg petCfg;
     public static DeadBombCfg deadBomb;
+    public static SuckBloodCfg suckBlood;
     public static RocketCfg rocket;
     public static NetCfg net;
     public static BoxAudioCfg boxAudio;
@@ -133,6 +134,8 @@ public static partial class World {
         ne.searchRadius = 2;
         net = Item<NetCfg>("Net", 8, Pickup<ItemOnMap>("NetItem"));
         net.netPrefab = Prefab(ne);
+        suckBlood = Item<SuckBloodCfg>("SuckBlood", 9, Pickup<ItemOnMap>("SuckBloodItem"));
+        suckBlood.ratio = 0.5f;
 
         secondWeapon.itemOnMapPrefab = Pickup<WeaponOnMap>("ShotgunPickup");
         secondWeapon.getSound = Clip("weapon get");
@@ -243,6 +246,7 @@ public static partial class World {
         PutPt(map, "DeadBombPt", 10.5f, 1.5f, deadBomb, 1);
         PutPt(map, "RocketPt", 12.5f, 1.5f, rocket, 1);
         PutPt(map, "NetPt", 14.5f, 1.5f, net, 1);
+        PutPt(map, "SuckBloodPt", 16.5f, 1.5f, suckBlood, 1);
 
         // Boxes along the top row.
         BoxOf<Box>("PriceBox", map.transform, 6.5f, 8.5f, priceBoxCfg);

@@ -407,7 +407,7 @@ public static partial class World {
         levelModel = Asset<LevelModel>("LevelModel");
         menuCover = MenuCover();
         var covers = DoorCfg("CutSceneDoor", CoverMap("FireBaseCover", MapType.FireBase), CoverMap("OnRoadCover", MapType.OnRoad), CoverMap("LiftCover", MapType.Lift));
-        var ch1 = new[] { DoorCfg("Door 1-1", FirstMap()), DoorCfg("Door 1-2", GeneratedMap()) };
+        var ch1 = new[] { DoorCfg("Door 1-1", FirstMap()), DoorCfg("Door 1-2", GeneratedMap()), DoorCfg("Door 1-3", RoadMap()) };
         var ch2 = new[] { DoorCfg("Door 2-1", SwarmMap()) }.Concat(BossMaps().Select(m => DoorCfg(m.name + " door", m))).ToArray();
         levelModel.chapterNum = new IntReactiveProperty();
         levelModel.travelBossCount = new IntReactiveProperty();
@@ -537,6 +537,18 @@ public static partial class World {
         FirstMapEnemies(map);
         FirstMapItems(map);
         FirstMapAds(map);
+        return Prefab(map);
+    }
+
+    /// <summary>A road ridden on the vehicle (MapCfg.playerMoveType OnMobile): ground under the born point, the exit at the end.</summary>
+    static MapManager RoadMap() {
+        var map = NewMap("Map 1-3", MapType.OnRoad, 30, 3, PlayerMoveType.OnMobile);
+        map.bornPt.localPosition = new Vector3(1.5f, 1f, 0);
+        var ground = Go("Ground", map.transform);
+        ground.layer = LayerMask.NameToLayer("Floor");
+        ground.transform.localPosition = new Vector3(15, 0.45f, 0);
+        Box(ground, 30, 0.5f);
+        ExitDoor(map, 28.5f, 1.5f);
         return Prefab(map);
     }
 

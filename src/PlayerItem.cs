@@ -15,10 +15,6 @@ public class PlayerItem : MonoBehaviour
     /// Enemy layers, for the dead bomb's blast.
     /// </summary>
     public ContactFilter2D enemyFilter;
-    /// <summary>
-    /// Share of the unscaled attack healed on every hit (life steal); 0 heals nothing.
-    /// </summary>
-    public float suckBloodRatio = 0;
     public int petNum;
     public Dictionary<int, ItemCfgAndNum> itemCountDic = new Dictionary<int, ItemCfgAndNum>();
 
@@ -185,12 +181,14 @@ public class PlayerItem : MonoBehaviour
     }
 
     /// <summary>
-    /// Heals suckBloodRatio of the attack, up to max HP.
+    /// With an owned SuckBloodCfg, heals its ratio x EffectRatio(count) of the attack, up to max HP.
     /// </summary>
     public void SuckBlood(float attack)
     {
-        if (suckBloodRatio <= 0 || player.playerHP.Value <= 0) return;
-        player.playerHP.Value = Mathf.Min(player.playerHP.Value + attack * suckBloodRatio, player.playerMaxHP.Value);
+        var entry = Find(typeof(SuckBloodCfg));
+        if (entry == null || player.playerHP.Value <= 0) return;
+        float heal = attack * ((SuckBloodCfg)entry.cfg).ratio * entry.cfg.EffectRatio(entry.num.Value);
+        player.playerHP.Value = Mathf.Min(player.playerHP.Value + heal, player.playerMaxHP.Value);
     }
 
     /// <summary>

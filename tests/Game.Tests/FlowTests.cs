@@ -67,7 +67,7 @@ public class FlowTests : GameTest {
             // Each level map is left through the door that ends it, as MapDoor with isCover does.
             GameManager.Instance.EnterDoor(null, Vector3.zero, World.DoorCfg("exit"));
             Run("wait 3");
-            if (i == 1) Assert.Equal(1, World.levelModel.chapterNum.Value);
+            if (i == 2) Assert.Equal(1, World.levelModel.chapterNum.Value);
         }
         Assert.Equal("End", SceneManager.ActiveSceneName);
         Assert.False(Host.FindObject("Return") != null);

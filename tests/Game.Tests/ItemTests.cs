@@ -124,6 +124,18 @@ public class ItemTests : GameTest {
     }
 
     [Fact]
+    public void LifeStealHealsRatioTimesCountOfTheUnscaledAttack() {
+        StartGame();
+        var enemy = Pack()[0];
+        Player.playerHP.Value = 50;
+        enemy.OnAttacked(10, Player.playerItem);
+        Assert.Equal(50, Player.playerHP.Value);
+        Player.playerItem.AddItem(World.suckBlood, 2);
+        enemy.OnAttacked(10, Player.playerItem);
+        Assert.Equal(50 + 10 * World.suckBlood.ratio * 2, Player.playerHP.Value);
+    }
+
+    [Fact]
     public void PetHitsOneNearbyEnemyForItsAttackEachInterval() {
         StartGame();
         var pack = Pack();

@@ -34,6 +34,28 @@ public class PlayerTests : GameTest {
     }
 
     [Fact]
+    public void EightDirectionSettingSnapsTheStickAndVehicleMapsRideTheMobileMotion() {
+        StartGame();
+        Run("move 1 0.3", "wait 0.1");
+        Assert.NotEqual(0, World.moveAxis.prop.Value.y);
+        Run("click pauseBtn", "click Setting", "toggle Dir8 on", "esc", "move 1 0.3", "wait 0.1");
+        Assert.Equal(0, World.moveAxis.prop.Value.y, 3);
+        Run("move 0 0");
+
+        // The road map (MapCfg.playerMoveType OnMobile) switches the player to PlayerOnMobileControl.
+        World.main.SwitchScene("Game", World.levelModel.levels[0].MapDoors[2].maps[0]);
+        Run("wait 1");
+        var mobile = Player.GetComponent<PlayerOnMobileControl>();
+        Assert.True(mobile.enabled);
+        Assert.False(Player.GetComponent<PlayerOnFootControl>().enabled);
+        float x = Player.transform.position.x;
+        Run("move 1 0", "wait 0.5");
+        Assert.InRange(Player.transform.position.x - x, 0.8f * 0.5f * mobile.maxSpeed, 1.2f * 0.5f * mobile.maxSpeed);
+        Run("jump", "wait 0.1");
+        Assert.True(mobile.GetRigidbody2D().velocity.y > 0);
+    }
+
+    [Fact]
     public void ShootEnemyDown() {
         StartGame();
         var enemy = Target();
@@ -118,5 +140,6 @@ public class PlayerTests : GameTest {
         Assert.Equal(150, Player.playerMaxHP.Value);
         Assert.Equal(6f, Player.m_MoveSpeed);
         Assert.True(Player.cfgCtrl.fullLevel.Value);
+        Assert.Contains("LvText=\"Max\"", Run("show"));
     }
 }
