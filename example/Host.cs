@@ -63,6 +63,7 @@ public static class Host {
                 s.value = F(p[2]); EngineLoop.Frame(); return "";
             }
             case "goto": return Goto(string.Join(" ", p.Skip(1)));
+            case "drag": return Drag(p[1], p[2]);
             case "show": return Show();
             default: return "unknown command " + p[0] + "\n";
         }
@@ -93,6 +94,18 @@ public static class Host {
         var b = Find<Button>(name);
         if (b == null) return "no button " + name + "\n";
         b.onClick.Invoke();
+        EngineLoop.Frame();
+        return "";
+    }
+
+    /// <summary>The EventSystem's part of a drag: begin on FROM, drop on TO.</summary>
+    static string Drag(string from, string to) {
+        var a = FindObject(from);
+        var b = FindObject(to);
+        if (a == null || b == null) return "no object " + (a == null ? from : to) + "\n";
+        var data = new UnityEngine.EventSystems.PointerEventData { pointerDrag = a };
+        foreach (var h in a.GetComponents<UnityEngine.EventSystems.IBeginDragHandler>()) h.OnBeginDrag(data);
+        foreach (var h in b.GetComponents<UnityEngine.EventSystems.IDropHandler>()) h.OnDrop(data);
         EngineLoop.Frame();
         return "";
     }

@@ -210,8 +210,7 @@ public static partial class World {
         s.noiseSettings.PositionNoise = new NoiseSettings.TransformNoiseParams[1];
         s.noiseSettings.PositionNoise[0].X = new NoiseSettings.NoiseParams { Amplitude = 1, Frequency = 2 };
         s.noiseSettings.PositionNoise[0].Y = new NoiseSettings.NoiseParams { Amplitude = 1, Frequency = 2 };
-        s.RunTimeNoise = Asset<NoiseSettings>(name + " runtime");
-        s.RunTimeNoise.PositionNoise = new NoiseSettings.TransformNoiseParams[1];
+        s.RunTimeNoise = shakeNoise;
         return s;
     }
 

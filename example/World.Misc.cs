@@ -134,8 +134,8 @@ public static partial class World {
         var reward = Asset<AdsBoxReward>("AdsBoxReward");
         reward.localPlayer = localPlayer;
         box.rewardInterface = reward;
-        box.nameKey = "AdsBox";
-        box.desKey = "AdsBox_desc";
+        box.nameKey = "AdBox";
+        box.desKey = "AdBox_desc";
         box.itemDes = itemDes;
         return adsBoxPrefab = Prefab(box);
     }

@@ -61,6 +61,7 @@ public static partial class World {
         ui.endLose = LoseScreen(go.transform);
         ui.packageCanvas = Canvas("PackageCanvas", go.transform, false);
         ui.abilityPanel = AbilityPanel(ui.packageCanvas.transform);
+        DragSlots(ui.packageCanvas.transform);
         Btn("PackageBack", ui.packageCanvas.transform, ui.OnBack);
         ui.gunBookCanvas = GunBookCanvas(ui, go.transform);
         ui.enemyBookCanvas = EnemyBookCanvas(ui, go.transform);
@@ -228,6 +229,23 @@ public static partial class World {
         return note;
     }
 
+    /// <summary>Item slots the player rearranges by drag and drop; two bag items start outside them.</summary>
+    static void DragSlots(Transform parent) {
+        var from = Asset<DropSlotValue>("dragFromSlot");
+        var item = Asset<ItemOnUIValue>("dragItemOnUI");
+        for (int i = 1; i <= 2; i++) {
+            var slot = Go("Slot" + i, parent).AddComponent<DropSlot>();
+            slot.dragFromSlot = from;
+            slot.dragItemOnUI = item;
+            var ui = Go("BagItem" + i, parent).AddComponent<ItemOnUI>();
+            ui.pic = ui.gameObject.AddComponent<Image>();
+            ui.button = ui.gameObject.AddComponent<Button>();
+            var drag = ui.gameObject.AddComponent<ItemDrag>();
+            drag.dragFromSlot = from;
+            drag.dragItemOnUI = item;
+        }
+    }
+
     static AbillityPanel AbilityPanel(Transform parent) {
         var panel = Go("AbilityPanel", parent).AddComponent<AbillityPanel>();
         Label("AbilityTitle", panel.transform, "Ability");
@@ -353,7 +371,8 @@ public static partial class World {
     static string ShowUI() {
         if (gameUI == null) return "";
         if (gameUI.packageCanvas.activeInHierarchy)
-            return "abilities: " + string.Join(", ", gameUI.abilityPanel.items.Select(i => i.nameTxt.text + (i.iconGray.enabled ? " (gray)" : " Lv " + i.lvTxt.text)));
+            return "abilities: " + string.Join(", ", gameUI.abilityPanel.items.Select(i => i.nameTxt.text + (i.iconGray.enabled ? " (gray)" : " Lv " + i.lvTxt.text)))
+                + " | slots: " + string.Join(", ", gameUI.packageCanvas.GetComponentsInChildren<DropSlot>().Select(d => d.name + "=" + string.Join("+", d.GetComponentsInChildren<ItemOnUI>().Select(i => i.name))));
         if (!gameUI.infoCanvas.activeInHierarchy) return "";
         var icon = gameUI.bulletCountUI.gameObject.activeInHierarchy ? gameUI.bulletCountUI.weaponIcon.sprite?.name : "none";
         var slots = gameUI.weaponScroll.GetComponentsInChildren<WeaponOnUI>().Where(w => w.cfg != null)

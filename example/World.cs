@@ -39,6 +39,8 @@ public static partial class World {
     public static AudioMixer mixer;
     public static WeaponCfg defaultWeapon, secondWeapon;
     public static BulletCfg bulletCfg;
+    /// <summary>The shake camera's noise profile, which CameraShakeValue scales at run time.</summary>
+    public static NoiseSettings shakeNoise;
     public static readonly List<ItemCfg> items = new List<ItemCfg>();
     public static readonly List<WeaponCfg> weapons = new List<WeaponCfg>();
     public static ItemTextEffect itemTextPrefab;
@@ -206,6 +208,8 @@ public static partial class World {
         i18n.enFont = Asset<TMP_FontAsset>("en font");
         i18n.zhFont = Asset<TMP_FontAsset>("zh font");
         mixer = new AudioMixer { name = "Mixer" };
+        shakeNoise = Asset<NoiseSettings>("ShakeNoise");
+        shakeNoise.PositionNoise = new NoiseSettings.TransformNoiseParams[1];
 
         var hurt = Go("HurtText");
         hurtTextPrefab = hurt.AddComponent<HurtText>();
@@ -311,8 +315,7 @@ public static partial class World {
         sw.mainVcam.gameObject.AddComponent<PixelDensityVCamera>();
         sw.ShakeVcam = Go("ShakeVCam", vcams.transform).AddComponent<CinemachineVirtualCamera>();
         var perlin = sw.ShakeVcam.gameObject.AddComponent<CinemachineBasicMultiChannelPerlin>();
-        perlin.m_NoiseProfile = Asset<NoiseSettings>("ShakeNoise");
-        perlin.m_NoiseProfile.PositionNoise = new NoiseSettings.TransformNoiseParams[1];
+        perlin.m_NoiseProfile = shakeNoise;
         sw.ShakeVcam.gameObject.SetActive(false);
     }
 

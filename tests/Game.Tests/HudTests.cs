@@ -1,3 +1,4 @@
+using UniRx;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -113,6 +114,25 @@ public class HudTests : GameTest {
     }
 
     // Rule: the exp bar fills from the previous level's threshold to the next.
+    [Fact]
+    public void DragAndDropSwapsSlotItemsAndProgressBarFollowsUntilNegative() {
+        StartGame();
+        var bar = new GameObject("Bar").AddComponent<ProgressBar>();
+        bar.foregroundImage = bar.gameObject.AddComponent<UnityEngine.UI.Image>();
+        var value = new ReactiveProperty<float>(0.5f);
+        bar.Init(value);
+        Run("wait 0.2");
+        Assert.Equal(0.5f, bar.foregroundImage.fillAmount, 3);
+        value.Value = -1;
+        value.Value = 0.9f;
+        Run("wait 0.2");
+        Assert.Equal(0.5f, bar.foregroundImage.fillAmount, 3);
+
+        Run("click abilityBtn", "drag BagItem1 Slot1", "drag BagItem2 Slot2", "drag BagItem2 Slot1");
+        Assert.Equal("Slot1", Host.FindObject("BagItem2").transform.parent.name);
+        Assert.Equal("Slot2", Host.FindObject("BagItem1").transform.parent.name);
+    }
+
     [Fact]
     public void ExpBarIsTheFractionFromThePreviousThreshold() {
         StartGame();
