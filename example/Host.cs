@@ -110,7 +110,7 @@ public static class Host {
         return "";
     }
 
-    /// <summary>Steers the move stick toward the object until the player stands on it (or 20 s pass).</summary>
+    /// <summary>Steers the move stick toward the object until the player stands on it, it goes (hidden or destroyed) or 20 s pass.</summary>
     static string Goto(string name) {
         var target = FindObject(name);
         var player = MainPlayer.Instance;
@@ -120,7 +120,7 @@ public static class Host {
         while (Time.unscaledTime - start < 20f) {
             Vector3 d = target.transform.position - player.transform.position;
             d.z = 0;
-            if (d.magnitude < 0.3f || !target.activeInHierarchy) break;
+            if (target == null || d.magnitude < 0.3f || !target.activeInHierarchy) break;
             var dir = d.magnitude > 1 ? d.normalized : d;
             SetStick(MoveX, MoveY, dir.x, dir.y);
             EngineLoop.Frame();

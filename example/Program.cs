@@ -17,6 +17,8 @@ public static class Program {
             if (line == "quit") break;
             Console.Write(Host.Run(line));
         }
+        // Quitting destroys the scene's objects (OnDisable, OnDestroy), as Unity does on quit.
+        EngineLoop.Reset();
         return 0;
     }
 }

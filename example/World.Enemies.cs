@@ -1,16 +1,14 @@
 // The host's enemies: a gun enemy and a knife enemy (cfgs, prefabs, move states, bullet), the target
 // enemy on the first map, the swarm map (EnemySpawn on GridInformation cells) and one boss map for
-// each boss with its intro/outro timelines, arena corners and HP bar.
+// each boss with its intro/outro timelines and arena corners; and the fight's `show` line.
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using Cinemachine;
-using TMPro;
 using UniRx;
 using UnityEngine;
 using UnityEngine.Playables;
 using UnityEngine.Tilemaps;
-using UnityEngine.UI;
 
 public static partial class World {
     /// <summary>Every enemy type (the enemy book lists them).</summary>
@@ -18,13 +16,11 @@ public static partial class World {
     public static EnemyCfg gunEnemy, knifeEnemy, boss1Cfg, boss2Cfg, boss3Cfg;
     public static EnemyBulletCfg enemyBulletCfg;
     public static EnemyBullet enemyBulletPrefab;
-    public static ChaseMoveState gunChase, knifeChase;
-    public static CircleMoveState gunCircle, knifeCircle;
+    public static ChaseMoveState knifeChase;
+    public static CircleMoveState knifeCircle;
     public static StopMoveState stopState;
     public static PositionValue bossPos, arenaTopLeft, arenaBottomRight;
     public static MapManager swarmMap, boss1Map, boss2Map, boss3Map;
-    /// <summary>Each boss map's intro and outro timelines, by boss map prefab.</summary>
-    public static readonly Dictionary<MapManager, PlayableAsset[]> bossShows = new Dictionary<MapManager, PlayableAsset[]>();
 
     static PlayableAsset lastShow;
     static float lastShowTime;
@@ -37,18 +33,17 @@ public static partial class World {
 
     static partial void BuildEnemyAssets() {
         enemyCfgs.Clear();
-        bossShows.Clear();
         bossMaxHp = Asset<FloatValue>("bossMaxHp"); // declared by the UI part (its BossHpUI reads it)
         bossPos = Asset<PositionValue>("bossPos");
         arenaTopLeft = Asset<PositionValue>("arenaTopLeft");
         arenaBottomRight = Asset<PositionValue>("arenaBottomRight");
         lastShow = null;
         startShow.prop.Subscribe(t => { lastShow = t; lastShowTime = Time.time; });
-        if (!showLines.Contains(ShowBoss)) showLines.Add(ShowBoss);
+        showLines.Add(ShowFight);
 
         var move = MoveCfg("EnemyMoveCfg", 1.5f, 3, true);
-        gunChase = Chase("GunChase", 3, 12);
-        gunCircle = Circle("GunCircle", 3);
+        var gunChase = Chase("GunChase", 3, 12);
+        var gunCircle = Circle("GunCircle", 3);
         knifeChase = Chase("KnifeChase", 1, 12);
         knifeCircle = Circle("KnifeCircle", 1);
         stopState = Asset<StopMoveState>("Stop");
@@ -84,14 +79,24 @@ public static partial class World {
         BossAssets();
     }
 
-    static string ShowBoss() {
+    /// <summary>The fight as a player sees it: the player's jump/hit/dead state and level-up effect, the
+    /// bullets and bombs in flight, and the timeline that plays.</summary>
+    static string ShowFight() {
         var parts = new List<string>();
-        bool bossOn = EngineLoop.AllObjects.Any(g => g.activeInHierarchy && g.GetComponent<EnemyController>() != null && g.GetComponent<EnemyController>().cfg.isBoss);
-        if (bossOn && bossHp.prop.Value > 0)
-            parts.Add("boss hp " + Mathf.CeilToInt(bossHp.prop.Value) + "/" + Mathf.CeilToInt(bossMaxHp.prop.Value));
+        var mp = MainPlayer.Instance;
+        if (mp != null && mp.gameObject.activeInHierarchy) {
+            var state = mp.transform.Find("Body").GetComponent<Animator>().currentStateName.Replace("Base Layer.", "");
+            if (state != "Idle") parts.Add("player " + state);
+            if (mp.transform.Find("Body/LevelUp/LevelUpEffect").gameObject.activeSelf) parts.Add("level up");
+        }
+        int Count<T>() where T : Component => EngineLoop.AllObjects.Count(g => g.activeInHierarchy && g.GetComponent<T>() != null);
+        int n;
+        if ((n = Count<PlayerBulletBase>()) > 0) parts.Add("player bullets " + n);
+        if ((n = Count<EnemyBullet>()) > 0) parts.Add("enemy bullets " + n);
+        if ((n = Count<Boss3Attack1bullet>()) > 0) parts.Add("bombs " + n);
         if (lastShow != null && Time.time - lastShowTime < lastShow.duration)
             parts.Add("timeline " + lastShow.name);
-        return string.Join(" | ", parts);
+        return parts.Count == 0 ? "" : "fight: " + string.Join(" | ", parts);
     }
 
     static EnemyMoveCfg MoveCfg(string name, float speed, int updateFrame, bool stopWhenHit) {
@@ -346,11 +351,6 @@ public static partial class World {
             br.transform.localPosition = new Vector3(15, 1, 0);
         }
         ExitDoor(map, 14.5f, 10.5f);
-        var prefab = Prefab(map);
-        var p = boss.prefab;
-        bossShows[prefab] = p is BossControl b1 ? new[] { b1.bossStartShow, b1.bossEndShow }
-            : p is Boss2Control b2 ? new[] { b2.bossStartShow, b2.bossEndShow }
-            : new[] { ((Boss3Control)p).bossStartShow, ((Boss3Control)p).bossEndShow };
-        return prefab;
+        return Prefab(map);
     }
 }

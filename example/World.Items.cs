@@ -89,24 +89,19 @@ public static partial class World {
         food = Item<FoodCfg>("Food", 3, Pickup<ItemOnMap>("Food"));
         food.amount = 20;
         keyItem = Item<KeyItemCfg>("Key", 4, Pickup<ItemOnMap>("Key"));
-        keyItem.amount = 1;
 
         var petGo = Go("Pet");
         petGo.AddComponent<SpriteRenderer>().sprite = Blank("pet");
         var pet = petGo.AddComponent<Pet>();
         pet.filter2D = Filter("Enemy");
-        pet.searchRadius = 3;
         petCfg = Asset<PetCfg>("PetCfg");
         petCfg.petPrefab = Prefab(pet);
-        petCfg.attack = 5;
-        petCfg.attackInterval = 1;
         petItem = Item<PetItemCfg>("Pet", 5, Pickup<ItemOnMap>("PetEgg"), ItemType.Pet);
         petItem.petCfg = petCfg;
-        petItem.amount = 1;
 
         deadBomb = Item<DeadBombCfg>("DeadBomb", 6, Pickup<ItemOnMap>("DeadBomb"));
         deadBomb.radius = 2.5f;
-        deadBomb.damage = 10;
+        deadBomb.damage = 3;   // told apart from the 5 of a shot, a rocket or a net
 
         var rgo = Go("Rocket");
         rgo.layer = LayerMask.NameToLayer("PlayerBullet");
@@ -144,14 +139,24 @@ public static partial class World {
     }
 
     static string ShowPickups() {
-        var list = EngineLoop.AllObjects.Where(g => g.activeInHierarchy).Select(g => g.GetComponent<ItemOnMap>()).Where(p => p != null)
+        var active = EngineLoop.AllObjects.Where(g => g.activeInHierarchy).ToList();
+        var list = active.Select(g => g.GetComponent<ItemOnMap>()).Where(p => p != null)
             .Select(p => p.name.Replace("(Clone)", "") + " x" + p.num + " at " + Pos(p.transform.position)).ToList();
-        int pets = EngineLoop.AllObjects.Count(g => g.activeInHierarchy && g.GetComponent<Pet>() != null);
+        int pets = active.Count(g => g.GetComponent<Pet>() != null);
         if (pets > 0) list.Add("pets " + pets);
+        // Owned items at work: rockets in flight, nets cast, a box's empty effect.
+        list.AddRange(active.Where(g => g.GetComponent<RocketEffect>() != null && g.GetComponent<RocketEffect>().SpObj.activeSelf)
+            .Select(g => "rocket at " + Pos(g.transform.position)));
+        list.AddRange(active.Where(g => g.GetComponent<NetEffect>() != null).Select(g => "net at " + Pos(g.transform.position)));
+        list.AddRange(active.Where(g => g.GetComponent<TimerEffect>() != null).Select(g => "empty effect at " + Pos(g.transform.position)));
+        // The eaten item's icon flying to the HUD, and the last pickup sound.
+        list.AddRange(active.Select(g => g.GetComponent<AbillityImg>()).Where(a => a != null).Select(a => "icon flying " + a.icon.sprite.name));
+        var sound = mainPlayer != null ? mainPlayer.player.playerItem.audioSource.lastPlayed : null;
+        if (sound != null) list.Add("pickup sound " + sound.name);
         return list.Count == 0 ? "" : "pickups: " + string.Join(", ", list);
     }
 
-    static string Pos(Vector3 v) => string.Format(System.Globalization.CultureInfo.InvariantCulture, "({0:0.#}, {1:0.#})", v.x, v.y);
+    static string Pos(Vector3 v) => string.Format(System.Globalization.CultureInfo.InvariantCulture, "({0:0.##}, {1:0.##})", v.x, v.y);
 
     static T BoxOf<T>(string name, Transform parent, float x, float y, BoxCfg cfg) where T : Box {
         var go = Go(name, parent);
@@ -220,11 +225,19 @@ public static partial class World {
     }
 
     static string ShowBoxes() {
-        var boxes = EngineLoop.AllObjects.Where(g => g.activeInHierarchy).Select(g => g.GetComponent<Box>()).Where(b => b != null)
-            .Select(b => b.name.Replace("(Clone)", "") + (b.gameObject.layer == LayerMask.NameToLayer("MoveItem") ? " open" : " closed")
-                + (b.GetComponent<BoxExplode>() != null ? " hp " + b.GetComponent<BoxExplode>().hp : ""));
-        var objs = EngineLoop.AllObjects.Where(g => g.activeInHierarchy).Select(g => g.GetComponent<ObjExplode>()).Where(o => o != null)
-            .Select(o => o.name.Replace("(Clone)", "") + " hp " + o.hp + " at " + Pos(o.transform.position));
+        var active = EngineLoop.AllObjects.Where(g => g.activeInHierarchy).ToList();
+        var boxes = active.Select(g => g.GetComponent<Box>()).Where(b => b != null).Select(b => {
+            var anim = b.GetComponent<BoxAnim>();
+            var shop = b as ShopBox;
+            var explode = b.GetComponent<BoxExplode>();
+            return b.name.Replace("(Clone)", "") + " at " + Pos(b.transform.position)
+                + (b.gameObject.layer == LayerMask.NameToLayer("MoveItem") ? " layer MoveItem" : " layer Key")
+                + (anim != null ? " sprite " + anim.srenderer.sprite.name : "")
+                + (shop != null && shop.itemShow.sprite != null ? " shows " + shop.itemShow.sprite.name : "")
+                + (explode != null && explode.enabled ? " hp " + explode.hp : "");
+        });
+        var objs = active.Select(g => g.GetComponent<ObjExplode>()).Where(o => o != null)
+            .Select(o => o.name.Replace("(Clone)", "") + " at " + Pos(o.transform.position) + " hp " + o.hp);
         var all = boxes.Concat(objs).ToList();
         return all.Count == 0 ? "" : "boxes: " + string.Join(", ", all);
     }

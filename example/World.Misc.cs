@@ -42,7 +42,6 @@ public static partial class World {
     static MapManager GeneratedMap() {
         var map = NewMap("Map 1-2", MapType.Outside, 0, 0);
         var t = map.transform;
-        map.bornPt.localPosition = new Vector3(20.5f, 20.5f, 0);
         var gen = map.gameObject.AddComponent<LevelGenerator>();
         gen.width = 40;
         gen.height = 40;
@@ -99,7 +98,9 @@ public static partial class World {
         if (map == null || map.levelGenerator == null) return "";
         var st = map.transform.Find("StaticObjs");
         int Named(string n) => st.Cast<Transform>().Count(c => c.name.StartsWith(n, StringComparison.Ordinal));
-        return "generated: seed " + map.levelGenerator.mapSetting.seed + " born " + P(map.bornPt.position) + " houses " + Named("House") + " trees " + Named("Tree") + " blocks " + Named("Block")
+        string Cell(Vector3 p) => "(" + Mathf.FloorToInt(p.x) + ", " + Mathf.FloorToInt(p.y) + ")";
+        return "generated: seed " + map.levelGenerator.mapSetting.seed + " born " + P(map.bornPt.position) + " at cell " + Cell(map.bornPt.localPosition)
+            + " exit at cell " + Cell(st.Find("Exit(Clone)").localPosition) + " houses " + Named("House") + " trees " + Named("Tree") + " blocks " + Named("Block")
             + " | boxes " + st.GetComponentsInChildren<global::Box>().Count(b => !(b is AdsBox))
             + " enemies " + map.GetComponentsInChildren<EnemyController>().Length
             + " objects " + st.GetComponentsInChildren<ObjExplode>().Length;
@@ -168,6 +169,8 @@ public static partial class World {
     }
 
     static partial void MainExtras(Transform root) {
+        // The shake camera is sized like the main one, so switching to it keeps the view.
+        root.Find("VCams/ShakeVCam").gameObject.AddComponent<PixelDensityVCamera>();
         var ads = Go("Ads", root);
         adsManager = ads.AddComponent<AdsManager>();
         adsYomob = Go("AdsYomob", ads.transform).AddComponent<AdsYomob>();
@@ -194,10 +197,8 @@ public static partial class World {
         if (gm != null && gm.mapDispatch.current != null) lines.Add(GeneratedInfo(gm.mapDispatch.current));
         if (adsManager != null) {
             var box = EngineLoop.AllObjects.Select(g => g.GetComponent<AdsBox>()).FirstOrDefault(b => b != null && b.gameObject.activeInHierarchy);
-            var drops = EngineLoop.AllObjects.Where(g => g.activeInHierarchy && g.GetComponent<WeaponOnMap>() != null).Select(g => g.name + " at " + P(g.transform.position));
             lines.Add("ads:" + (box != null ? " ad box at " + P(box.transform.position) + " |" : "")
-                + " diamonds " + diamonds.prop.Value + " rotate again " + rotateAgain.rotateCount.Value
-                + (drops.Any() ? " | weapons on map: " + string.Join(", ", drops) : ""));
+                + " diamonds " + diamonds.prop.Value + " rotate again " + rotateAgain.rotateCount.Value);
         }
         if (netManager != null && netManager.isNetworkActive) {
             var np = EngineLoop.AllObjects.Select(g => g.GetComponent<WeaponManagerNet>()).FirstOrDefault(n => n != null);
@@ -226,7 +227,7 @@ public static partial class World {
             var body = mainPlayer != null ? mainPlayer.transform.Find("Body").GetComponent<AudioSource>() : null;
             lines.Add(string.Format(CultureInfo.InvariantCulture, "sound: bgm {0} vol {1:0.##} | sfx {2} | player {3} | mixer music {4} sfx {5}",
                 bgm.clip != null ? bgm.clip.name : "none", bgm.volume, sm != null && sm.audioSource.lastPlayed != null ? sm.audioSource.lastPlayed.name : "none",
-                body != null && body.clip != null ? body.clip.name : "none", music, sfx));
+                body != null && body.lastPlayed != null ? body.lastPlayed.name : "none", music, sfx));
         }
         var w = EngineLoop.AllObjects.Where(g => g.transform.parent != null && (g.transform.parent.name == "Widgets" || g.transform.parent.name == "PlayerWidgets")).ToList();
         if (w.Count > 0)

@@ -59,10 +59,11 @@ public static partial class World {
 
     public static string EnemyHp(EnemyController e) => Mathf.CeilToInt(e.hp.Value).ToString();
 
-    /// <summary>Painted tile counts of a map's tilemaps.</summary>
+    /// <summary>Painted tile counts of a map's shown tilemaps, and the rooms it has revealed (MapDoorNormal).</summary>
     public static string MapInfo(MapManager map) {
-        var maps = map.GetComponentsInChildren<Tilemap>(true);
-        return maps.Length == 0 ? "" : " (" + string.Join(", ", maps.Select(t => t.name + " " + t.GetUsedPositions().Count())) + ")";
+        var maps = map.GetComponentsInChildren<Tilemap>();
+        var rooms = map.GetComponentsInChildren<MapManager>().Where(m => m != map).Select(m => " + " + m.name);
+        return (maps.Length == 0 ? "" : " (" + string.Join(", ", maps.Select(t => t.name + " " + t.GetUsedPositions().Count())) + ")") + string.Concat(rooms);
     }
 
     public static GameObject Go(string name, Transform parent = null) {
@@ -140,7 +141,6 @@ public static partial class World {
     /// <summary>Builds the Main scene and registers the other scenes' builders.</summary>
     public static void BuildMain() {
         showLines.Clear();
-        coverMaps.Clear();
         items.Clear();
         weapons.Clear();
         SceneManager.RegisterBuilder("Menu", BuildMenu);
@@ -505,10 +505,8 @@ public static partial class World {
         cut.levelText = Text<TextMeshPro>("LevelText", cut.transform);
         cut.durationTime = 2;
         cut.hasAd = true;
-        coverMaps.Add(cut);
         return Prefab(map);
     }
-    static readonly List<CutSceneManager> coverMaps = new List<CutSceneManager>();
 
     /// <summary>The first map: a MapDoor to a sub-map with a PreDoor back, a Lift, a MapDoorNormal and the exit.</summary>
     static MapManager FirstMap() {

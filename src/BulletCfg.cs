@@ -15,7 +15,6 @@ public class BulletCfg : ScriptableObject
     public float vanishTime = 2f;
     public AnimEffect hitWallEffectPrefab;
     public AnimEffect hitEnemyEffectPrefab;
-    public AudioClip hitEnemySound;
 
     private ObjectPooler<AnimEffect> hitWallPool;
     private ObjectPooler<AnimEffect> hitEnemyPool;
@@ -36,10 +35,6 @@ public class BulletCfg : ScriptableObject
             hitEnemyPool = new ObjectPooler<AnimEffect>(hitEnemyEffectPrefab);
         }
         ShowEffect(hitEnemyPool, contact.point);
-        if (hitEnemySound != null && SoundManager.Instance != null)
-        {
-            SoundManager.Instance.PlayAudioClip(hitEnemySound);
-        }
     }
 
     private void ShowEffect(ObjectPooler<AnimEffect> pool, Vector3 pos)

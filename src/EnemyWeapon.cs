@@ -26,8 +26,6 @@ public class EnemyWeapon : MonoBehaviour
 
     void Awake()
     {
-        if (anim == null) anim = GetComponentInChildren<Animator>();
-        if (aSource == null) aSource = GetComponent<AudioSource>();
         attackId = Animator.StringToHash("attack");
     }
 
@@ -40,22 +38,14 @@ public class EnemyWeapon : MonoBehaviour
         controller = acontroller;
         cfg = acfg;
         move = GetComponent<EnemyMove>();
-        if (weapon != null && weapon != transform)
-        {
-            weapon.gameObject.SetActive(true);
-        }
+        weapon.gameObject.SetActive(true);
         cfg.Init(this);
-        // A cfg without a Fire of its own (the knife) attacks through the "attack" animation,
-        // whose AnimRealAttack event lands the hit.
-        attackByAnim = cfg.GetType().GetMethod("Fire").DeclaringType == typeof(EnemyWeaponCfg);
+        // The knife attacks through the "attack" animation, whose AnimRealAttack event lands the hit.
+        attackByAnim = cfg is EnemyKnifeCfg;
 
-        if (attackLoop != null)
-        {
-            attackLoop.Clear();
-        }
         attackLoop = new CompositeDisposable();
         attackLoop.AddTo(controller.disposables);
-        Observable.IntervalFrame(Mathf.Max(cfg.focusIntervalFrame, 1))
+        Observable.IntervalFrame(cfg.focusIntervalFrame)
             .Where(_ => CanAttack())
             .Subscribe(_ => Focus())
             .AddTo(attackLoop);
@@ -70,25 +60,22 @@ public class EnemyWeapon : MonoBehaviour
         return cfg.gameStatus.gameState.Value == GameState.InLevel
             && controller.state.Value == EnemyState.active
             && controller.hp.Value > 0
-            && move != null && move.targetPos != null;
+            && move.targetPos != null;
     }
 
     /// <summary>
-    /// Turns the pivot (or the fire point when there is none) so its right axis faces the target.
+    /// Turns the pivot so its right axis faces the target.
     /// </summary>
     void Focus()
     {
-        var pivot = weapon != null ? weapon : firePoint;
-        if (pivot == null) return;
-        Vector3 dir = move.targetPos.Value - pivot.position;
-        if (dir.x == 0 && dir.y == 0) return;
-        pivot.rotation = Quaternion.Euler(0, 0, Mathf.Atan2(dir.y, dir.x) * Mathf.Rad2Deg);
+        Vector3 dir = move.targetPos.Value - weapon.position;
+        weapon.rotation = Quaternion.Euler(0, 0, Mathf.Atan2(dir.y, dir.x) * Mathf.Rad2Deg);
     }
 
     void Attack()
     {
         Focus();
-        if (attackByAnim && anim != null)
+        if (attackByAnim)
         {
             anim.SetTrigger(attackId);
         }
@@ -100,7 +87,7 @@ public class EnemyWeapon : MonoBehaviour
     /// </summary>
     public void AnimRealAttack()
     {
-        if (cfg != null && controller != null && controller.hp.Value > 0 && move != null && move.targetPos != null)
+        if (controller.hp.Value > 0)
         {
             cfg.RealAttack(this, move.targetPos.Value);
         }
@@ -111,13 +98,7 @@ public class EnemyWeapon : MonoBehaviour
     /// </summary>
     public void HideWeapon()
     {
-        if (attackLoop != null)
-        {
-            attackLoop.Clear();
-        }
-        if (weapon != null && weapon != transform)
-        {
-            weapon.gameObject.SetActive(false);
-        }
+        attackLoop.Clear();
+        weapon.gameObject.SetActive(false);
     }
 }

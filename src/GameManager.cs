@@ -15,12 +15,6 @@ public class GameManager : MonoBehaviour {
 
     void Awake() {
         Instance = this;
-        if (mapDispatch == null) {
-            mapDispatch = GetComponent<MapDispatch>();
-        }
-        if (mapDispatch == null) {
-            mapDispatch = gameObject.AddComponent<MapDispatch>();
-        }
     }
 
     void Start() {
@@ -50,6 +44,8 @@ public class GameManager : MonoBehaviour {
     public void StartWith(MapManager map) {
         mapDispatch.Reset();
         mapDispatch.EnterMap(map, map.bornPt.position);
+        // A boss map's AfterEnter pauses the game for its intro, which then starts play itself.
+        bool paused = gameStatus.gameState.Value == GameState.Pause;
 
         if (gameUI != null && MainPlayer.Instance != null) {
             gameUI.Init(MainPlayer.Instance.player);
@@ -62,12 +58,12 @@ public class GameManager : MonoBehaviour {
             }
         }
 
-        // MainManager sets PostLoading right after this returns, so play starts a frame later,
-        // unless something else (a door, a restart) has changed the state meanwhile.
+        // MainManager sets PostLoading right after this returns, so play starts a frame later (or the
+        // intro's pause comes back), unless something else (a door, a restart) has changed the state.
         Observable.TimerFrame(1)
             .Subscribe(_ => {
                 if (gameStatus.gameState.Value == GameState.PostLoading) {
-                    gameStatus.gameState.Value = GameState.InLevel;
+                    gameStatus.gameState.Value = paused ? GameState.Pause : GameState.InLevel;
                 }
             })
             .AddTo(this);

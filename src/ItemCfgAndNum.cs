@@ -8,10 +8,6 @@ public class ItemCfgAndNum
     public ItemCfg cfg;
     public IntReactiveProperty num = new IntReactiveProperty();
 
-    public ItemCfgAndNum()
-    {
-    }
-
     public ItemCfgAndNum(ItemCfg cfg, int num)
     {
         this.cfg = cfg;

@@ -12,8 +12,8 @@ public class LevelUpTrigger : MonoBehaviour
         var config = GetComponentInParent<PlayerControl>();
         // Pairs each level with the previous value so only a rise fires; the subscription is not
         // tied to this object's life.
-        config.cfgCtrl.playerLevel
-            .CombineLatest(config.cfgCtrl.playerLevel.Skip(1), (a, b) => a - b)
+        config.cfgCtrl.playerLevel.Skip(1)
+            .CombineLatest(config.cfgCtrl.playerLevel, (a, b) => a - b)
             .Where(n => n > 0)
             .Subscribe(l => 
             {

@@ -22,10 +22,6 @@ public class NetCfg : ItemCfg
 
     public void Launch(Vector3 position, PlayerItem playerItem)
     {
-        if (netPrefab == null)
-        {
-            return;
-        }
         if (netPool == null)
         {
             netPool = new ObjectPooler<NetEffect>(netPrefab);

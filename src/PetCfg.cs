@@ -17,10 +17,6 @@ public class PetCfg : ScriptableObject
 
     public void PutPet(PlayerControl player)
     {
-        if (petPrefab == null)
-        {
-            return;
-        }
         var pet = Instantiate(petPrefab, player.transform);
         pet.transform.localPosition = Random.insideUnitCircle * followRadius;
         pet.Init(this);

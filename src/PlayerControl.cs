@@ -34,27 +34,11 @@ public class PlayerControl : MonoBehaviour, IHitable
 
     void Awake()
     {
-        if (cfgCtrl == null) cfgCtrl = GetComponent<PlayerConfigControl>();
-        if (playerItem == null) playerItem = GetComponent<PlayerItem>();
-        if (weaponManager == null) weaponManager = GetComponent<WeaponManager>();
         motion = onFootMotion;
-        if (onMobileMotion != null && onMobileMotion != onFootMotion)
-        {
-            onMobileMotion.enabled = false;
-        }
-        position.Value = transform.position;
+        onMobileMotion.enabled = false;
         transform.ObserveEveryValueChanged(t => t.position)
             .Subscribe(p => position.Value = p)
             .AddTo(this);
-    }
-
-    void Start()
-    {
-        // MainManager switches the motion of every listed player before a map loads.
-        if (MainManager.Instance != null && !MainManager.Instance.players.Contains(this))
-        {
-            MainManager.Instance.players.Add(this);
-        }
     }
 
     /// <summary>
@@ -74,7 +58,7 @@ public class PlayerControl : MonoBehaviour, IHitable
         playerHP.Value = playerMaxHP.Value;
         dead = false;
         motion.Init(this);
-        if (playerGrp != null && !playerGrp.props.Contains(position))
+        if (!playerGrp.props.Contains(position))
         {
             playerGrp.props.Add(position);
         }
@@ -93,11 +77,6 @@ public class PlayerControl : MonoBehaviour, IHitable
     public void ChangeTo(PlayerMoveType type)
     {
         var next = type == PlayerMoveType.OnMobile ? onMobileMotion : onFootMotion;
-        if (next == null)
-        {
-            Debug.LogWarning("PlayerControl has no motion for " + type);
-            return;
-        }
         if (next == motion) return;
         motion.enabled = false;
         next.enabled = true;
@@ -120,10 +99,7 @@ public class PlayerControl : MonoBehaviour, IHitable
         {
             dead = true;
             motion.OnDead();
-            if (playerGrp != null)
-            {
-                playerGrp.props.Remove(position);
-            }
+            playerGrp.props.Remove(position);
             gameStatus.gameState.Value = GameState.EndLose;
         }
         else
@@ -149,19 +125,6 @@ public class PlayerControl : MonoBehaviour, IHitable
         if (mobile != null && playerConfigValue != null && gameStatus.gameState.Value == GameState.InLevel)
         {
             mobile.InLevelUpdate();
-        }
-    }
-
-    void OnDestroy()
-    {
-        disposables.Clear();
-        if (playerGrp != null)
-        {
-            playerGrp.props.Remove(position);
-        }
-        if (MainManager.Instance != null)
-        {
-            MainManager.Instance.players.Remove(this);
         }
     }
 }

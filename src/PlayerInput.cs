@@ -43,7 +43,7 @@ public class PlayerInput : MonoBehaviour
         }
         playerFireAxis.prop.Value = new Vector2(CnInputManager.GetAxis(fireHorizontal), CnInputManager.GetAxis(fireVertical));
         firePress.prop.Value = CnInputManager.GetButton(fireButton);
-        playerEButton.prop.Value = CnInputManager.GetButton(eButton) || CnInputManager.GetButtonDown(eButton);
+        playerEButton.prop.Value = CnInputManager.GetButtonDown(eButton);
         if (CnInputManager.GetButtonDown(skillButton))
         {
             // Unit never changes, so the signal is forced.

@@ -22,12 +22,6 @@ public class PlayerItem : MonoBehaviour
     private float nextRocketTime, nextNetTime;
     private Transform launchPt;
 
-    void Awake()
-    {
-        if (player == null) player = GetComponent<PlayerControl>();
-        if (audioSource == null) audioSource = GetComponent<AudioSource>();
-    }
-
     void Start()
     {
         // Owned rockets and nets launch by themselves while the living player is in a level.

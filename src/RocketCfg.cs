@@ -23,10 +23,6 @@ public class RocketCfg : ItemCfg
 
     public void Launch(Transform firePt, PlayerItem playerItem)
     {
-        if (rocketPrefab == null)
-        {
-            return;
-        }
         if (rocketPool == null)
         {
             rocketPool = new ObjectPooler<RocketEffect>(rocketPrefab);

@@ -49,8 +49,7 @@ public class Shooter : MonoBehaviour
         var manager = player.weaponManager;
         UpdateAim(manager._FireAxis.Value);
         var w = manager.weapon.Value;
-        if (w == null || !manager._FirePress.Value || player.playerHP.Value <= 0
-            || gameStatus.gameState.Value != GameState.InLevel)
+        if (w == null || !manager._FirePress.Value || gameStatus.gameState.Value != GameState.InLevel)
         {
             return;
         }
@@ -86,9 +85,8 @@ public class Shooter : MonoBehaviour
         float bestDistance = float.MaxValue;
         for (int i = 0; i < count; i++)
         {
-            if (hit2Ds[i].rigidbody == null) continue;
             var enemy = hit2Ds[i].rigidbody.GetComponent<EnemyController>();
-            if (enemy == null || enemy.state.Value != EnemyState.active || enemy.hp.Value <= 0) continue;
+            if (enemy.state.Value != EnemyState.active || enemy.hp.Value <= 0) continue;
             float d = (enemy.transform.position - firePoint.position).sqrMagnitude;
             if (d < bestDistance)
             {
@@ -106,11 +104,6 @@ public class Shooter : MonoBehaviour
     void Fire(Weapon w)
     {
         var prefab = w.cfg.bulletPrefab;
-        if (prefab == null)
-        {
-            Debug.LogWarning("no bulletPrefab on " + w.cfg.name);
-            return;
-        }
         ActorPooler<PlayerBulletBase> pool;
         if (!pools.TryGetValue(prefab, out pool))
         {
@@ -118,14 +111,11 @@ public class Shooter : MonoBehaviour
             pools.Add(prefab, pool);
         }
         float ratio = w.cfg.EffectRatio(w.num.Value);
-        int num = Mathf.Max(w.cfg.numPerFire, 1);
+        int num = w.cfg.numPerFire;
         for (int i = 0; i < num; i++)
         {
             var bullet = pool.Rent();
-            if (w.cfg.bulletCfg != null)
-            {
-                bullet.cfg = w.cfg.bulletCfg;
-            }
+            bullet.cfg = w.cfg.bulletCfg;
             bullet.Init(player.playerItem).Take(1).Subscribe(_ => pool.Return(bullet));
             bullet.Fly(firePoint, (i - (num - 1) / 2f) * fanAngle, player.playerItem, ratio);
         }

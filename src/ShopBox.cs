@@ -18,7 +18,8 @@ public class ShopBox : Box
     protected override void OnSuccessOpenBox()
     {
         base.OnSuccessOpenBox();
-        // The icon is cleared so the opened shop box looks empty.
+        // The icon and count are cleared so the opened shop box looks empty.
         itemShow.sprite = null;
+        numText.text = string.Empty;
     }
 }

@@ -39,7 +39,7 @@ public class WeaponScroll : MonoBehaviour
         {
             if (i >= items.Count)
             {
-                items.Add(Instantiate(itemPrefab, content != null ? content : transform));
+                items.Add(Instantiate(itemPrefab, content));
                 shown.Add(null);
             }
             items[i].gameObject.SetActive(true);

@@ -1,6 +1,6 @@
 // Stand-in for Cinemachine 2.x: CinemachineVirtualCamera (Follow, m_Lens.OrthographicSize,
 // GetCinemachineComponent), CinemachineBasicMultiChannelPerlin (m_NoiseProfile) and NoiseSettings
-// (PositionNoise[i].X/Y/Z.Amplitude/Frequency, fields assignable in place). Plain records of state:
+// (PositionNoise[i].X/Y.Amplitude/Frequency, fields assignable in place). Plain records of state:
 // no camera is driven, followed, blended or shaken.
 using System;
 using UnityEngine;
@@ -54,7 +54,6 @@ namespace Cinemachine
         {
             public NoiseParams X;
             public NoiseParams Y;
-            public NoiseParams Z;
         }
 
         public TransformNoiseParams[] PositionNoise = new TransformNoiseParams[0];

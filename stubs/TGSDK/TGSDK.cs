@@ -7,10 +7,7 @@ namespace Together
 {
     public enum TGPayingUser
     {
-        TGNonPayingUser,
         TGSmallPaymentUser,
-        TGMediumPaymentUser,
-        TGBigPaymentUser,
     }
 
     public class TGSDK

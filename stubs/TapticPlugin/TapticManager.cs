@@ -4,8 +4,6 @@ namespace TapticPlugin
     public enum ImpactFeedback
     {
         Light,
-        Medium,
-        Heavy,
     }
 
     public static class TapticManager

@@ -12,16 +12,10 @@ namespace UniRx
         readonly List<IDisposable> items = new List<IDisposable>();
         bool disposed;
 
-        public bool IsDisposed { get { return disposed; } }
         public int Count { get { return items.Count; } }
         public bool IsReadOnly { get { return false; } }
 
         public CompositeDisposable() { }
-
-        public CompositeDisposable(params IDisposable[] disposables)
-        {
-            items.AddRange(disposables);
-        }
 
         public void Add(IDisposable item)
         {

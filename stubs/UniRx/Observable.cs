@@ -129,15 +129,5 @@ namespace UniRx
         {
             return source.Subscribe(System.Reactive.Observer.Create<T>(onNext, onError, () => { }));
         }
-
-        public static IDisposable Subscribe<T>(this IObservable<T> source, Action<T> onNext, Action onCompleted, bool unused = false)
-        {
-            return source.Subscribe(System.Reactive.Observer.Create<T>(onNext, Rethrow, onCompleted));
-        }
-
-        public static IDisposable Subscribe<T>(this IObservable<T> source, Action<T> onNext, Action<Exception> onError, Action onCompleted, bool unused = false)
-        {
-            return source.Subscribe(System.Reactive.Observer.Create<T>(onNext, onError, onCompleted));
-        }
     }
 }

@@ -1,7 +1,7 @@
 // Stand-in for UniRx's Unity-specific factories and operators: frame streams (EveryUpdate, EveryFixedUpdate,
 // IntervalFrame, TimerFrame, ThrottleFirstFrame, ObserveEveryValueChanged), coroutines as streams (FromCoroutine,
 // SelectMany of a coroutine) and AsyncOperation.ToObservable. Frames are EngineLoop frames (RxLoop).
-// Does not do publishEveryYield, FrameCountType other than Update, or CancellationToken coroutines.
+// Does not do publishEveryYield, FrameCountType, or CancellationToken coroutines.
 using System;
 using System.Collections;
 using UnityEngine;
@@ -9,13 +9,6 @@ using Rx = System.Reactive.Linq.Observable;
 
 namespace UniRx
 {
-    public enum FrameCountType
-    {
-        Update,
-        FixedUpdate,
-        EndOfFrame,
-    }
-
     public static partial class Observable
     {
         /// <summary>Emits 0,1,2,... once per frame.</summary>

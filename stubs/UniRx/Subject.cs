@@ -11,8 +11,6 @@ namespace UniRx
         bool stopped;
         Exception error;
 
-        public bool HasObservers { get { return observers.Count > 0; } }
-
         public void OnNext(T value)
         {
             if (stopped) return;

@@ -14,8 +14,6 @@ namespace UniRx
         public override bool Equals(object obj) { return obj is Unit; }
         public override int GetHashCode() { return 0; }
         public override string ToString() { return "()"; }
-        public static bool operator ==(Unit a, Unit b) { return true; }
-        public static bool operator !=(Unit a, Unit b) { return false; }
     }
 
     /// <summary>A pair of values (UniRx's struct tuple).</summary>
@@ -39,11 +37,5 @@ namespace UniRx
         public override bool Equals(object obj) { return obj is Tuple<T1, T2> t && Equals(t); }
         public override int GetHashCode() { return HashCode.Combine(Item1, Item2); }
         public override string ToString() { return "(" + Item1 + ", " + Item2 + ")"; }
-    }
-
-    /// <summary>Factory for UniRx.Tuple. Files that import both System and UniRx must write UniRx.Tuple.Create.</summary>
-    public static class Tuple
-    {
-        public static Tuple<T1, T2> Create<T1, T2>(T1 item1, T2 item2) { return new Tuple<T1, T2>(item1, item2); }
     }
 }

@@ -15,12 +15,19 @@ public class AdsTests : GameTest {
     }
 
     [Fact]
-    public void TheAdBoxDropsAWeaponAndTheAdDoorTakesTheNextLevelOnce() {
+    public void AdButtonsRewardTheAdBoxDropsAWeaponAndTheAdDoorTakesTheNextLevelOnce() {
+        Run("wait 4", "click AdsRotate", "click AdsDiamond");
+        Assert.Equal(1, World.rotateAgain.rotateCount.Value);
+        Assert.Equal(30, World.diamonds.prop.Value);
+        Assert.DoesNotContain("AdsRotate", Host.Show().Split('\n').Single(l => l.StartsWith("buttons:")));
+        // The TestAds debug button shows the end ad, whose reward the rotate button still takes.
+        Run("click ShowAd1");
+        Assert.Equal(2, World.rotateAgain.rotateCount.Value);
         StartGame();
         Run("fire on", "wait 3", "fire off", "goto AdsBox", "e", "wait 0.2");
         Assert.DoesNotContain("PistolPickup", Host.Show());
         Run("wait 0.5");
-        Assert.Contains("PistolPickup(Clone) at", Host.Show());
+        Assert.Contains("PistolPickup x1", Host.Show());
         Run("goto AdDoor", "e", "wait 6");
         Assert.Equal(1, World.levelModel.travelBossCount.Value);
         Assert.Single(log.ToString().Split('\n'), l => l.StartsWith("[analytics] LevelComplete"));
@@ -39,16 +46,6 @@ public class AdsTests : GameTest {
         var s = log.ToString();
         Assert.Contains("[analytics] LevelFail level_name=0_1", s);
         Assert.Matches(@"\[analytics\] GameOver level_name=0_1 Lv=\d+ Wp_101=1", s);
-    }
-
-    [Fact]
-    public void MenuAdButtonsGrantTheirRewards() {
-        Run("wait 4", "click AdsRotate", "click AdsDiamond");
-        Assert.Equal(1, World.rotateAgain.rotateCount.Value);
-        Assert.Equal(30, World.diamonds.prop.Value);
-        Assert.DoesNotContain("AdsRotate", Host.Show().Split('\n').Single(l => l.StartsWith("buttons:")));
-        Run("click LoadAds", "click ShowAd2");
-        Assert.Equal(1, World.rotateAgain.rotateCount.Value);
     }
 
     [Fact]

@@ -30,6 +30,7 @@ public class BoxTests : GameTest {
         Assert.Contains("ShopNum=\"3\"", Run("show"));
         Run("e", "wait 0.3");
         Assert.Equal(25, Player.playerMoney.Value);
+        Assert.DoesNotContain("ShopNum", Run("show"));
         Assert.Null(Host.Find<ShopBox>("ShopBox").itemShow.sprite);
 
         Run("goto RandomBox", "e", "wait 0.3");

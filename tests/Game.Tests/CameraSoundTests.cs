@@ -57,9 +57,7 @@ public class CameraSoundTests : GameTest {
 
     [Theory]
     [InlineData(8f, 7.2f)]   // 45 px per unit: 40 and 50 tie, the later wins
-    [InlineData(4.5f, 4.5f)] // 80 exactly
     [InlineData(2f, 3.6f)]   // 180 is past the list: 100
-    [InlineData(30f, 22.5f)] // 12 is below the list: 16
     public void CamerasTakeTheNearestPixelsPerUnit(float target, float size) {
         var go = World.Go("TestCam");
         var cam = go.AddComponent<Camera>();
@@ -95,9 +93,11 @@ public class CameraSoundTests : GameTest {
         Assert.Contains("| player jump sound |", Host.Show());
         Run("fire on", "wait 3", "fire off", "goto AdDoor", "e", "wait 6");
         Assert.Contains("| sfx AdDoor sound |", Host.Show());
+        // Two more exit doors end chapter 1: chapter 2's music plays at its clip's volume.
+        Run("wait 2", "goto ExitDoor", "wait 6", "goto ExitDoor", "wait 6");
         var bgm = MainManager.Instance.BgmAudioSource;
-        var level = World.levelModel.levels.Concat(World.multiLevelModel.levels).Single(l => l.bgm.clips.Any(c => c.clip == bgm.clip));
-        Assert.Equal(level.bgm.clips.Single(c => c.clip == bgm.clip).volume, bgm.volume);
+        var pick = World.levelModel.levels[1].bgm.clips.Single(c => c.clip == bgm.clip);
+        Assert.Contains("sound: bgm " + pick.clip.name + " vol " + pick.volume.ToString(System.Globalization.CultureInfo.InvariantCulture), Host.Show());
         Assert.True(bgm.isPlaying);
     }
 

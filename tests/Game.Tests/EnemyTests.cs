@@ -10,8 +10,6 @@ public class EnemyTests : GameTest {
     static List<EnemyController> Enemies() =>
         EngineLoop.AllObjects.Where(g => g.activeInHierarchy).Select(g => g.GetComponent<EnemyController>()).Where(e => e != null).ToList();
 
-    static int Active<T>() where T : Component => EngineLoop.AllObjects.Count(g => g.activeInHierarchy && g.GetComponent<T>() != null);
-
     static int OilOnMap() => EngineLoop.AllObjects.Count(g => g.activeInHierarchy && g.GetComponent<GoldOnMap>() != null && g.name.StartsWith("Oil"));
 
     /// <summary>Loads a map into the Game scene as the level flow does.</summary>
@@ -41,29 +39,27 @@ public class EnemyTests : GameTest {
     [InlineData(2)]
     [InlineData(3)]
     public void BossIntroAttacksDeathAndOutro(int n) {
-        var map = new[] { World.boss1Map, World.boss2Map, World.boss3Map }[n - 1];
-        var shows = World.bossShows[map];
         StartGame();
-        Enter(map);
-        var director = Object.FindObjectOfType<StartShow>().director;
-        Assert.Same(shows[0], director.playableAsset);
-        Assert.DoesNotContain(Enemies(), e => e.cfg.isBoss); // hidden while the intro plays
+        Enter(new[] { World.boss1Map, World.boss2Map, World.boss3Map }[n - 1]);
+        var show = Run("show");
+        Assert.Contains("state: Pause", show);
+        Assert.Contains("timeline Boss" + n + " Intro", show);
+        Assert.DoesNotContain("enemies:", show); // hidden while the intro plays
         Run("wait 2");
         var boss = Enemies().Single(e => e.cfg.isBoss);
-        Assert.Equal(100, World.bossHp.prop.Value);
-        Assert.Contains("boss hp 100/100", Run("show"));
+        Assert.Contains("BossHpText=\"100/100\"", Run("show"));
         bool attacked = false;
         for (int i = 0; i < 16 && !attacked; i++) {
-            Run("wait 0.5");
-            attacked = Player.playerHP.Value < 100 || Active<EnemyBullet>() > 0 || Active<Boss3Attack1bullet>() > 0 || Enemies().Count > 1;
+            show = Run("wait 0.5", "show");
+            attacked = Player.playerHP.Value < 100 || show.Contains("enemy bullets") || show.Contains("bombs") || Enemies().Count > 1;
         }
         Assert.True(attacked);
         int exp = Player.cfgCtrl.playerExp.Value;
         Run("fire on");
         for (int i = 0; i < 30 && boss.hp.Value > 0; i++) Run("wait 0.5");
-        Run("fire off", "wait 1.2");
-        Assert.Equal(GameState.EndWin, World.gameStatus.gameState.Value);
-        Assert.Same(shows[1], director.playableAsset);
+        show = Run("fire off", "wait 1.2", "show");
+        Assert.Contains("state: EndWin", show);
+        Assert.Contains("timeline Boss" + n + " Outro", show);
         Run("wait 2.2");
         Assert.Equal(GameState.InLevel, World.gameStatus.gameState.Value);
         Assert.Equal(exp + 30, Player.cfgCtrl.playerExp.Value);

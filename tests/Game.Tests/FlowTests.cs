@@ -36,42 +36,34 @@ public class FlowTests : GameTest {
     }
 
     [Fact]
-    public void DoorsEnterSubMapsGoBackAndLeaveTheLevelThroughTheCutscene() {
+    public void DoorsEnterSubMapsGoBackAndTheLiftLeavesTheLevelThroughTheCutscene() {
         StartGame();
-        var dispatch = GameManager.Instance.mapDispatch;
         Run("goto SubDoor", "e", "wait 0.5");
-        Assert.Equal("SubMap(Clone)", dispatch.current.name);
+        Assert.Contains("map: SubMap(Clone)", Host.Show());
         Run("goto BackDoor", "wait 0.5");
-        Assert.Equal("Map 1-1(Clone)", dispatch.current.name);
+        Assert.Contains("map: Map 1-1(Clone)", Host.Show());
         Run("goto NormalDoor", "wait 0.2");
-        Assert.True(Host.FindObject("NearRoom") != null);
-        Run("goto ExitDoor", "wait 1");
+        Assert.Contains("+ NearRoom(Clone)", Host.Show());
+        Run("goto Lift");
+        Assert.Equal(GameState.Pause, World.gameStatus.gameState.Value);
+        Run("wait 3");
         Assert.Contains("LevelText=\"1 - 2\"", Host.Show());
         Assert.Equal(1, World.levelModel.travelBossCount.Value);
         Assert.Equal(1, DataStore.Instance.travelTime);
         Run("wait 3");
-        Assert.Equal("Map 1-2(Clone)", GameManager.Instance.mapDispatch.current.name);
-    }
-
-    [Fact]
-    public void TheLiftWalksThePlayerInAndChangesLevel() {
-        StartGame();
-        Run("goto Lift", "wait 3");
-        Assert.Equal(1, World.levelModel.travelBossCount.Value);
+        Assert.Contains("map: Map 1-2(Clone)", Host.Show());
     }
 
     [Fact]
     public void PassingEveryLevelDoorEndsTheGameAndReturnBringsBackTheMenu() {
         StartGame();
-        for (int i = 0; i < 20 && SceneManager.ActiveSceneName == "Game"; i++) {
-            // Each level map is left through the door that ends it, as MapDoor with isCover does.
-            GameManager.Instance.EnterDoor(null, Vector3.zero, World.DoorCfg("exit"));
-            Run("wait 3");
+        for (int i = 0; i < 7; i++) {
+            Run("goto ExitDoor", i < 6 ? "wait 4" : "wait 1");
             if (i == 2) Assert.Equal(1, World.levelModel.chapterNum.Value);
         }
         Assert.Equal("End", SceneManager.ActiveSceneName);
-        Assert.False(Host.FindObject("Return") != null);
-        Run("wait 3.5");
+        Assert.DoesNotContain("Return", Host.Show());
+        Run("wait 3");
         Run("click Return", "wait 1");
         Assert.Equal("Menu", SceneManager.ActiveSceneName);
         Assert.Equal(0, World.levelModel.chapterNum.Value);

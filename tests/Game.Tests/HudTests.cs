@@ -71,10 +71,8 @@ public class HudTests : GameTest {
         Run("click GunBookBack", "click enemyBookBtn");
         var first = World.enemyCfgs[0];
         Assert.Contains("EnemyLeftName=\"" + first.nameKey.__() + "\"", Run("show"));
-        if (World.enemyCfgs.Count > 2) {
-            Run("click EnemyBookRight", "wait 0.1");
-            Assert.Contains("EnemyLeftName=\"" + World.enemyCfgs[2].nameKey.__() + "\"", Run("show"));
-        }
+        Run("click EnemyBookRight", "wait 0.1");
+        Assert.Contains("EnemyLeftName=\"" + World.enemyCfgs[2].nameKey.__() + "\"", Run("show"));
         Run("click EnemyBookBack", "click abbyBookBtn", "slide LvSlider 2");
         show = Run("show");
         Assert.Contains("AbbyLv=\"0\"", show);
@@ -85,7 +83,7 @@ public class HudTests : GameTest {
         Run("click abilityBtn");
         show = Run("show");
         Assert.Contains(owned.nameKey.__() + " Lv 2", show);
-        if (World.itemDic.cfgs.Length > 1) Assert.Contains(World.itemDic.cfgs[1].nameKey.__() + " (gray)", show);
+        Assert.Contains(World.itemDic.cfgs[1].nameKey.__() + " (gray)", show);
     }
 
     [Fact]
@@ -113,7 +111,6 @@ public class HudTests : GameTest {
         Assert.False(Open("EndLoseCanvas"));
     }
 
-    // Rule: the exp bar fills from the previous level's threshold to the next.
     [Fact]
     public void DragAndDropSwapsSlotItemsAndProgressBarFollowsUntilNegative() {
         StartGame();
@@ -133,6 +130,7 @@ public class HudTests : GameTest {
         Assert.Equal("Slot2", Host.FindObject("BagItem1").transform.parent.name);
     }
 
+    // Rule: the exp bar fills from the previous level's threshold to the next.
     [Fact]
     public void ExpBarIsTheFractionFromThePreviousThreshold() {
         StartGame();

@@ -16,11 +16,13 @@ public class ItemTests : GameTest {
         Run("fire on", "wait 4", "fire off");
         Assert.Empty(Enemies());
         Assert.Equal(3, Pickups("Oil").Length);
-        World.eatItem.prop.Value = null;
         Run("goto Oil", "wait 0.2");
+        Assert.Empty(Pickups("Oil"));
         Assert.True(Player.cfgCtrl.playerExp.Value > 0 || Player.cfgCtrl.playerLevel.Value > 0);
-        Assert.Equal(World.oil, World.eatItem.prop.Value);
-        Assert.Contains("ItemTextEffect(Clone)=\"", Run("show"));
+        var shown = Run("show");
+        Assert.Contains("ItemTextEffect(Clone)=\"10\"", shown);
+        Assert.Contains("icon flying Oil", shown);
+        Assert.Contains("pickup sound Oil get", shown);
 
         Player.playerHP.Value = 30;
         Run("goto Gold", "goto Food");
@@ -49,12 +51,14 @@ public class ItemTests : GameTest {
     [Fact]
     public void PetRocketAndNetHurtTheBackRoomPack() {
         StartGame();
-        Run("goto PetEgg", "goto RocketItem", "goto NetItem", "goto SubDoor", "e", "wait 0.5");
+        Run("goto PetEgg", "goto RocketItem", "goto NetItem", "goto SubDoor", "e", "wait 0.1");
         Assert.Contains("SubMap", Run("show"));
         Assert.Single(EngineLoop.AllObjects, g => g.activeInHierarchy && g.GetComponent<Pet>() != null);
         var pack = Enemies();
         Assert.Equal(3, pack.Length);
-        Run("wait 1.5");
+        var seen = string.Concat(Enumerable.Range(0, 25).Select(_ => Run("wait 0.1", "show")));
+        Assert.Contains("rocket at", seen);
+        Assert.Contains("net at", seen);
         Assert.All(pack, e => Assert.True(e.hp.Value < World.gunEnemy.hp));
     }
 
@@ -101,7 +105,7 @@ public class ItemTests : GameTest {
         far.transform.position = pack[0].transform.position + new Vector3(World.deadBomb.radius + 1, 0, 0);
         Run("wait 0.05");
         pack[0].OnAttacked(1000, Player.playerItem);
-        Assert.Equal(World.gunEnemy.hp - 10 * 2, pack[1].hp.Value);
+        Assert.Equal(World.gunEnemy.hp - World.deadBomb.damage * 2, pack[1].hp.Value);
         Assert.Equal(World.gunEnemy.hp, far.hp.Value);
     }
 

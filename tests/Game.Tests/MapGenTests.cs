@@ -26,7 +26,11 @@ public class MapGenTests : GameTest {
         Assert.Equal("Map 1-2(Clone)", map.name);
         var show = Host.Show();
         Assert.Matches(@"map: Map 1-2\(Clone\) \(grassFloor \d+, sandFloor \d+, uponGrass \d+, Walls \d+\)", show);
-        Assert.Matches(@"generated: seed 7 born \(.+\) houses 2 trees \d+ blocks \d+ \| boxes [12] enemies [23] objects [12]", show);
+        // The player stands on the born point, on a start corner, and the exit takes another corner.
+        var m = System.Text.RegularExpressions.Regex.Match(show, @"generated: seed 7 born \(.+\) at cell (\((?:5|33), (?:5|33)\)) exit at cell (\((?:5|33), (?:5|33)\)) houses 2 trees \d+ blocks \d+ \| boxes [12] enemies [23] objects [12]");
+        Assert.True(m.Success, show);
+        Assert.NotEqual(m.Groups[1].Value, m.Groups[2].Value);
+        Assert.Equal(map.bornPt.position, Player.transform.position);
         Assert.True(map.IsFloor(map.bornPt.position));
         Assert.True(map.IsWall(map.transform.position + new Vector3(-0.5f, -0.5f, 0)));
     }

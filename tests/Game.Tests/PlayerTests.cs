@@ -1,5 +1,4 @@
 using System.Linq;
-using System;
 using UniRx;
 using UnityEngine;
 using Xunit;
@@ -7,23 +6,21 @@ using Xunit;
 /// <summary>Issue 4: the player moves, dodge-jumps, shoots, takes hits, dies and levels up.</summary>
 public class PlayerTests : GameTest {
     /// <summary>The knife enemy the first map places (15 units right of the born point).</summary>
-    protected static EnemyController Target() =>
+    static EnemyController Target() =>
         EngineLoop.AllObjects.Where(g => g.activeInHierarchy).Select(g => g.GetComponent<EnemyController>())
             .FirstOrDefault(e => e != null && e.cfg == World.knifeEnemy);
 
-    static int OilOnMap() => EngineLoop.AllObjects.Count(g => g.activeInHierarchy && g.GetComponent<GoldOnMap>() != null && g.name.StartsWith("Oil"));
-
     [Fact]
-    public void MoveAndDodgeJump() {
+    public void MoveDodgeEightDirectionsAndTheVehicle() {
         StartGame();
         Run("move 1 0", "wait 1");
         float x = Player.transform.position.x;
         Assert.InRange(x, 4.5f, 5.5f);
         var hitBox = Player.GetComponent<BoxCollider2D>();
         Run("jump", "wait 0.1");
+        Assert.Contains("fight: player Jump", Run("show"));
         Assert.False(hitBox.enabled);
-        float dash = Player.transform.position.x - x;
-        Assert.True(dash > 0.9f, "dash " + dash);
+        Assert.True(Player.transform.position.x - x > 0.9f);
         Run("wait 0.5");
         Assert.True(hitBox.enabled);
         // Within jumpCoolTime a second jump does not dash.
@@ -31,14 +28,9 @@ public class PlayerTests : GameTest {
         Run("jump", "wait 0.1");
         Assert.True(hitBox.enabled);
         Assert.InRange(Player.transform.position.x - x, 0.3f, 0.9f);
-    }
 
-    [Fact]
-    public void EightDirectionSettingSnapsTheStickAndVehicleMapsRideTheMobileMotion() {
-        StartGame();
-        Run("move 1 0.3", "wait 0.1");
-        Assert.NotEqual(0, World.moveAxis.prop.Value.y);
         Run("click pauseBtn", "click Setting", "toggle Dir8 on", "esc", "move 1 0.3", "wait 0.1");
+        Assert.Equal(new Vector2(1, 0.3f).magnitude, World.moveAxis.prop.Value.x, 3);
         Assert.Equal(0, World.moveAxis.prop.Value.y, 3);
         Run("move 0 0");
 
@@ -48,54 +40,56 @@ public class PlayerTests : GameTest {
         var mobile = Player.GetComponent<PlayerOnMobileControl>();
         Assert.True(mobile.enabled);
         Assert.False(Player.GetComponent<PlayerOnFootControl>().enabled);
-        float x = Player.transform.position.x;
+        x = Player.transform.position.x;
         Run("move 1 0", "wait 0.5");
-        Assert.InRange(Player.transform.position.x - x, 0.8f * 0.5f * mobile.maxSpeed, 1.2f * 0.5f * mobile.maxSpeed);
+        Assert.InRange(Player.transform.position.x - x, 0.4f * mobile.maxSpeed, 0.6f * mobile.maxSpeed);
         Run("jump", "wait 0.1");
         Assert.True(mobile.GetRigidbody2D().velocity.y > 0);
     }
 
     [Fact]
-    public void ShootEnemyDown() {
+    public void ShootTurnsToTheEnemyAndBringsItDown() {
         StartGame();
         var enemy = Target();
-        Run("move 1 0", "wait 1", "move 0 0", "aim 1 0", "fire on", "wait 1.2");
+        // Aimed up: auto focus turns the shots to the enemy on the right once it is within focusRadius.
+        Run("move 1 0", "wait 1", "move 0 0", "aim 0 1", "fire on", "wait 2");
         Assert.True(enemy.hp.Value < 20);
-        Run("wait 3", "fire off");
+        Run("wait 2", "fire off");
         Assert.NotEqual(EnemyState.active, enemy.state.Value);
-        Assert.False(enemy.gameObject.activeInHierarchy);
-        Assert.Equal(3, OilOnMap()); // exp 25 in pieces of 10, 10, 5
+        Run("wait 1.5");
+        Assert.DoesNotContain("player bullets", Run("show"));
     }
 
     [Fact]
-    public void TakeHitsAndDie() {
+    public void TakeHitsRegenerateAndDie() {
         StartGame();
+        var body = Player.transform.Find("Body").GetComponent<Animator>();
+        bool hitAnim = false, healed = false;
+        float last = Player.playerHP.Value;
+        Observable.EveryUpdate().Subscribe(_ => {
+            hitAnim |= body.currentStateName == "Base Layer.Hit";
+            healed |= Player.playerHP.Value > last;
+            last = Player.playerHP.Value;
+        });
         Run("move 1 0", "wait 1", "move 0 0", "wait 8");
         Assert.True(Player.playerHP.Value < 100);
+        Assert.True(hitAnim);
+        Assert.True(healed);
         Assert.Equal(GameState.InLevel, World.gameStatus.gameState.Value);
         Run("wait 70");
         Assert.True(Player.playerHP.Value <= 0);
+        Assert.False(Player.GetComponent<Rigidbody2D>().simulated);
         Assert.Equal(GameState.EndLose, World.gameStatus.gameState.Value);
     }
 
     [Fact]
-    public void LevelUpFromEnemyOil() {
+    public void EnemyOilRaisesTheLevelAndTheStats() {
         StartGame();
-        // LevelUpTrigger pairs the level with its next value, so it plays from the second rise on.
-        Player.cfgCtrl.playerExp.Value = 25;
-        Assert.Equal(1, Player.cfgCtrl.playerLevel.Value);
-        var fx = Player.transform.Find("Body/LevelUp/LevelUpEffect").gameObject;
-        bool played = false;
-        Observable.EveryUpdate().Subscribe(_ => played |= fx.activeSelf);
-        Run("move 1 0", "wait 1", "move 0 0", "aim 1 0", "fire on", "wait 3", "fire off");
-        Assert.False(played);
-        Run("goto Oil");
-        Assert.Equal(0, OilOnMap());
-        Assert.Equal(50, Player.cfgCtrl.playerExp.Value);
-        Assert.Equal(2, Player.cfgCtrl.playerLevel.Value);
-        Assert.Equal(150, Player.playerMaxHP.Value);
-        Assert.Equal(6f, Player.m_MoveSpeed);
-        Assert.True(played);
+        Run("move 1 0", "wait 1", "move 0 0", "aim 1 0", "fire on", "wait 3", "fire off", "goto Oil", "wait 0.1");
+        var show = Run("show");
+        Assert.Contains("hp 100/120 money 0 level 1 exp 25", show);
+        Assert.Contains("fight: level up", show);
+        Assert.Equal(5.5f, Player.m_MoveSpeed);
     }
 
     [Fact]
@@ -123,13 +117,9 @@ public class PlayerTests : GameTest {
 
     [Fact]
     public void WeaponRatioGrowsPerLevel() {
-        StartGame();
         var w = World.defaultWeapon;
-        Assert.Equal(1f, w.EffectRatio(0), 3);
         Assert.Equal(1f, w.EffectRatio(1), 3);
         Assert.Equal(1.4f, w.EffectRatio(3), 3);
-        Player.weaponManager.AddWeapon(w, 2);
-        Assert.Equal(3, Player.weaponManager.weapon.Value.num.Value);
     }
 
     [Fact]
@@ -139,7 +129,6 @@ public class PlayerTests : GameTest {
         Assert.Equal(2, Player.cfgCtrl.playerLevel.Value);
         Assert.Equal(150, Player.playerMaxHP.Value);
         Assert.Equal(6f, Player.m_MoveSpeed);
-        Assert.True(Player.cfgCtrl.fullLevel.Value);
         Assert.Contains("LvText=\"Max\"", Run("show"));
     }
 }

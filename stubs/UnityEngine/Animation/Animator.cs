@@ -1,6 +1,6 @@
-// Stands in for UnityEngine.Animator. It records parameters (floats, ints, bools, triggers) and,
+// Stands in for UnityEngine.Animator. It records parameters (floats, bools, triggers) and,
 // from a small table the host gives (extra AddState/AddBehaviour), plays named states: when a
-// trigger is set or a bool is true for a table entry's parameter (or Play names the state), in the
+// trigger is set or a bool is true for a table entry's parameter, in the
 // animator update after Update (EngineLoop.OnAfterUpdate) the current state exits (OnStateExit),
 // the new one enters (OnStateEnter on the StateMachineBehaviours), OnStateUpdate runs each frame,
 // animation events are sent with GameObject.SendMessage once the state's scaled time passes theirs,
@@ -39,11 +39,9 @@ namespace UnityEngine
         [SerializeField] List<BehaviourEntry> behaviours = new List<BehaviourEntry>();
 
         [NonSerialized] Dictionary<int, float> floats = new Dictionary<int, float>();
-        [NonSerialized] Dictionary<int, int> ints = new Dictionary<int, int>();
         [NonSerialized] Dictionary<int, bool> bools = new Dictionary<int, bool>();
         [NonSerialized] HashSet<int> triggers = new HashSet<int>();
         [NonSerialized] StateEntry current;
-        [NonSerialized] string pendingPlay;
         [NonSerialized] float elapsed;
         [NonSerialized] int nextEvent;
         [NonSerialized] int generation;
@@ -92,35 +90,19 @@ namespace UnityEngine
 
         public void SetTrigger(int id) => triggers.Add(id);
         public void SetTrigger(string name) => SetTrigger(StringToHash(name));
-        public void ResetTrigger(int id) => triggers.Remove(id);
-        public void ResetTrigger(string name) => ResetTrigger(StringToHash(name));
         public void SetBool(int id, bool value) => bools[id] = value;
-        public void SetBool(string name, bool value) => SetBool(StringToHash(name), value);
         public bool GetBool(int id) => bools.TryGetValue(id, out var v) && v;
         public bool GetBool(string name) => GetBool(StringToHash(name));
         public void SetFloat(int id, float value) => floats[id] = value;
-        public void SetFloat(string name, float value) => SetFloat(StringToHash(name), value);
-        public float GetFloat(int id) => floats.TryGetValue(id, out var v) ? v : 0f;
-        public float GetFloat(string name) => GetFloat(StringToHash(name));
-        public void SetInteger(int id, int value) => ints[id] = value;
-        public void SetInteger(string name, int value) => SetInteger(StringToHash(name), value);
-        public int GetInteger(int id) => ints.TryGetValue(id, out var v) ? v : 0;
-        public int GetInteger(string name) => GetInteger(StringToHash(name));
-
-        /// <summary>Plays the table state with that full path (or "Base Layer." + name) at the next animator update.</summary>
-        public void Play(string stateName) => pendingPlay = stateName;
 
         /// <summary>Back to Idle with all parameters cleared; no callbacks, as a rebind restarts the graph.</summary>
         public void Rebind()
         {
-            floats.Clear(); ints.Clear(); bools.Clear(); triggers.Clear();
-            pendingPlay = null;
+            floats.Clear(); bools.Clear(); triggers.Clear();
             current = null;
             elapsed = 0f;
             generation++;
         }
-
-        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => Info(current);
 
         AnimatorStateInfo Info(StateEntry e) => new AnimatorStateInfo
         {
@@ -171,13 +153,6 @@ namespace UnityEngine
 
         StateEntry Choose()
         {
-            if (pendingPlay != null)
-            {
-                string name = pendingPlay;
-                pendingPlay = null;
-                foreach (var e in states)
-                    if (e.state == name || e.state == "Base Layer." + name) return e;
-            }
             foreach (var e in states)
             {
                 int id = StringToHash(e.param);

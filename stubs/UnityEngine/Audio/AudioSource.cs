@@ -1,6 +1,6 @@
 // Stands in for UnityEngine.AudioSource: records what it was asked to play. Extra `lastPlayed` is
 // the clip of the last Play/PlayOneShot, for the host to print. Nothing is heard or mixed; it
-// prints nothing. isPlaying is true after Play until Stop or until the clip's length has passed in
+// prints nothing. isPlaying is true after Play until the clip's length has passed in
 // unscaled time (always while loop is on). As in Unity, a disabled source or inactive object plays
 // nothing.
 namespace UnityEngine
@@ -28,14 +28,10 @@ namespace UnityEngine
             if (clip != null) lastPlayed = clip;
         }
 
-        public void Stop() => playing = false;
-
         public void PlayOneShot(AudioClip clip)
         {
             if (!CanPlay || clip == null) return;
             lastPlayed = clip;
         }
-
-        public void PlayOneShot(AudioClip clip, float volumeScale) => PlayOneShot(clip);
     }
 }

@@ -1,7 +1,6 @@
 // Stand-in for UnityEngine.Component, Behaviour and MonoBehaviour: access to the owning GameObject and its
 // components, enabled (OnEnable/OnDisable through EngineLoop), coroutines (run by EngineLoop each frame).
 // Does not do: Invoke/InvokeRepeating, BroadcastMessage, runInEditMode, useGUILayout.
-using System;
 using System.Collections;
 using System.Collections.Generic;
 
@@ -19,24 +18,11 @@ namespace UnityEngine
         internal override string GetName() => m_gameObject is null ? "" : m_gameObject.name;
         internal override void SetName(string value) { if (!(m_gameObject is null)) m_gameObject.name = value; }
 
-        public string tag
-        {
-            get { return m_gameObject.tag; }
-            set { m_gameObject.tag = value; }
-        }
-
-        public bool CompareTag(string t) => m_gameObject.CompareTag(t);
-
         public T GetComponent<T>() => m_gameObject.GetComponent<T>();
-        public Component GetComponent(Type type) => m_gameObject.GetComponent(type);
-        public T[] GetComponents<T>() => m_gameObject.GetComponents<T>();
         public T GetComponentInChildren<T>() => m_gameObject.GetComponentInChildren<T>(false);
-        public T GetComponentInChildren<T>(bool includeInactive) => m_gameObject.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>() => m_gameObject.GetComponentsInChildren<T>(false);
         public T[] GetComponentsInChildren<T>(bool includeInactive) => m_gameObject.GetComponentsInChildren<T>(includeInactive);
         public T GetComponentInParent<T>() => m_gameObject.GetComponentInParent<T>();
-
-        public void SendMessage(string methodName, object value = null) => m_gameObject.SendMessage(methodName, value);
     }
 
     public class Behaviour : Component
@@ -53,8 +39,6 @@ namespace UnityEngine
                 EngineLoop.RefreshComponent(this);
             }
         }
-
-        public bool isActiveAndEnabled => m_enabledState;
     }
 
     public class MonoBehaviour : Behaviour
@@ -69,14 +53,5 @@ namespace UnityEngine
             }
             return EngineLoop.StartCoroutine(this, routine);
         }
-
-        public void StopCoroutine(Coroutine routine)
-        {
-            if (routine != null && routine.m_owner == this) routine.m_done = true;
-        }
-
-        public void StopCoroutine(IEnumerator routine) => EngineLoop.StopCoroutines(this, routine);
-
-        public void StopAllCoroutines() => EngineLoop.StopCoroutines(this, null);
     }
 }

@@ -61,7 +61,6 @@ namespace UnityEngine
 
         public static void Frame(float dt = 1f / 30f)
         {
-            Time.s_unscaledDeltaTime = dt;
             Time.s_deltaTime = dt * Time.s_timeScale;
             Time.s_time += Time.s_deltaTime;
             Time.s_unscaledTime += dt;
@@ -131,8 +130,6 @@ namespace UnityEngine
                 if (t.m_gameObject.m_asset) return true;
             return false;
         }
-
-        internal static bool IsDontDestroy(GameObject go) => go.transform.root.gameObject.m_dontDestroy;
 
         // Components on active scene objects (FindObjectOfType).
         internal static IEnumerable<Component> SceneComponents(bool includeInactive)

@@ -1,7 +1,7 @@
 // Stand-in for UnityEngine.GameObject: component list (AddComponent honouring [RequireComponent], GetComponent*
 // incl. interfaces), SetActive/activeSelf/activeInHierarchy with OnEnable/OnDisable via EngineLoop, tag, layer,
-// SendMessage (calls the method by name on every component), static Find(name).
-// Does not do: scenes as objects, static batching flags, BroadcastMessage, FindWithTag.
+// SendMessage (calls the method by name on every component).
+// Does not do: scenes as objects, static batching flags, BroadcastMessage, Find, FindWithTag.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -22,11 +22,6 @@ namespace UnityEngine
         public GameObject() : this("New Game Object") { }
 
         public GameObject(string name) : this(name, false) { }
-
-        public GameObject(string name, params Type[] components) : this(name, false)
-        {
-            foreach (Type t in components) AddComponent(t);
-        }
 
         internal GameObject(string name, bool rect)
         {
@@ -136,8 +131,6 @@ namespace UnityEngine
             return list.ToArray();
         }
 
-        public T GetComponentInChildren<T>() => GetComponentInChildren<T>(false);
-
         public T GetComponentInChildren<T>(bool includeInactive)
         {
             List<T> list = new List<T>();
@@ -191,29 +184,6 @@ namespace UnityEngine
                 if (m == null) continue;
                 EngineLoop.Invoke(c, m, m.GetParameters().Length == 1 ? new[] { value } : null);
             }
-        }
-
-        // ---- static ----
-        public static GameObject Find(string name)
-        {
-            foreach (GameObject go in EngineLoop.AllObjects)
-            {
-                if (!go.activeInHierarchy) continue;
-                if (name.Contains("/"))
-                {
-                    if (go.transform.parent is null)
-                    {
-                        string[] parts = name.TrimStart('/').Split(new[] { '/' }, 2);
-                        if (go.name == parts[0])
-                        {
-                            Transform t = parts.Length > 1 ? go.transform.Find(parts[1]) : go.transform;
-                            if (!(t is null) && t.gameObject.activeInHierarchy) return t.gameObject;
-                        }
-                    }
-                }
-                else if (go.name == name) return go;
-            }
-            return null;
         }
     }
 }

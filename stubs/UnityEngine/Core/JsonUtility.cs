@@ -94,22 +94,5 @@ namespace UnityEngine
             if (string.IsNullOrEmpty(json)) return null;
             return JsonSerializer.Deserialize(json, type, Options(false));
         }
-
-        // Sets the fields present in the JSON on the existing object.
-        public static void FromJsonOverwrite(string json, object objectToOverwrite)
-        {
-            if (string.IsNullOrEmpty(json) || objectToOverwrite == null) return;
-            JsonTypeInfo info = Options(false).GetTypeInfo(objectToOverwrite.GetType());
-            using (JsonDocument doc = JsonDocument.Parse(json))
-            {
-                foreach (JsonProperty jp in doc.RootElement.EnumerateObject())
-                    foreach (JsonPropertyInfo p in info.Properties)
-                        if (p.Name == jp.Name && p.Set != null)
-                        {
-                            p.Set(objectToOverwrite, jp.Value.Deserialize(p.PropertyType, Options(false)));
-                            break;
-                        }
-            }
-        }
     }
 }

@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.Object: name, Unity's null semantics (a destroyed object compares equal to null,
-// implicit bool), Instantiate (deep clone, see Cloner.cs), Destroy (at the end of the frame), DestroyImmediate,
+// implicit bool), Instantiate (deep clone, see Cloner.cs), Destroy (at the end of the frame),
 // DontDestroyOnLoad, FindObjectOfType(s). Does not do: hideFlags, instance IDs shared with native code, asset loading.
 using System;
 using System.Collections.Generic;
@@ -22,8 +22,6 @@ namespace UnityEngine
 
         internal virtual string GetName() => m_name;
         internal virtual void SetName(string value) => m_name = value ?? "";
-
-        public int GetInstanceID() => m_id;
 
         public override string ToString() => name + " (" + GetType().FullName + ")";
 
@@ -61,11 +59,6 @@ namespace UnityEngine
             return (T)Cloner.Instantiate(original, parent, false, default(Vector3), default(Quaternion));
         }
 
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
-        {
-            return (T)Cloner.Instantiate(original, null, true, position, rotation);
-        }
-
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
         {
             return (T)Cloner.Instantiate(original, parent, true, position, rotation);
@@ -78,12 +71,6 @@ namespace UnityEngine
         {
             if (IsNullOrDestroyed(obj)) return;
             EngineLoop.QueueDestroy(obj, t);
-        }
-
-        public static void DestroyImmediate(Object obj)
-        {
-            if (IsNullOrDestroyed(obj)) return;
-            EngineLoop.DestroyNow(obj);
         }
 
         public static void DontDestroyOnLoad(Object target)

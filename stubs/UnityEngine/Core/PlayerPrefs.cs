@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.PlayerPrefs: ints, floats and strings kept in persistentDataPath/playerprefs.json,
+// Stand-in for UnityEngine.PlayerPrefs: ints and floats kept in persistentDataPath/playerprefs.json,
 // written on every Set, re-read after EngineLoop.Reset or when persistentDataPath changes.
 // Does not do: the platform stores (registry/plist), encryption.
 using System;
@@ -14,7 +14,6 @@ namespace UnityEngine
         {
             public Dictionary<string, int> ints { get; set; } = new Dictionary<string, int>();
             public Dictionary<string, float> floats { get; set; } = new Dictionary<string, float>();
-            public Dictionary<string, string> strings { get; set; } = new Dictionary<string, string>();
         }
 
         static Store s_store;
@@ -46,15 +45,9 @@ namespace UnityEngine
 
         public static int GetInt(string key, int defaultValue = 0) => Data.ints.TryGetValue(key, out int v) ? v : defaultValue;
         public static float GetFloat(string key, float defaultValue = 0f) => Data.floats.TryGetValue(key, out float v) ? v : defaultValue;
-        public static string GetString(string key, string defaultValue = "") => Data.strings.TryGetValue(key, out string v) ? v : defaultValue;
 
         public static void SetInt(string key, int value) { Data.ints[key] = value; Write(); }
         public static void SetFloat(string key, float value) { Data.floats[key] = value; Write(); }
-        public static void SetString(string key, string value) { Data.strings[key] = value; Write(); }
-
-        public static bool HasKey(string key) => Data.ints.ContainsKey(key) || Data.floats.ContainsKey(key) || Data.strings.ContainsKey(key);
-
-        public static void Save() { if (s_store != null) Write(); }
 
         internal static void ResetState() { s_store = null; s_path = null; }
     }

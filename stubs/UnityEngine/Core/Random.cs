@@ -15,8 +15,6 @@ namespace UnityEngine
         // [min, max] for floats.
         public static float Range(float min, float max) => min + (max - min) * (float)s_rng.NextDouble();
 
-        public static float value => (float)s_rng.NextDouble();
-
         public static Vector2 insideUnitCircle
         {
             get

@@ -7,13 +7,12 @@ namespace UnityEngine
     public static class Time
     {
         internal static double s_time, s_unscaledTime;
-        internal static float s_deltaTime, s_unscaledDeltaTime, s_timeScale = 1f, s_fixedDeltaTime = 0.02f;
+        internal static float s_deltaTime, s_timeScale = 1f, s_fixedDeltaTime = 0.02f;
         internal static int s_frameCount;
 
         public static float time => (float)s_time;
         public static float unscaledTime => (float)s_unscaledTime;
         public static float deltaTime => s_deltaTime;
-        public static float unscaledDeltaTime => s_unscaledDeltaTime;
         public static int frameCount => s_frameCount;
 
         public static float timeScale
@@ -31,7 +30,7 @@ namespace UnityEngine
         internal static void Reset()
         {
             s_time = s_unscaledTime = 0;
-            s_deltaTime = s_unscaledDeltaTime = 0f;
+            s_deltaTime = 0f;
             s_timeScale = 1f;
             s_fixedDeltaTime = 0.02f;
             s_frameCount = 0;

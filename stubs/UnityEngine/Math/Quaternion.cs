@@ -1,7 +1,7 @@
 // Stands in for UnityEngine.Quaternion: a rotation (x, y, z, w) with Unity's Euler convention
 // (degrees, applied z then x then y), eulerAngles in [0, 360), products with rotations and vectors,
-// AngleAxis, LookRotation, FromToRotation, Inverse, Angle. Does not do: Slerp/Lerp, SetLookRotation,
-// ToAngleAxis.
+// AngleAxis, LookRotation, FromToRotation. Does not do: Slerp/Lerp, SetLookRotation,
+// ToAngleAxis, Inverse, Angle, ==.
 using System;
 
 namespace UnityEngine
@@ -67,22 +67,6 @@ namespace UnityEngine
             return deg + 0f;   // no -0
         }
 
-        public static Quaternion Inverse(Quaternion q)
-        {
-            float n = q.x * q.x + q.y * q.y + q.z * q.z + q.w * q.w;
-            if (n == 0f) return identity;
-            return new Quaternion(-q.x / n, -q.y / n, -q.z / n, q.w / n);
-        }
-
-        public static float Dot(Quaternion a, Quaternion b) => a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w;
-
-        /// <summary>Angle in degrees between the two rotations.</summary>
-        public static float Angle(Quaternion a, Quaternion b)
-        {
-            float d = Math.Min(Math.Abs(Dot(a, b)), 1f);
-            return d > 0.999999f ? 0f : (float)(2.0 * Math.Acos(d)) * Mathf.Rad2Deg;
-        }
-
         public static Quaternion FromToRotation(Vector3 fromDirection, Vector3 toDirection)
         {
             Vector3 f = fromDirection.normalized, t = toDirection.normalized;
@@ -98,8 +82,6 @@ namespace UnityEngine
             }
             return AngleAxis(angle, axis);
         }
-
-        public static Quaternion LookRotation(Vector3 forward) => LookRotation(forward, Vector3.up);
 
         /// <summary>Rotation whose local z axis points along forward and whose y axis is as close to upwards as possible.</summary>
         public static Quaternion LookRotation(Vector3 forward, Vector3 upwards)
@@ -152,9 +134,6 @@ namespace UnityEngine
             Vector3 t = Vector3.Cross(qv, v) * 2f;
             return v + t * q.w + Vector3.Cross(qv, t);
         }
-
-        public static bool operator ==(Quaternion a, Quaternion b) => Dot(a, b) > 0.999999f;
-        public static bool operator !=(Quaternion a, Quaternion b) => !(a == b);
 
         public bool Equals(Quaternion other) => x.Equals(other.x) && y.Equals(other.y) && z.Equals(other.z) && w.Equals(other.w);
         public override bool Equals(object obj) => obj is Quaternion q && Equals(q);

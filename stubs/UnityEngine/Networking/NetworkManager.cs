@@ -4,8 +4,8 @@
 // player 0 (OnServerAddPlayer), whose base instantiates playerPrefab and marks its
 // NetworkBehaviours as server, client, local player with authority (before their Start runs),
 // calls OnStartServer and OnStartClient on them at once and OnStartLocalPlayer once their Start
-// has run (in the animator-style update after the next frame's Update). StopHost calls OnStopHost,
-// OnServerDisconnect(conn) (base: destroys the player), OnStopServer, OnStopClient.
+// has run (in the animator-style update after the next frame's Update). There is no StopHost
+// (OnStopHost, OnServerDisconnect, OnStopServer, OnStopClient are only callable).
 // No remote clients, no network scenes (OnServerSceneChanged/OnClientSceneChanged are only
 // callable), no spawn positions, no messages.
 using System;
@@ -19,8 +19,6 @@ namespace UnityEngine.Networking
         [NonSerialized] NetworkClient localClient;
         [NonSerialized] GameObject localPlayer;
 
-        public NetworkClient client => localClient;
-
         public virtual NetworkClient StartHost()
         {
             if (isNetworkActive) return localClient;
@@ -33,17 +31,6 @@ namespace UnityEngine.Networking
             OnServerConnect(conn);
             OnClientConnect(conn);
             return localClient;
-        }
-
-        public virtual void StopHost()
-        {
-            if (!isNetworkActive) return;
-            OnStopHost();
-            OnServerDisconnect(localClient.connection);
-            OnStopServer();
-            OnStopClient();
-            isNetworkActive = false;
-            localClient = null;
         }
 
         public virtual void OnStartHost() { }

@@ -8,14 +8,12 @@ namespace UnityEngine.Networking
     public class NetworkConnection
     {
         public int connectionId;
-        public string address = "localhost";
         public bool isReady;
     }
 
     public class NetworkClient
     {
         public NetworkConnection connection { get; internal set; }
-        public bool isConnected => connection != null;
     }
 
     [AttributeUsage(AttributeTargets.Method)]

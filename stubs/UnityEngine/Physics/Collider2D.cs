@@ -32,8 +32,6 @@ namespace UnityEngine
             }
         }
 
-        public bool OverlapPoint(Vector2 point) => WorldShape().Contains(point);
-
         /// <summary>World centre of the collider: offset scaled and rotated with the transform.</summary>
         internal Vector2 WorldCenter()
         {

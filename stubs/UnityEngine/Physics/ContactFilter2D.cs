@@ -13,15 +13,11 @@ namespace UnityEngine
         public bool useLayerMask;
         public LayerMask layerMask;
 
-        public static ContactFilter2D NoFilter() => new ContactFilter2D { useTriggers = true };
-
         public void SetLayerMask(LayerMask mask)
         {
             layerMask = mask;
             useLayerMask = true;
         }
-
-        public void ClearLayerMask() => useLayerMask = false;
 
         public bool IsFilteringLayerMask(GameObject obj) => useLayerMask && ((int)layerMask & (1 << obj.layer)) == 0;
 

@@ -1,4 +1,4 @@
-// Stands in for UnityEngine.LayerMask: a bit mask of layers (value, implicit int conversions) and
+// Stands in for UnityEngine.LayerMask: a bit mask of layers (implicit int conversions) and
 // the project's fixed layer table: 0 Default, 1 TransparentFX, 2 Ignore Raycast, 4 Water, 5 UI,
 // 8 Player, 9 Enemy, 10 Wall, 11 Key, 12 MoveItem, 13 PlayerBullet, 14 EnemyBullet, 15 Item, 16 Floor.
 // Does not do: editing the table at run time.
@@ -19,22 +19,12 @@ namespace UnityEngine
             { "PlayerBullet", 13 }, { "EnemyBullet", 14 }, { "Item", 15 }, { "Floor", 16 },
         };
 
-        public int value { get { return m_Mask; } set { m_Mask = value; } }
-
         public static implicit operator int(LayerMask mask) => mask.m_Mask;
         public static implicit operator LayerMask(int intVal) => new LayerMask { m_Mask = intVal };
 
         /// <summary>Layer index of the name, -1 if the table has no such layer.</summary>
         public static int NameToLayer(string layerName) =>
             layerName != null && layers.TryGetValue(layerName, out int i) ? i : -1;
-
-        /// <summary>Name of the layer, "" if the table has none there.</summary>
-        public static string LayerToName(int layer)
-        {
-            foreach (var kv in layers)
-                if (kv.Value == layer) return kv.Key;
-            return "";
-        }
 
         public static int GetMask(params string[] layerNames)
         {

@@ -1,5 +1,5 @@
-// Stands in for UnityEngine.Physics2D: the scene queries (Raycast, CircleCast, OverlapBox,
-// OverlapCircle) over the live colliders, under a layer mask or a ContactFilter2D, results nearest
+// Stands in for UnityEngine.Physics2D: the scene queries (Raycast, CircleCast, OverlapBox)
+// over the live colliders, under a layer mask or a ContactFilter2D, results nearest
 // first; a zero direction or zero distance tests only what overlaps the start. Also the layer
 // collision matrix (IgnoreLayerCollision; default: all layers collide) and gravity.
 // gravity defaults to zero here (a top-down game; bodies move only by velocity and forces); the
@@ -15,7 +15,6 @@ namespace UnityEngine
     {
         public const int IgnoreRaycastLayer = 1 << 2;
         public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
-        public const int AllLayers = ~0;
 
         public static Vector2 gravity = Vector2.zero;
 
@@ -26,21 +25,13 @@ namespace UnityEngine
             PhysicsWorld2D.ignoreLayers[layer2 & 31, layer1 & 31] = ignore;
         }
 
-        public static bool GetIgnoreLayerCollision(int layer1, int layer2) => PhysicsWorld2D.ignoreLayers[layer1 & 31, layer2 & 31];
-
         // ---- ray ----
         public static int Raycast(Vector2 origin, Vector2 direction, ContactFilter2D contactFilter, RaycastHit2D[] results, float distance = Mathf.Infinity) =>
             Fill(Cast(origin, 0f, direction, distance, contactFilter.Accepts), results);
 
-        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance = Mathf.Infinity, int layerMask = DefaultRaycastLayers) =>
-            First(Cast(origin, 0f, direction, distance, c => OnLayers(c, layerMask)));
-
         // ---- circle cast ----
         public static int CircleCast(Vector2 origin, float radius, Vector2 direction, ContactFilter2D contactFilter, RaycastHit2D[] results, float distance = Mathf.Infinity) =>
             Fill(Cast(origin, radius, direction, distance, contactFilter.Accepts), results);
-
-        public static RaycastHit2D CircleCast(Vector2 origin, float radius, Vector2 direction, float distance = Mathf.Infinity, int layerMask = DefaultRaycastLayers) =>
-            First(Cast(origin, radius, direction, distance, c => OnLayers(c, layerMask)));
 
         // ---- overlaps ----
         /// <summary>A collider touching or overlapping the box (angle in degrees turns the box; its bounding box is used).</summary>
@@ -50,12 +41,6 @@ namespace UnityEngine
             float rad = angle * Mathf.Deg2Rad, c = Math.Abs((float)Math.Cos(rad)), s = Math.Abs((float)Math.Sin(rad));
             return Overlap(Shape2D.Box(point, new Vector2(c * hx + s * hy, s * hx + c * hy)), layerMask);
         }
-
-        public static Collider2D OverlapCircle(Vector2 point, float radius, int layerMask = DefaultRaycastLayers) =>
-            Overlap(Shape2D.Circle(point, radius), layerMask);
-
-        public static Collider2D OverlapPoint(Vector2 point, int layerMask = DefaultRaycastLayers) =>
-            Overlap(Shape2D.Circle(point, 0f), layerMask);
 
         // ---- helpers ----
         static bool OnLayers(Collider2D c, int layerMask) => (layerMask & (1 << c.gameObject.layer)) != 0;
@@ -75,13 +60,11 @@ namespace UnityEngine
             foreach (var e in PhysicsWorld2D.Gather())
             {
                 if (!accept(e.collider)) continue;
-                float t = e.shape.Cast(origin, radius, dir, distance, out Vector2 point, out Vector2 normal);
+                float t = e.shape.Cast(origin, radius, dir, distance, out _, out _);
                 if (t < 0f) continue;
                 hits.Add(new RaycastHit2D
                 {
-                    m_Collider = e.collider, m_Point = point, m_Normal = normal, m_Distance = t,
-                    m_Centroid = origin + dir * t,
-                    m_Fraction = float.IsInfinity(distance) || distance == 0f ? 0f : t / distance,
+                    m_Collider = e.collider, m_Distance = t,
                 });
             }
             hits.Sort((x, y) => x.distance.CompareTo(y.distance));
@@ -95,7 +78,5 @@ namespace UnityEngine
             for (int i = 0; i < n; i++) results[i] = hits[i];
             return n;
         }
-
-        static RaycastHit2D First(List<RaycastHit2D> hits) => hits.Count > 0 ? hits[0] : default(RaycastHit2D);
     }
 }

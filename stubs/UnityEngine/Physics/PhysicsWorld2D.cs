@@ -166,8 +166,8 @@ namespace UnityEngine
             {
                 Shape2D sa = shapes[p.a], sb = shapes[p.b];
                 sa.ContactWith(sb, out Vector2 point, out Vector2 normal);
-                forA = new[] { new ContactPoint2D { m_Point = point, m_Normal = normal, m_Collider = p.b, m_OtherCollider = p.a } };
-                forB = new[] { new ContactPoint2D { m_Point = point, m_Normal = -normal, m_Collider = p.a, m_OtherCollider = p.b } };
+                forA = new[] { new ContactPoint2D { m_Point = point, m_Normal = normal } };
+                forB = new[] { new ContactPoint2D { m_Point = point, m_Normal = -normal } };
             }
             Deliver(p.a, p.bodyA, p.b, p.bodyB, p.trigger, phase, forA);
             Deliver(p.b, p.bodyB, p.a, p.bodyA, p.trigger, phase, forB);
@@ -179,7 +179,7 @@ namespace UnityEngine
             string name = (trigger ? "OnTrigger" : "OnCollision") + phase + "2D";
             object arg = trigger
                 ? (object)other
-                : new Collision2D { m_Collider = other, m_OtherCollider = self, m_Rigidbody = otherBody, m_OtherRigidbody = selfBody, m_Contacts = contactsForSelf };
+                : new Collision2D { m_Collider = other, m_Rigidbody = otherBody, m_Contacts = contactsForSelf };
             GameObject go = self.gameObject;
             if (go != null && go.activeInHierarchy) go.SendMessage(name, arg);
             if (selfBody != null)

@@ -1,6 +1,6 @@
 // Stands in for UnityEngine.Rigidbody2D: a body the physics stand-in moves each fixed step while
 // simulated: velocity += (Physics2D.gravity * gravityScale + forces / mass) * dt, then drag
-// (v *= 1 / (1 + drag * dt)), then position += velocity * dt (or to a MovePosition target).
+// (v *= 1 / (1 + drag * dt)), then position += velocity * dt.
 // Registers itself with the physics stand-in when created.
 // Does not do: rotation/angular motion, body types (kinematic/static), collision response
 // (nothing is pushed apart), sleeping, interpolation, constraints.
@@ -18,8 +18,6 @@ namespace UnityEngine
         // run-time state, not copied by Instantiate
         [NonSerialized] Vector2 m_Velocity;
         [NonSerialized] Vector2 m_Force;
-        [NonSerialized] bool m_HasMoveTarget;
-        [NonSerialized] Vector2 m_MoveTarget;
 
         public Rigidbody2D()
         {
@@ -27,8 +25,6 @@ namespace UnityEngine
         }
 
         public Vector2 velocity { get { return m_Velocity; } set { m_Velocity = value; } }
-        public float mass { get { return m_Mass; } set { m_Mass = value; } }
-        public float drag { get { return m_Drag; } set { m_Drag = value; } }
         public float gravityScale { get { return m_GravityScale; } set { m_GravityScale = value; } }
 
         /// <summary>Off: the body does not move and its colliders take no part in contacts or queries.</summary>
@@ -38,13 +34,6 @@ namespace UnityEngine
         {
             get { return transform.position; }
             set { var p = transform.position; transform.position = new Vector3(value.x, value.y, p.z); }
-        }
-
-        /// <summary>Moves the body to position during the next fixed step (instead of by velocity).</summary>
-        public void MovePosition(Vector2 position)
-        {
-            m_MoveTarget = position;
-            m_HasMoveTarget = true;
         }
 
         public void AddForce(Vector2 force) => AddForce(force, ForceMode2D.Force);
@@ -63,12 +52,7 @@ namespace UnityEngine
             m_Velocity += (gravity * m_GravityScale + m_Force / SafeMass) * dt;
             m_Force = Vector2.zero;
             if (m_Drag > 0f) m_Velocity *= 1f / (1f + m_Drag * dt);
-            if (m_HasMoveTarget)
-            {
-                m_HasMoveTarget = false;
-                position = m_MoveTarget;
-            }
-            else if (m_Velocity.x != 0f || m_Velocity.y != 0f)
+            if (m_Velocity.x != 0f || m_Velocity.y != 0f)
             {
                 position = position + m_Velocity * dt;
             }

@@ -36,12 +36,6 @@ namespace UnityEngine
             return new Vector2(Mathf.Clamp(p.x, center.x - half.x, center.x + half.x), Mathf.Clamp(p.y, center.y - half.y, center.y + half.y));
         }
 
-        public bool Contains(Vector2 p)
-        {
-            if (circle) return (p - center).sqrMagnitude <= radius * radius;
-            return Math.Abs(p.x - center.x) <= half.x && Math.Abs(p.y - center.y) <= half.y;
-        }
-
         public bool Overlaps(Shape2D o)
         {
             if (!AabbOverlaps(o)) return false;

@@ -32,7 +32,6 @@ namespace UnityEngine.Playables
         [System.NonSerialized] readonly List<KeyValuePair<Object, Object>> genericBindings = new List<KeyValuePair<Object, Object>>();
 
         public PlayState state => m_State;
-        public double duration => playableAsset != null ? playableAsset.duration : 0d;
 
         public void Play()
         {
@@ -46,24 +45,11 @@ namespace UnityEngine.Playables
             Play();
         }
 
-        public void Stop()
-        {
-            time = 0d;
-            m_State = PlayState.Paused;
-        }
-
         public void SetGenericBinding(Object key, Object value)
         {
             for (int i = 0; i < genericBindings.Count; i++)
                 if (ReferenceEquals(genericBindings[i].Key, key)) { genericBindings[i] = new KeyValuePair<Object, Object>(key, value); return; }
             genericBindings.Add(new KeyValuePair<Object, Object>(key, value));
-        }
-
-        public Object GetGenericBinding(Object key)
-        {
-            foreach (var kv in genericBindings)
-                if (ReferenceEquals(kv.Key, key)) return kv.Value;
-            return null;
         }
     }
 }

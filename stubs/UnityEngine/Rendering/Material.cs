@@ -1,4 +1,4 @@
-// Stands in for UnityEngine.Material: a record of its color, shader and float properties (keyed by
+// Stands in for UnityEngine.Material: a record of its color and float properties (keyed by
 // Shader.PropertyToID). It does not draw anything; other property kinds are not kept.
 using System.Collections.Generic;
 
@@ -6,14 +6,9 @@ namespace UnityEngine
 {
     public class Material : Object
     {
-        public Shader shader;
         public Color color = Color.white;
         [SerializeField] List<int> floatIds = new List<int>();
         [SerializeField] List<float> floatValues = new List<float>();
-
-        /// <summary>Extra: a material without a shader, for the host.</summary>
-        public Material() { }
-        public Material(Shader shader) { this.shader = shader; }
 
         public void SetFloat(int nameID, float value)
         {

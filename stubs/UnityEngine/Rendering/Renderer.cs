@@ -1,4 +1,4 @@
-// Stands in for UnityEngine.Renderer: a record of sortingOrder, enabled, material and the
+// Stands in for UnityEngine.Renderer: a record of sortingOrder and the
 // per-renderer property block. Nothing is drawn, sorted or culled.
 using System.Collections.Generic;
 
@@ -7,8 +7,6 @@ namespace UnityEngine
     public class Renderer : Component
     {
         public int sortingOrder;
-        public bool enabled = true;
-        public Material material;
         // Per-renderer overrides (SetPropertyBlock); kept as lists so a clone copies them.
         [SerializeField] List<int> blockIds = new List<int>();
         [SerializeField] List<float> blockValues = new List<float>();

@@ -1,4 +1,4 @@
-// Stands in for UnityEngine.SpriteRenderer: a record of the sprite, color and flipX.
+// Stands in for UnityEngine.SpriteRenderer: a record of the sprite and color.
 // Nothing is drawn.
 namespace UnityEngine
 {
@@ -6,6 +6,5 @@ namespace UnityEngine
     {
         public Sprite sprite;
         public Color color = Color.white;
-        public bool flipX;
     }
 }

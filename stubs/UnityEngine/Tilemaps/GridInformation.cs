@@ -1,4 +1,4 @@
-// Stands in for the 2d-extras UnityEngine.Tilemaps.GridInformation: int and float properties stored
+// Stands in for the 2d-extras UnityEngine.Tilemaps.GridInformation: int properties stored
 // per cell position and name, and GetAllPositions(name) in the order they were first set. No
 // string/object/color properties, no erase.
 using System;
@@ -35,19 +35,6 @@ namespace UnityEngine.Tilemaps
         }
 
         public bool SetPositionProperty(Vector3Int position, string name, int positionProperty) => Set(position, name, positionProperty);
-        public bool SetPositionProperty(Vector3Int position, string name, float positionProperty) => Set(position, name, positionProperty);
-
-        public int GetPositionProperty(Vector3Int position, string name, int defaultValue)
-        {
-            var e = Find(position, name);
-            return e == null ? defaultValue : (int)e.value;
-        }
-
-        public float GetPositionProperty(Vector3Int position, string name, float defaultValue)
-        {
-            var e = Find(position, name);
-            return e == null ? defaultValue : e.value;
-        }
 
         public Vector3Int[] GetAllPositions(string propertyName)
         {

@@ -1,6 +1,5 @@
 // Stands in for UnityEngine.Tilemaps.Tilemap: tiles by cell on a GridLayout (cell size 1).
-// GetColliderType asks the tile's GetTileData, as a TilemapCollider2D would. Nothing is drawn and
-// no colliders are made here. Extra: GetUsedPositions() lists the cells that hold a tile.
+// Nothing is drawn and no colliders are made here. Extra: GetUsedPositions() lists the cells that hold a tile.
 using System;
 using System.Collections.Generic;
 
@@ -54,22 +53,11 @@ namespace UnityEngine.Tilemaps
 
         public TileBase GetTile(Vector3Int position) => Index.TryGetValue(Key(position), out int i) ? m_Tiles[i] : null;
 
-        public bool HasTile(Vector3Int position) => GetTile(position) != null;
-
         public void ClearAllTiles()
         {
             m_Positions.Clear();
             m_Tiles.Clear();
             index = null;
-        }
-
-        public Tile.ColliderType GetColliderType(Vector3Int position)
-        {
-            var tile = GetTile(position);
-            if (tile == null) return Tile.ColliderType.None;
-            var data = new TileData();
-            tile.GetTileData(position, new ITilemap(this), ref data);
-            return data.colliderType;
         }
 
         /// <summary>Extra: the cells that hold a tile.</summary>

@@ -1,7 +1,7 @@
 // Stands in for UnityEngine.Tilemaps.TileBase, Tile (with Tile.ColliderType), TileData and ITilemap,
-// and for the 2d-extras UnityEngine.RuleTile: tile assets that fill TileData for a cell. RuleTile
-// here applies no rules: it gives its default sprite and collider type. No animation, flags,
-// transforms or refresh.
+// and for the 2d-extras UnityEngine.RuleTile: tile assets. Tile is a plain asset; RuleTile fills TileData
+// for a cell and applies no rules: it gives its default sprite and collider type. Nothing here calls
+// GetTileData or makes an ITilemap. No animation, flags, transforms or refresh.
 namespace UnityEngine.Tilemaps
 {
     public abstract class TileBase : ScriptableObject
@@ -11,18 +11,7 @@ namespace UnityEngine.Tilemaps
 
     public class Tile : TileBase
     {
-        public enum ColliderType { None, Sprite, Grid }
-
-        public Sprite sprite;
-        public Color color = Color.white;
-        public ColliderType colliderType = ColliderType.Sprite;
-
-        public override void GetTileData(Vector3Int position, ITilemap tilemap, ref TileData tileData)
-        {
-            tileData.sprite = sprite;
-            tileData.color = color;
-            tileData.colliderType = colliderType;
-        }
+        public enum ColliderType { None, Sprite }
     }
 
     public struct TileData
@@ -37,10 +26,7 @@ namespace UnityEngine.Tilemaps
     {
         readonly Tilemap map;
 
-        internal ITilemap(Tilemap map) { this.map = map; }
-
         public TileBase GetTile(Vector3Int position) => map.GetTile(position);
-        public T GetTile<T>(Vector3Int position) where T : TileBase => map.GetTile(position) as T;
     }
 }
 

@@ -1,4 +1,4 @@
-// Stands in for UnityEngine.UI.Selectable, Button, Toggle and Slider: interactable, the onClick /
+// Stands in for UnityEngine.UI.Selectable, Button, Toggle and Slider: the onClick /
 // onValueChanged events, Toggle.isOn and Slider.value (clamped to minValue..maxValue, rounded
 // when wholeNumbers) firing onValueChanged when they change. No pointer, navigation, transitions or
 // graphics: the host raises a click with onClick.Invoke().
@@ -9,7 +9,6 @@ namespace UnityEngine.UI
 {
     public class Selectable : MonoBehaviour
     {
-        public bool interactable = true;
     }
 
     public class Button : Selectable
