@@ -304,13 +304,7 @@ public static partial class World {
         net.weaponFireJoystickSwitch = fireJoystickSwitch;
         net.defaultGun = defaultWeapon;
         go.AddComponent<NetLoadout>().weapons = new[] { secondWeapon };
-        var input = go.AddComponent<PlayerInput>();
-        input.playerMoveAxis = moveAxis;
-        input.playerFireAxis = fireAxis;
-        input.firePress = firePress;
-        input.playerSkillSignal = skillSignal;
-        input.playerEButton = playerEButton;
-        input.enable8dirValue = enable8dir;
+        AddInput(go);
         EngineLoop.MakePrefab(go);
         return go;
     }

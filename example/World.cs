@@ -347,13 +347,7 @@ public static partial class World {
         wm.firePress = firePress;
         wm.selectWeaponId = selectWeaponId;
         pc.weaponManager = wm;
-        var input = go.AddComponent<PlayerInput>();
-        input.playerMoveAxis = moveAxis;
-        input.playerFireAxis = fireAxis;
-        input.firePress = firePress;
-        input.playerSkillSignal = skillSignal;
-        input.playerEButton = playerEButton;
-        input.enable8dirValue = enable8dir;
+        AddInput(go);
 
         var body = Go("Body", go.transform);
         var anim = body.AddComponent<Animator>();
@@ -388,6 +382,18 @@ public static partial class World {
         levelUp.anim.gameObject.SetActive(false);
         PlayerExtras(go);
         return mp;
+    }
+
+    /// <summary>The input component that writes the joysticks and buttons into the shared input assets.</summary>
+    public static PlayerInput AddInput(GameObject go) {
+        var input = go.AddComponent<PlayerInput>();
+        input.playerMoveAxis = moveAxis;
+        input.playerFireAxis = fireAxis;
+        input.firePress = firePress;
+        input.playerSkillSignal = skillSignal;
+        input.playerEButton = playerEButton;
+        input.enable8dirValue = enable8dir;
+        return input;
     }
 
     static OneLevel Level(string bgm, MapDoorCfg cutScene, params MapDoorCfg[] doors) {
