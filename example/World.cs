@@ -361,7 +361,6 @@ public static partial class World {
         shooter.firePoint = Go("FirePoint", gun.transform).transform;
         shooter.gameStatus = gameStatus;
         shooter.handFocusValue = handFocus;
-        shooter.enemyFilter = Filter("Enemy");
 
         var foot = go.AddComponent<PlayerOnFootControl>();
         foot.playerAnim = anim;

@@ -41,7 +41,7 @@ public class PlayerItem : MonoBehaviour
         if (rocket != null && Time.time >= nextRocketTime)
         {
             var cfg = (RocketCfg)rocket.cfg;
-            var target = NearestEnemy(cfg.range);
+            var target = NearestEnemy(transform.position, cfg.range);
             if (target != null)
             {
                 nextRocketTime = Time.time + cfg.interval;
@@ -59,7 +59,7 @@ public class PlayerItem : MonoBehaviour
         if (net != null && Time.time >= nextNetTime)
         {
             var cfg = (NetCfg)net.cfg;
-            var target = NearestEnemy(cfg.range);
+            var target = NearestEnemy(transform.position, cfg.range);
             if (target != null)
             {
                 nextNetTime = Time.time + cfg.interval;
@@ -68,9 +68,12 @@ public class PlayerItem : MonoBehaviour
         }
     }
 
-    EnemyController NearestEnemy(float range)
+    /// <summary>
+    /// The nearest living enemy within range of center (rockets, nets and the shooter's auto focus).
+    /// </summary>
+    public EnemyController NearestEnemy(Vector3 center, float range)
     {
-        int count = Physics2D.CircleCast(transform.position, range, Vector2.zero, enemyFilter, hit2Ds, 0);
+        int count = Physics2D.CircleCast(center, range, Vector2.zero, enemyFilter, hit2Ds, 0);
         EnemyController best = null;
         float bestDistance = float.MaxValue;
         for (int i = 0; i < count; i++)
@@ -78,7 +81,7 @@ public class PlayerItem : MonoBehaviour
             if (hit2Ds[i].rigidbody == null) continue;
             var enemy = hit2Ds[i].rigidbody.GetComponent<EnemyController>();
             if (enemy == null || enemy.state.Value != EnemyState.active || enemy.hp.Value <= 0) continue;
-            float d = (enemy.transform.position - transform.position).sqrMagnitude;
+            float d = (enemy.transform.position - center).sqrMagnitude;
             if (d < bestDistance)
             {
                 bestDistance = d;

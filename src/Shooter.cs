@@ -17,10 +17,6 @@ public class Shooter : MonoBehaviour
     public Transform firePoint;
     public GameStatus gameStatus;
     public BoolValue handFocusValue;
-    /// <summary>
-    /// Enemy layers, for auto focus.
-    /// </summary>
-    public ContactFilter2D enemyFilter;
     public float focusRadius = 8;
     /// <summary>
     /// Degrees between neighbouring bullets of one shot.
@@ -30,7 +26,6 @@ public class Shooter : MonoBehaviour
     private PlayerControl player;
     private Vector2 aim = Vector2.right;
     private float nextFireTime;
-    private RaycastHit2D[] hit2Ds = new RaycastHit2D[10];
     private Dictionary<PlayerBulletBase, ActorPooler<PlayerBulletBase>> pools = new Dictionary<PlayerBulletBase, ActorPooler<PlayerBulletBase>>();
     private CompositeDisposable disposables = new CompositeDisposable();
 
@@ -65,7 +60,7 @@ public class Shooter : MonoBehaviour
         Vector2 dir = stick;
         if (handFocusValue != null && !handFocusValue.prop.Value)
         {
-            var enemy = NearestEnemy();
+            var enemy = player.playerItem.NearestEnemy(firePoint.position, focusRadius);
             if (enemy != null)
             {
                 dir = enemy.transform.position - firePoint.position;
@@ -78,24 +73,6 @@ public class Shooter : MonoBehaviour
         firePoint.rotation = Quaternion.Euler(0, 0, Mathf.Atan2(aim.y, aim.x) * Mathf.Rad2Deg);
     }
 
-    EnemyController NearestEnemy()
-    {
-        int count = Physics2D.CircleCast(firePoint.position, focusRadius, Vector2.zero, enemyFilter, hit2Ds, 0);
-        EnemyController best = null;
-        float bestDistance = float.MaxValue;
-        for (int i = 0; i < count; i++)
-        {
-            var enemy = hit2Ds[i].rigidbody.GetComponent<EnemyController>();
-            if (enemy.state.Value != EnemyState.active || enemy.hp.Value <= 0) continue;
-            float d = (enemy.transform.position - firePoint.position).sqrMagnitude;
-            if (d < bestDistance)
-            {
-                bestDistance = d;
-                best = enemy;
-            }
-        }
-        return best;
-    }
 
     /// <summary>
     /// numPerFire bullets, centred on the aim: 3 bullets with fanAngle 10 fly at -10, 0 and 10
