@@ -244,6 +244,8 @@ public static partial class World {
         Prefab(bullet);
         defaultWeapon = Weapon("Pistol", 101, bullet, 1, 0.25f, 1, 0.2f);
         secondWeapon = Weapon("Shotgun", 102, bullet, 0.8f, 0.6f, 3, 0.1f);
+        // The template a first run reads holds the default weapon, as a first run's save does.
+        dataStore.itemIdNumArray = new[] { new ItemIdAndNum(defaultWeapon.id, 1) };
     }
 
     public static WeaponCfg Weapon(string name, int id, PlayerBulletBase bullet, float ratio, float interval, int perFire, float next) {

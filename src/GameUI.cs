@@ -103,16 +103,22 @@ public class GameUI : MonoBehaviour
             moneyText.text = h.ToString();
         }).AddTo(disposables).AddTo(this);
 
-        // First() makes the lose screen open at most once per Init.
-        gameStatus.gameState.Where(s=>s==GameState.EndLose).First().Subscribe(s =>
-        {
-            OnEndLose();
-        }).AddTo(disposables).AddTo(this);
+        WatchEndLose();
 
         playerWeaponValue.Subscribe(w => { OnWeaponChange(w); }).AddTo(disposables).AddTo(this);
         // The current weapon is applied directly as well as through the subscription.
         OnWeaponChange(playerWeaponValue.Value);
         weaponScroll.Init(player, disposables);
+    }
+    /// <summary>
+    /// First() opens the lose screen once per death; Init and Relive each watch for the next one.
+    /// </summary>
+    private void WatchEndLose()
+    {
+        gameStatus.gameState.Where(s=>s==GameState.EndLose).First().Subscribe(s =>
+        {
+            OnEndLose();
+        }).AddTo(disposables).AddTo(this);
     }
     private void InitHp()
     {
@@ -231,9 +237,10 @@ public class GameUI : MonoBehaviour
         endLose.gameObject.SetActive(true);
         endLose.OnRestartClick().Subscribe(_ =>
         {
+            MainPlayer.Instance.player.Reset();
             OnRestart();
         }).AddTo(disposables);
-        endLose.ReliveBtn.OnAdsClickRewardObservable().Where(b => b).Subscribe(_ =>
+        endLose.ReliveBtn.OnAdsClickRewardObservable().Where(b => b).First().Subscribe(_ =>
         {
             Relive();
         }).AddTo(disposables);
@@ -243,6 +250,7 @@ public class GameUI : MonoBehaviour
         _player.Init(_player.cfgCtrl.playerLevel.Value, _player.cfgCtrl.playerExp.Value);
         endLose.gameObject.SetActive(false);
         gameStatus.gameState.Value = GameState.InLevel;
+        WatchEndLose();
     }
     /// <summary>
     /// The state check keeps a repeated call from clearing and setting Restart again.

@@ -88,5 +88,6 @@ public class WeaponManager : MonoBehaviour
     {
         weaponList.Clear();
         weapon.Value = null;
+        if (selectWeaponId != null) selectWeaponId.prop.Value = 0;
     }
 }

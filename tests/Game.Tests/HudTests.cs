@@ -55,9 +55,16 @@ public class HudTests : GameTest {
         Assert.Equal(1f, Time.timeScale);
         Assert.True(Open("InfoCanvas"));
 
-        Run("wait 0.5", "click pauseBtn", "click Home", "wait 0.5", "click Yes", "wait 2");
+        Player.weaponManager.AddWeapon(World.secondWeapon, 1);
+        Run("wait 0.2", "click Slot Shotgun", "wait 0.5", "click pauseBtn", "click Home", "wait 0.5", "click Yes", "wait 2");
         Assert.Equal("Menu", UnityEngine.SceneManagement.SceneManager.ActiveSceneName);
         Assert.Empty(Player.weaponManager.weaponList);
+
+        // A second game: the slot selected last in the first one still switches.
+        StartGame();
+        Player.weaponManager.AddWeapon(World.secondWeapon, 1);
+        Run("wait 0.2", "click Slot Shotgun", "wait 0.2");
+        Assert.Equal(World.secondWeapon, Player.weaponManager.weapon.Value.cfg);
     }
 
     [Fact]
@@ -89,6 +96,9 @@ public class HudTests : GameTest {
     [Fact]
     public void DyingShowsTheLoseScreenOnceAndRestartReturnsToTheMenu() {
         StartGame();
+        Player.weaponManager.AddWeapon(World.secondWeapon, 1);
+        Player.playerMoney.Value = 12;
+        Player.playerItem.AddItem(World.itemDic.cfgs[0], 1);
         Player.OnHit(1000);   // an enemy's blow
         Run("wait 0.5");
         Assert.Equal(GameState.EndLose, World.gameStatus.gameState.Value);
@@ -96,6 +106,13 @@ public class HudTests : GameTest {
         Run("click Restart", "wait 2");
         Assert.Equal("Menu", UnityEngine.SceneManagement.SceneManager.ActiveSceneName);
         Assert.Null(Obj("EndLoseCanvas"));
+
+        // The next game starts clean.
+        StartGame();
+        var show = Run("show");
+        Assert.Contains("weapon bar: Pistol Lv 1 (selected)\n", show.Replace("\r", ""));
+        Assert.Contains("MoneyText=\"0\"", show);
+        Assert.Empty(Player.playerItem.itemCountDic);
     }
 
     [Fact]
@@ -109,6 +126,13 @@ public class HudTests : GameTest {
         Assert.Equal(25, Player.cfgCtrl.playerExp.Value);
         Assert.Contains("HpText=\"120/120\"", Run("show"));
         Assert.False(Open("EndLoseCanvas"));
+
+        // The next death opens the lose screen again, and its Restart works.
+        Player.OnHit(1000);
+        Run("wait 0.5");
+        Assert.True(Open("EndLoseCanvas"));
+        Run("click Restart", "wait 2");
+        Assert.Equal("Menu", UnityEngine.SceneManagement.SceneManager.ActiveSceneName);
     }
 
     [Fact]

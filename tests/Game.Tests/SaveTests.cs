@@ -104,6 +104,10 @@ public class SaveTests : GameTest {
         Run("wait 4", "click Continue", "wait 5");
         Assert.Equal("Map 1-1(Clone)", GameManager.Instance.mapDispatch.current.name);
         Assert.Equal(0, Player.cfgCtrl.playerLevel.Value);
+        // The template's default weapon fires.
+        Assert.Contains("weapons: Pistol Lv 1 | current Pistol", Run("show"));
+        Run("goto KnifeEnemy(Clone)", "aim 1 0", "fire on", "wait 0.5");
+        Assert.DoesNotContain("KnifeEnemy(Clone) hp 20 ", Run("show"));
     }
 
     // Rule: a key the table lacks comes back as itself; a present one is formatted with its args.
