@@ -130,8 +130,6 @@ public static class Host {
         return "";
     }
 
-    static string V(Vector3 v) => string.Format(CultureInfo.InvariantCulture, "({0:0.##}, {1:0.##})", v.x, v.y);
-
     /// <summary>What a player would see.</summary>
     public static string Show() {
         var sb = new StringBuilder();
@@ -142,7 +140,7 @@ public static class Host {
         var mp = MainPlayer.Instance;
         if (mp != null && mp.gameObject.activeInHierarchy) {
             var pc = mp.player;
-            sb.AppendLine("player: " + V(pc.transform.position)
+            sb.AppendLine("player: " + World.Pos(pc.transform.position)
                 + string.Format(CultureInfo.InvariantCulture, " hp {0:0.#}/{1:0.#}", pc.playerHP.Value, pc.playerMaxHP.Value)
                 + " money " + pc.playerMoney.Value
                 + (pc.cfgCtrl != null && pc.cfgCtrl.prop != null ? " level " + pc.cfgCtrl.playerLevel.Value + " exp " + pc.cfgCtrl.playerExp.Value : ""));
@@ -157,7 +155,7 @@ public static class Host {
         }
         var enemies = EngineLoop.AllObjects.Where(g => g.activeInHierarchy && g.GetComponent<EnemyController>() != null).Select(g => g.GetComponent<EnemyController>()).ToList();
         if (enemies.Count > 0)
-            sb.AppendLine("enemies: " + string.Join(", ", enemies.Select(e => e.name + " hp " + World.EnemyHp(e) + " at " + V(e.transform.position))));
+            sb.AppendLine("enemies: " + string.Join(", ", enemies.Select(e => e.name + " hp " + World.EnemyHp(e) + " at " + World.Pos(e.transform.position))));
         var extra = World.ShowExtra();
         if (extra.Length > 0) sb.Append(extra);
         var texts = EngineLoop.AllObjects.Where(g => g.activeInHierarchy)

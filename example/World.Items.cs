@@ -156,7 +156,7 @@ public static partial class World {
         return list.Count == 0 ? "" : "pickups: " + string.Join(", ", list);
     }
 
-    static string Pos(Vector3 v) => string.Format(System.Globalization.CultureInfo.InvariantCulture, "({0:0.##}, {1:0.##})", v.x, v.y);
+    public static string Pos(Vector3 v) => string.Format(System.Globalization.CultureInfo.InvariantCulture, "({0:0.##}, {1:0.##})", v.x, v.y);
 
     static T BoxOf<T>(string name, Transform parent, float x, float y, BoxCfg cfg) where T : Box {
         var go = Go(name, parent);

@@ -27,7 +27,6 @@ public static partial class World {
         return n;
     }
 
-    static string P(Vector3 v) => string.Format(CultureInfo.InvariantCulture, "({0:0.##}, {1:0.##})", v.x, v.y);
     static string On(GameObject g) => g != null && g.activeSelf ? "on" : "off";
 
     static GameObject Placeholder(string name) {
@@ -39,14 +38,15 @@ public static partial class World {
 
     // ---------------- Issue 8: the generated map ----------------
 
-    static MapManager GeneratedMap() {
-        var map = NewMap("Map 1-2", MapType.Outside, 0, 0);
+    static MapManager GeneratedMap(string name, Algorithm algorithm) {
+        var map = NewMap(name, MapType.Outside, 0, 0);
         var t = map.transform;
         var gen = map.gameObject.AddComponent<LevelGenerator>();
         gen.width = 40;
         gen.height = 40;
-        gen.mapSetting = genSettings = Asset<MapSettings>("MapSettings 1-2");
-        genSettings.seed = 7;
+        gen.mapSetting = Asset<MapSettings>("MapSettings " + name);
+        gen.mapSetting.seed = 7;
+        gen.mapSetting.algorithm = algorithm;
         var brush = map.gameObject.AddComponent<OutSideBrush>();
         gen.brush = brush;
         map.levelGenerator = gen;
@@ -99,7 +99,7 @@ public static partial class World {
         var st = map.transform.Find("StaticObjs");
         int Named(string n) => st.Cast<Transform>().Count(c => c.name.StartsWith(n, StringComparison.Ordinal));
         string Cell(Vector3 p) => "(" + Mathf.FloorToInt(p.x) + ", " + Mathf.FloorToInt(p.y) + ")";
-        return "generated: seed " + map.levelGenerator.mapSetting.seed + " born " + P(map.bornPt.position) + " at cell " + Cell(map.bornPt.localPosition)
+        return "generated: seed " + map.levelGenerator.mapSetting.seed + " born " + Pos(map.bornPt.position) + " at cell " + Cell(map.bornPt.localPosition)
             + " exit at cell " + Cell(st.Find("Exit(Clone)").localPosition) + " houses " + Named("House") + " trees " + Named("Tree") + " blocks " + Named("Block")
             + " | boxes " + st.GetComponentsInChildren<global::Box>().Count(b => !(b is AdsBox))
             + " enemies " + map.GetComponentsInChildren<EnemyController>().Length
@@ -197,7 +197,7 @@ public static partial class World {
         if (gm != null && gm.mapDispatch.current != null) lines.Add(GeneratedInfo(gm.mapDispatch.current));
         if (adsManager != null) {
             var box = EngineLoop.AllObjects.Select(g => g.GetComponent<AdsBox>()).FirstOrDefault(b => b != null && b.gameObject.activeInHierarchy);
-            lines.Add("ads:" + (box != null ? " ad box at " + P(box.transform.position) + " |" : "")
+            lines.Add("ads:" + (box != null ? " ad box at " + Pos(box.transform.position) + " |" : "")
                 + " diamonds " + diamonds.prop.Value + " rotate again " + rotateAgain.rotateCount.Value);
         }
         if (netManager != null && netManager.isNetworkActive) {
@@ -206,7 +206,7 @@ public static partial class World {
                 var wm = np.GetComponent<WeaponManager>();
                 lines.Add("net player: " + np.name + " local " + np.isLocalPlayer + " weapons " + string.Join(", ", wm.weaponList.Select(w => w.cfg.name))
                     + (wm.weapon.Value != null ? " | current " + wm.weapon.Value.cfg.name : "")
-                    + " | fire axis " + P(wm._FireAxis.Value) + " press " + wm._FirePress.Value);
+                    + " | fire axis " + Pos(wm._FireAxis.Value) + " press " + wm._FirePress.Value);
             }
         }
         var sw = VCamSwitch.Instance;
@@ -233,7 +233,7 @@ public static partial class World {
         if (w.Count > 0)
             lines.Add("widgets: " + string.Join(", ", w.Select(g => g.name + " " + On(g)
                 + (g.GetComponent<PlayerEffectSwitch>() != null || g.name.EndsWith("Fx") ? string.Format(CultureInfo.InvariantCulture, " scale {0:0.#}", g.transform.localScale.x) : "")
-                + (g.GetComponent<FollowPosition>() != null ? " at " + P(g.transform.position) : "")
+                + (g.GetComponent<FollowPosition>() != null ? " at " + Pos(g.transform.position) : "")
                 + (g.GetComponent<ShowDirection>() != null ? string.Format(CultureInfo.InvariantCulture, " angle {0:0}", g.transform.localRotation.eulerAngles.z) : "")
                 + (g.GetComponent<Warning>() != null ? string.Format(CultureInfo.InvariantCulture, " flash {0:0.##} alpha {1:0.##}", g.GetComponent<Warning>().material.GetFloat("_FlashAmount"), g.GetComponent<Warning>().material.color.a) : ""))));
         return string.Join("\n", lines.Where(l => l.Length > 0));

@@ -30,7 +30,7 @@ public abstract class AdsBase : MonoBehaviour
     /// </summary>
     public virtual IObservable<UniRx.Tuple<AdsState, AdsResult>> AdsStateResutOb(AdsType adsType)
     {
-        return System.Reactive.Linq.Observable.WithLatestFrom(stateSubject, resultSubject,
+        return stateSubject.WithLatestFrom(resultSubject,
             (state, result) => new UniRx.Tuple<AdsState, AdsResult>(state, result));
     }
 }

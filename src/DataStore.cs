@@ -51,7 +51,7 @@ public class DataStore : ScriptableObject {
     }
 
     /// <summary>
-    /// A missing or unreadable file leaves the template's values.
+    /// A missing file leaves the template's values.
     /// </summary>
     public static void LoadFromJSONorDefault(DataStore template) {
         var store = CreateInstance<DataStore>();
@@ -145,16 +145,11 @@ public class DataStore : ScriptableObject {
         enable8dirValue = setting.enable8dirValue;
     }
 
-    static T ReadJson<T>(string path) where T : class {
+    internal static T ReadJson<T>(string path) where T : class {
         if (!File.Exists(path)) {
             return null;
         }
-        try {
-            return JsonUtility.FromJson<T>(File.ReadAllText(path));
-        } catch (Exception e) {
-            Debug.LogWarning("unreadable save " + path + ": " + e.Message);
-            return null;
-        }
+        return JsonUtility.FromJson<T>(File.ReadAllText(path));
     }
 
     static void WriteJson(string path, object data) {

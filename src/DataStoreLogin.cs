@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using UnityEngine;
 
 /// <summary>
@@ -23,19 +22,15 @@ public class DataStoreLogin : ScriptableObject {
     }
 
     /// <summary>
-    /// A missing or unreadable file leaves the template's values.
+    /// A missing file leaves the template's values.
     /// </summary>
     public static void LoadFromJSONorDefault(DataStoreLogin template) {
         var store = CreateInstance<DataStoreLogin>();
         store.weaponFrameNum = template.weaponFrameNum;
 
-        var path = Utility.SavedDataPath(dataName);
-        if (File.Exists(path)) {
-            try {
-                store.weaponFrameNum = JsonUtility.FromJson<LoginData>(File.ReadAllText(path)).weaponFrameNum;
-            } catch (Exception e) {
-                Debug.LogWarning("unreadable save " + path + ": " + e.Message);
-            }
+        var data = DataStore.ReadJson<LoginData>(Utility.SavedDataPath(dataName));
+        if (data != null) {
+            store.weaponFrameNum = data.weaponFrameNum;
         }
         Instance = store;
     }

@@ -47,11 +47,6 @@ public class ItemCfg : ScriptableObject
     public virtual void PutItem(Vector3 position, PlayerControl player, int num = 1, MapManager map = null)
     {
         InitPool();
-        if (itemPool == null)
-        {
-            Debug.LogWarning("no itemOnMapPrefab on " + name);
-            return;
-        }
         var item = itemPool.Rent();
         item.Init(this, num, position, player, map);
     }

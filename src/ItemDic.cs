@@ -17,10 +17,6 @@ public class ItemDic : ScriptableObject
         cfgById = new Dictionary<int, ItemCfg>();
         foreach (var cfg in cfgs)
         {
-            if (cfg == null)
-            {
-                continue;
-            }
             // With two configs of one id, the later one is found.
             cfgById[cfg.id] = cfg;
             cfg.InitPool();

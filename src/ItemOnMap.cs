@@ -20,10 +20,9 @@ public class ItemOnMap : PoolableBase
     private CompositeDisposable disposables = new CompositeDisposable();
 
     /// <summary>
-    /// Static, so one text pool serves every pickup; it is built again when its prefab is gone.
+    /// Static, so one text pool serves every pickup.
     /// </summary>
     private static ActorPooler<ItemTextEffect> textPool;
-    private static ItemTextEffect textPoolPrefab;
 
     /// <summary>
     /// With a map the pickup is parented to it and keeps its world position.
@@ -77,10 +76,9 @@ public class ItemOnMap : PoolableBase
         {
             return;
         }
-        if (textPoolPrefab == null)
+        if (textPool == null)
         {
             textPool = new ActorPooler<ItemTextEffect>(textEffectPrefab);
-            textPoolPrefab = textEffectPrefab;
         }
         var pool = textPool;
         var text = pool.Rent();

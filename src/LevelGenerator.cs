@@ -11,8 +11,7 @@ public class LevelGenerator : MonoBehaviour, IPutable
     public IMapBrush brush;
 
     /// <summary>
-    /// Only set by the non-DungeonRoom path; with DungeonRoom GetMap returns null or an earlier
-    /// map.
+    /// The cells of the last generated map, of either algorithm.
     /// </summary>
     int[,] _map;
     public ReactiveProperty<MapGenerateState> stateStream = new ReactiveProperty<MapGenerateState>();
@@ -45,9 +44,9 @@ public class LevelGenerator : MonoBehaviour, IPutable
 
         if (mapSetting.algorithm == Algorithm.DungeonRoom)
         {
-            var map = mapSetting.GenerateMapTile(transform, seed);
+            _map = mapSetting.GenerateMapTile(transform, seed);
             stateStream.Value = MapGenerateState.RenderMap;
-            MapFunctions.RenderMapTile(map, brush);
+            MapFunctions.RenderMapTile(_map, brush);
         }
         else
         {

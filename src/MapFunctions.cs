@@ -17,7 +17,7 @@ public static class MapFunctions
     /// </summary>
     public static void RenderMapTile(int[,] map, IMapBrush brush)
     {
-        brush.PaintMap(map);
+        RenderMapBrush(map, brush);
     }
 
     /// <summary>

@@ -27,14 +27,14 @@ public class ObjectPooler<T> where T : Component
     /// </summary>
     public IObservable<Unit> PreloadAsync(int preloadCount, int threshold = 1)
     {
-        return System.Reactive.Linq.Observable.Defer(() =>
+        return Observable.Defer(() =>
         {
             int missing = preloadCount - pool.Count;
             for (int i = 0; i < missing; i++)
             {
                 Return(CreateInstance());
             }
-            return System.Reactive.Linq.Observable.Return(Unit.Default);
+            return Observable.Return(Unit.Default);
         });
     }
 
@@ -59,7 +59,7 @@ public class ObjectPooler<T> where T : Component
     /// </summary>
     public void Return(T instance)
     {
-        if (IsDead(instance) || pool.Contains(instance))
+        if (IsDead(instance))
         {
             return;
         }

@@ -15,7 +15,6 @@ public class PlayerItem : MonoBehaviour
     /// Enemy layers, for the dead bomb's blast.
     /// </summary>
     public ContactFilter2D enemyFilter;
-    public int petNum;
     public Dictionary<int, ItemCfgAndNum> itemCountDic = new Dictionary<int, ItemCfgAndNum>();
 
     private RaycastHit2D[] hit2Ds = new RaycastHit2D[10];
@@ -230,9 +229,11 @@ public class PlayerItem : MonoBehaviour
         }
     }
 
+    /// <summary>
+    /// Nothing in the game reads the pet count; the pets themselves stand on the map.
+    /// </summary>
     public void SetPetNum(int num)
     {
-        petNum = num;
     }
 
     /// <summary>
@@ -245,6 +246,5 @@ public class PlayerItem : MonoBehaviour
             entry.cfg.OnReset();
         }
         itemCountDic.Clear();
-        petNum = 0;
     }
 }

@@ -40,7 +40,6 @@ public class WeaponManager : MonoBehaviour
     /// </summary>
     public void AddWeapon(WeaponCfg cfg, int num)
     {
-        if (cfg == null) return;
         var w = Find(cfg.id);
         if (w != null)
         {

@@ -21,6 +21,16 @@ namespace UniRx
             return Rx.Defer(() => Rx.Interval(period, RxLoop.Scheduler));
         }
 
+        public static IObservable<T> Defer<T>(Func<IObservable<T>> observableFactory)
+        {
+            return Rx.Defer(observableFactory);
+        }
+
+        public static IObservable<T> Return<T>(T value)
+        {
+            return Rx.Return(value);
+        }
+
         public static IObservable<T> Merge<T>(params IObservable<T>[] sources)
         {
             return Rx.Merge(ImmediateScheduler.Instance, sources);
@@ -77,6 +87,11 @@ namespace UniRx
         public static IObservable<TR> CombineLatest<TL, TRight, TR>(this IObservable<TL> left, IObservable<TRight> right, Func<TL, TRight, TR> selector)
         {
             return Rx.CombineLatest(left, right, selector);
+        }
+
+        public static IObservable<TR> WithLatestFrom<TL, TRight, TR>(this IObservable<TL> left, IObservable<TRight> right, Func<TL, TRight, TR> selector)
+        {
+            return Rx.WithLatestFrom(left, right, selector);
         }
 
         public static IObservable<T> Switch<T>(this IObservable<IObservable<T>> sources)

@@ -57,8 +57,8 @@ public class FlowTests : GameTest {
     [Fact]
     public void PassingEveryLevelDoorEndsTheGameAndReturnBringsBackTheMenu() {
         StartGame();
-        for (int i = 0; i < 7; i++) {
-            Run("goto ExitDoor", i < 6 ? "wait 4" : "wait 1");
+        for (int i = 0; i < 8; i++) {
+            Run("goto ExitDoor", i < 7 ? "wait 4" : "wait 1");
             if (i == 2) Assert.Equal(1, World.levelModel.chapterNum.Value);
         }
         Assert.Equal("End", SceneManager.ActiveSceneName);

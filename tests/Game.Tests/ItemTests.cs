@@ -145,7 +145,6 @@ public class ItemTests : GameTest {
         var pack = Pack();
         Player.transform.position = pack[2].transform.position + new Vector3(-1.5f, 0, 0);
         World.petItem.OnEatItem(Player, 2);
-        Assert.Equal(2, Player.playerItem.petNum);
         Run("wait " + (World.petCfg.attackInterval + 0.05f).ToString(System.Globalization.CultureInfo.InvariantCulture));
         Assert.Equal(2 * World.petCfg.attack, pack.Sum(e => World.gunEnemy.hp - e.hp.Value));
     }

@@ -36,6 +36,18 @@ public class MapGenTests : GameTest {
     }
 
     [Fact]
+    public void TheDungeonRoomMapIsBornInARoomAndSpawnsEnemies() {
+        StartGame();
+        World.levelModel.chapterNum.Value = 1;
+        Run("goto ExitDoor", "wait 4");   // the chapter's second door
+        var map = GameManager.Instance.mapDispatch.current;
+        Assert.Equal("Map 2-2(Clone)", map.name);
+        // Born in the first room, on ground; the brush spawned on the map's own cells.
+        Assert.True(map.IsFloor(Player.transform.position));
+        Assert.NotEmpty(map.GetComponentsInChildren<EnemyController>());
+    }
+
+    [Fact]
     public void TheGeneratorStreamGoesThroughItsStatesInOrder() {
         var map = Object.Instantiate(Prefab);
         var states = new List<MapGenerateState>();

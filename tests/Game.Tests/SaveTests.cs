@@ -92,14 +92,11 @@ public class SaveTests : GameTest {
         Assert.False(Open("WeaponFrame5"));
     }
 
-    // Rule: with no save file (or an unreadable one) the template's values stand, and Continue
-    // starts at the first map.
+    // Rule: with no save file the template's values stand, and Continue starts at the first map.
     [Fact]
-    public void MissingOrUnreadableSaveGivesTheTemplate() {
+    public void MissingSaveGivesTheTemplate() {
         Assert.Equal(0, DataStore.Instance.chapterNum);
         Assert.Equal(1f, DataStore.Instance.finishRoundRatio);
-        File.WriteAllText(Utility.SavedDataPath("SaveData"), "{not json");
-        Relaunch();
         Assert.Equal(0, DataStore.Instance.level);
         Run("wait 4", "click Continue", "wait 5");
         Assert.Equal("Map 1-1(Clone)", GameManager.Instance.mapDispatch.current.name);

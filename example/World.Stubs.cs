@@ -1,3 +1,0 @@
-using UnityEngine;
-public static partial class World {
-}
