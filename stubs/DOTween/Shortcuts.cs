@@ -69,14 +69,20 @@ namespace DG.Tweening
 
         public static Tweener DOFade(this Material target, float endValue, float duration)
         {
+            return Fade(target, endValue, duration, () => target.color, c => target.color = c);
+        }
+
+        /// <summary>The DOFade shortcuts' one body: the alpha of the color read by get, from its value at start to endValue, written back by set.</summary>
+        internal static Tweener Fade(UnityEngine.Object target, float endValue, float duration, System.Func<Color> get, System.Action<Color> set)
+        {
             return new Tweener(target, duration, tw =>
             {
-                var start = target.color.a;
+                var start = get().a;
                 tw.apply = f =>
                 {
-                    var c = target.color;
+                    var c = get();
                     c.a = Lerp(start, endValue, f);
-                    target.color = c;
+                    set(c);
                 };
             });
         }
@@ -96,16 +102,7 @@ namespace DG.Tweening
 
         public static Tweener DOFade(this Image target, float endValue, float duration)
         {
-            return new Tweener(target, duration, tw =>
-            {
-                var start = target.color.a;
-                tw.apply = f =>
-                {
-                    var c = target.color;
-                    c.a = start + (endValue - start) * f;
-                    target.color = c;
-                };
-            });
+            return ShortcutExtensions.Fade(target, endValue, duration, () => target.color, c => target.color = c);
         }
 
         /// <summary>Moves anchoredPosition linearly to endValue with numJumps upward hops of height jumpPower.</summary>
@@ -132,16 +129,7 @@ namespace DG.Tweening
     {
         public static Tweener DOFade(this TMP_Text target, float endValue, float duration)
         {
-            return new Tweener(target, duration, tw =>
-            {
-                var start = target.color.a;
-                tw.apply = f =>
-                {
-                    var c = target.color;
-                    c.a = start + (endValue - start) * f;
-                    target.color = c;
-                };
-            });
+            return ShortcutExtensions.Fade(target, endValue, duration, () => target.color, c => target.color = c);
         }
     }
 }

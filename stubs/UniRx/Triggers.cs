@@ -145,15 +145,11 @@ namespace UniRx.Triggers
     {
         public class OnStateInfo
         {
-            public Animator Animator { get; private set; }
             public AnimatorStateInfo StateInfo { get; private set; }
-            public int LayerIndex { get; private set; }
 
             public OnStateInfo(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
             {
-                Animator = animator;
                 StateInfo = stateInfo;
-                LayerIndex = layerIndex;
             }
         }
 

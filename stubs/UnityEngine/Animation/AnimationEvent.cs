@@ -1,6 +1,6 @@
 // Stands in for UnityEngine.AnimationEvent as the Animator stand-in's host table uses it: a method
-// name sent by SendMessage to the Animator's GameObject at `time` seconds into the state, with at
-// most one parameter. No objectReferenceParameter, no clip.
+// name sent by SendMessage to the Animator's GameObject at `time` seconds into the state, with an
+// optional float parameter. No string, int or object reference parameter, no clip.
 using System;
 
 namespace UnityEngine
@@ -10,16 +10,12 @@ namespace UnityEngine
     {
         public string functionName;
         public float time;
-        public string stringParameter = "";
         public float floatParameter;
-        public int intParameter;
 
-        /// <summary>The argument sent: a non-empty string, else a non-zero float, else a non-zero int, else none.</summary>
+        /// <summary>The argument sent: a non-zero float, else none.</summary>
         internal object Argument()
         {
-            if (!string.IsNullOrEmpty(stringParameter)) return stringParameter;
             if (floatParameter != 0f) return floatParameter;
-            if (intParameter != 0) return intParameter;
             return null;
         }
     }

@@ -2,7 +2,7 @@
 // from a small table the host gives (extra AddState/AddBehaviour), plays named states: when a
 // trigger is set or a bool is true for a table entry's parameter, in the
 // animator update after Update (EngineLoop.OnAfterUpdate) the current state exits (OnStateExit),
-// the new one enters (OnStateEnter on the StateMachineBehaviours), OnStateUpdate runs each frame,
+// the new one enters (OnStateEnter on the StateMachineBehaviours),
 // animation events are sent with GameObject.SendMessage once the state's scaled time passes theirs,
 // and after `length` seconds (or when its bool goes false) the state exits back to
 // "Base Layer.Idle" (which has no callbacks). It only acts while its GameObject is active in the
@@ -107,8 +107,6 @@ namespace UnityEngine
         AnimatorStateInfo Info(StateEntry e) => new AnimatorStateInfo
         {
             fullPathHash = StringToHash(e != null ? e.state : IdleState),
-            length = e != null ? e.length : 0f,
-            normalizedTime = e != null && e.length > 0f ? elapsed / e.length : 0f,
         };
 
         // ---- per-frame update ----
@@ -139,9 +137,6 @@ namespace UnityEngine
 
             int gen = generation;
             elapsed += dt;
-            var info = Info(current);
-            foreach (var b in BehavioursOf(current)) b.OnStateUpdate(this, info, 0);
-            if (gen != generation) return;
             while (current != null && nextEvent < current.events.Count && current.events[nextEvent].time <= elapsed)
             {
                 var ev = current.events[nextEvent++];

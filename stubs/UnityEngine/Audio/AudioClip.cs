@@ -8,7 +8,6 @@ namespace UnityEngine
         public float length { get; set; }
 
         /// <summary>Extra: blank placeholder clips for the host.</summary>
-        public AudioClip() { }
         public AudioClip(string name, float length = 0f) { this.name = name; this.length = length; }
     }
 }

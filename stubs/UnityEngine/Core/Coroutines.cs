@@ -1,5 +1,5 @@
 // Stand-in for Unity's yield instructions: YieldInstruction, WaitForSeconds (scaled time), Coroutine (handle,
-// yieldable: waits until it ends) and AsyncOperation (isDone, progress, completed). EngineLoop runs them.
+// yieldable: waits until it ends) and AsyncOperation (isDone, completed). EngineLoop runs them.
 // Does not do: WaitForEndOfFrame, WaitForFixedUpdate, WaitUntil/WaitWhile, CustomYieldInstruction, priority.
 using System;
 using System.Collections;
@@ -38,7 +38,6 @@ namespace UnityEngine
         Action<AsyncOperation> m_completed;
 
         public bool isDone { get; private set; }
-        public float progress { get; private set; }
 
         // A handler added after completion is called at once (as in Unity).
         public event Action<AsyncOperation> completed
@@ -55,7 +54,6 @@ namespace UnityEngine
         {
             if (isDone) return;
             isDone = true;
-            progress = 1f;
             Action<AsyncOperation> handlers = m_completed;
             m_completed = null;
             EngineLoop.SafeInvoke(handlers, this);

@@ -131,7 +131,7 @@ namespace UnityEngine
             return false;
         }
 
-        // Components on active scene objects (FindObjectOfType).
+        // Components on active scene objects (FindObjectsOfType).
         internal static IEnumerable<Component> SceneComponents(bool includeInactive)
         {
             foreach (Component c in s_components.ToArray())

@@ -19,8 +19,6 @@ namespace UnityEngine
         public string tag { get; set; } = "Untagged";
         public int layer { get; set; }
 
-        public GameObject() : this("New Game Object") { }
-
         public GameObject(string name) : this(name, false) { }
 
         internal GameObject(string name, bool rect)
@@ -62,9 +60,11 @@ namespace UnityEngine
         public Component AddComponent(Type type)
         {
             foreach (RequireComponent rc in type.GetCustomAttributes(typeof(RequireComponent), true))
-                foreach (Type req in new[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
-                    if (req != null && req != type && GetComponent(req) is null && !req.IsAbstract && !req.IsInterface)
-                        AddComponent(req);
+            {
+                Type req = rc.m_Type0;
+                if (req != null && req != type && GetComponent(req) is null && !req.IsAbstract && !req.IsInterface)
+                    AddComponent(req);
+            }
 
             if (typeof(Transform).IsAssignableFrom(type))
             {

@@ -1,6 +1,6 @@
-// Stand-in for UnityEngine.Object: name, Unity's null semantics (a destroyed object compares equal to null,
-// implicit bool), Instantiate (deep clone, see Cloner.cs), Destroy (at the end of the frame),
-// DontDestroyOnLoad, FindObjectOfType(s). Does not do: hideFlags, instance IDs shared with native code, asset loading.
+// Stand-in for UnityEngine.Object: name, Unity's null semantics (a destroyed object compares equal to null),
+// Instantiate (deep clone, see Cloner.cs), Destroy (at the end of the frame),
+// DontDestroyOnLoad, FindObjectsOfType. Does not do: hideFlags, instance IDs shared with native code, asset loading.
 using System;
 using System.Collections.Generic;
 
@@ -37,8 +37,6 @@ namespace UnityEngine
         }
 
         public static bool operator !=(Object a, Object b) => !(a == b);
-
-        public static implicit operator bool(Object o) => !IsNullOrDestroyed(o);
 
         public override bool Equals(object other)
         {
@@ -82,13 +80,6 @@ namespace UnityEngine
         }
 
         // ---- Find ----
-        public static T FindObjectOfType<T>() where T : Object
-        {
-            foreach (Component c in EngineLoop.SceneComponents(false))
-                if (c is T t) return t;
-            return null;
-        }
-
         public static T[] FindObjectsOfType<T>() where T : Object
         {
             List<T> list = new List<T>();

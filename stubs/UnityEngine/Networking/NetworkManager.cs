@@ -1,10 +1,9 @@
 // Stands in for the UNET HLAPI's NetworkManager with exactly one local host connection.
 // StartHost calls, in order: OnStartServer, OnStartHost, OnStartClient(client), OnServerConnect(conn),
 // OnClientConnect(conn); the base OnClientConnect readies the connection (OnServerReady) and adds
-// player 0 (OnServerAddPlayer), whose base instantiates playerPrefab and marks its
-// NetworkBehaviours as server, client, local player with authority (before their Start runs),
-// calls OnStartServer and OnStartClient on them at once and OnStartLocalPlayer once their Start
-// has run (in the animator-style update after the next frame's Update). There is no StopHost
+// player 0 (OnServerAddPlayer), whose base instantiates playerPrefab, marks its NetworkBehaviours
+// as the local player (before their Start runs) and calls OnStartLocalPlayer on them once their
+// Start has run (in the animator-style update after the next frame's Update). There is no StopHost
 // (OnStopHost, OnServerDisconnect, OnStopServer, OnStopClient are only callable).
 // No remote clients, no network scenes (OnServerSceneChanged/OnClientSceneChanged are only
 // callable), no spawn positions, no messages.
@@ -23,8 +22,8 @@ namespace UnityEngine.Networking
         {
             if (isNetworkActive) return localClient;
             isNetworkActive = true;
-            var conn = new NetworkConnection { connectionId = 0 };
-            localClient = new NetworkClient { connection = conn };
+            var conn = new NetworkConnection();
+            localClient = new NetworkClient();
             OnStartServer();
             OnStartHost();
             OnStartClient(localClient);
@@ -71,15 +70,7 @@ namespace UnityEngine.Networking
             var player = Instantiate(playerPrefab);
             localPlayer = player;
             var nbs = player.transform.GetComponentsInChildren<NetworkBehaviour>(true);
-            foreach (var nb in nbs)
-            {
-                nb.isServer = true;
-                nb.isClient = true;
-                nb.isLocalPlayer = true;
-                nb.hasAuthority = true;
-            }
-            foreach (var nb in nbs) nb.OnStartServer();
-            foreach (var nb in nbs) nb.OnStartClient();
+            foreach (var nb in nbs) nb.isLocalPlayer = true;
             StartLocalPlayerLater(nbs);
         }
 

@@ -7,14 +7,10 @@ namespace UnityEngine.Networking
 {
     public class NetworkConnection
     {
-        public int connectionId;
         public bool isReady;
     }
 
-    public class NetworkClient
-    {
-        public NetworkConnection connection { get; internal set; }
-    }
+    public class NetworkClient { }
 
     [AttributeUsage(AttributeTargets.Method)]
     public class CommandAttribute : Attribute

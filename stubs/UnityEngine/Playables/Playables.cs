@@ -27,7 +27,6 @@ namespace UnityEngine.Playables
     public class PlayableDirector : Behaviour
     {
         public PlayableAsset playableAsset;
-        public double time;
         [System.NonSerialized] PlayState m_State = PlayState.Paused;
         [System.NonSerialized] readonly List<KeyValuePair<Object, Object>> genericBindings = new List<KeyValuePair<Object, Object>>();
 
@@ -35,7 +34,6 @@ namespace UnityEngine.Playables
 
         public void Play()
         {
-            time = 0d;
             m_State = PlayState.Playing;
         }
 

@@ -8,7 +8,6 @@ namespace UnityEngine
         public Bounds bounds { get; set; } = new Bounds { center = Vector3.zero, size = new Vector3(1f, 1f, 0f) };
 
         /// <summary>Extra: a blank placeholder sprite.</summary>
-        public Sprite() { }
         public Sprite(string name) { this.name = name; }
     }
 }

@@ -1,6 +1,6 @@
-// Stands in for the 2d-extras UnityEngine.Tilemaps.GridInformation: int properties stored
-// per cell position and name, and GetAllPositions(name) in the order they were first set. No
-// string/object/color properties, no erase.
+// Stands in for the 2d-extras UnityEngine.Tilemaps.GridInformation: records the cell positions given
+// an int property of a name (not the value), and GetAllPositions(name) gives them in the order they
+// were first set. No string/object/color properties, no erase.
 using System;
 using System.Collections.Generic;
 
@@ -13,7 +13,6 @@ namespace UnityEngine.Tilemaps
         {
             public Vector3Int position;
             public string name;
-            public float value;
         }
 
         [SerializeField] List<Entry> m_Entries = new List<Entry>();
@@ -26,15 +25,13 @@ namespace UnityEngine.Tilemaps
             return null;
         }
 
-        bool Set(Vector3Int position, string name, float value)
+        bool Set(Vector3Int position, string name)
         {
-            var e = Find(position, name);
-            if (e == null) m_Entries.Add(new Entry { position = position, name = name, value = value });
-            else e.value = value;
+            if (Find(position, name) == null) m_Entries.Add(new Entry { position = position, name = name });
             return true;
         }
 
-        public bool SetPositionProperty(Vector3Int position, string name, int positionProperty) => Set(position, name, positionProperty);
+        public bool SetPositionProperty(Vector3Int position, string name, int positionProperty) => Set(position, name);
 
         public Vector3Int[] GetAllPositions(string propertyName)
         {

@@ -1,6 +1,6 @@
 // Stands in for UnityEngine.Tilemaps.TileBase, Tile (with Tile.ColliderType), TileData and ITilemap,
 // and for the 2d-extras UnityEngine.RuleTile: tile assets. Tile is a plain asset; RuleTile fills TileData
-// for a cell and applies no rules: it gives its default sprite and collider type. Nothing here calls
+// for a cell and applies no rules: it gives its default collider type. Nothing here calls
 // GetTileData or makes an ITilemap. No animation, flags, transforms or refresh.
 namespace UnityEngine.Tilemaps
 {
@@ -16,8 +16,6 @@ namespace UnityEngine.Tilemaps
 
     public struct TileData
     {
-        public Sprite sprite { get; set; }
-        public Color color { get; set; }
         public Tile.ColliderType colliderType { get; set; }
     }
 
@@ -36,13 +34,10 @@ namespace UnityEngine
 
     public class RuleTile : TileBase
     {
-        public Sprite m_DefaultSprite;
         public Tile.ColliderType m_DefaultColliderType = Tile.ColliderType.Sprite;
 
         public override void GetTileData(Vector3Int position, ITilemap tilemap, ref TileData tileData)
         {
-            tileData.sprite = m_DefaultSprite;
-            tileData.color = Color.white;
             tileData.colliderType = m_DefaultColliderType;
         }
     }
