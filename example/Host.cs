@@ -93,7 +93,7 @@ public static class Host {
     static string Click(string name) {
         var b = Find<Button>(name);
         if (b == null) return "no button " + name + "\n";
-        b.onClick.Invoke();
+        EngineLoop.SafeInvoke(b.onClick.Invoke);
         EngineLoop.Frame();
         return "";
     }
@@ -104,8 +104,8 @@ public static class Host {
         var b = FindObject(to);
         if (a == null || b == null) return "no object " + (a == null ? from : to) + "\n";
         var data = new UnityEngine.EventSystems.PointerEventData { pointerDrag = a };
-        foreach (var h in a.GetComponents<UnityEngine.EventSystems.IBeginDragHandler>()) h.OnBeginDrag(data);
-        foreach (var h in b.GetComponents<UnityEngine.EventSystems.IDropHandler>()) h.OnDrop(data);
+        foreach (var h in a.GetComponents<UnityEngine.EventSystems.IBeginDragHandler>()) EngineLoop.SafeInvoke(() => h.OnBeginDrag(data));
+        foreach (var h in b.GetComponents<UnityEngine.EventSystems.IDropHandler>()) EngineLoop.SafeInvoke(() => h.OnDrop(data));
         EngineLoop.Frame();
         return "";
     }

@@ -56,6 +56,11 @@ public static partial class World {
         Hud(ui, go.transform);
         toggle.playBtn = ui.pauseBtn.gameObject;
         ui.joysticKCanvas = Canvas("JoystickCanvas", go.transform, true);
+        // The move stick is the fixed or the floating one, as the Fix joystick setting says.
+        var stick = ui.joysticKCanvas.AddComponent<BoolValueSwitch>();
+        stick.signal = fixJoyStick;
+        stick.onObj = Go("FixedMoveStick", ui.joysticKCanvas.transform);
+        stick.offObj = Go("FloatingMoveStick", ui.joysticKCanvas.transform);
         WeaponBar(ui, go.transform);
         ui.pauseCanvas = PauseCanvas(ui, go.transform);
         ui.endLose = LoseScreen(go.transform);
@@ -229,7 +234,7 @@ public static partial class World {
         return note;
     }
 
-    /// <summary>Item slots the player rearranges by drag and drop; two bag items start outside them.</summary>
+    /// <summary>Item slots the player rearranges by drag and drop, each holding a bag item.</summary>
     static void DragSlots(Transform parent) {
         var from = Asset<DropSlotValue>("dragFromSlot");
         var item = Asset<ItemOnUIValue>("dragItemOnUI");
@@ -243,6 +248,7 @@ public static partial class World {
             var drag = ui.gameObject.AddComponent<ItemDrag>();
             drag.dragFromSlot = from;
             drag.dragItemOnUI = item;
+            slot.SetItem(ui);
         }
     }
 
@@ -265,19 +271,24 @@ public static partial class World {
         return panel;
     }
 
-    static GameObject GunBookCanvas(GameUI ui, Transform root) {
-        var canvas = Canvas("GunBookCanvas", root, false);
-        var book = canvas.AddComponent<GunBook>();
-        Label("GunBookTitle", canvas.transform, "Gun Book");
-        book.weaponDic = weaponDic;
-        book.currentPage = Asset<IntValue>("gunBookPage");
-        book.leftPage = GunPage("GunLeft", canvas.transform);
-        book.rightPage = GunPage("GunRight", canvas.transform);
-        book.leftButton = Btn("GunBookLeft", canvas.transform);
-        book.rightButton = Btn("GunBookRight", canvas.transform);
-        Btn("GunBookBack", canvas.transform, ui.OnBack);
+    /// <summary>A book canvas: its title, the pages that pages adds, the page buttons handed to buttons, and Back.</summary>
+    static GameObject BookCanvas<B>(GameUI ui, Transform root, string prefix, string title, Action<B, Transform> pages, Action<B, Button, Button> buttons) where B : Component {
+        var canvas = Canvas(prefix + "BookCanvas", root, false);
+        var book = canvas.AddComponent<B>();
+        Label(prefix + "BookTitle", canvas.transform, title);
+        pages(book, canvas.transform);
+        buttons(book, Btn(prefix + "BookLeft", canvas.transform), Btn(prefix + "BookRight", canvas.transform));
+        Btn(prefix + "BookBack", canvas.transform, ui.OnBack);
         return canvas;
     }
+
+    static GameObject GunBookCanvas(GameUI ui, Transform root) =>
+        BookCanvas<GunBook>(ui, root, "Gun", "Gun Book", (book, t) => {
+            book.weaponDic = weaponDic;
+            book.currentPage = Asset<IntValue>("gunBookPage");
+            book.leftPage = GunPage("GunLeft", t);
+            book.rightPage = GunPage("GunRight", t);
+        }, (book, left, right) => { book.leftButton = left; book.rightButton = right; });
 
     static GunBookPage GunPage(string name, Transform parent) {
         var p = Go(name, parent).AddComponent<GunBookPage>();
@@ -292,20 +303,14 @@ public static partial class World {
         return p;
     }
 
-    static GameObject EnemyBookCanvas(GameUI ui, Transform root) {
-        var canvas = Canvas("EnemyBookCanvas", root, false);
-        var book = canvas.AddComponent<EnemyBook>();
-        Label("EnemyBookTitle", canvas.transform, "Enemy Book");
-        book.enemyDic = Asset<EnemyDic>("EnemyDic");
-        book.enemyDic.cfgs = enemyCfgs.ToArray();
-        book.currentPage = Asset<IntValue>("enemyBookPage");
-        book.leftPage = EnemyPage("EnemyLeft", canvas.transform);
-        book.rightPage = EnemyPage("EnemyRight", canvas.transform);
-        book.leftButton = Btn("EnemyBookLeft", canvas.transform);
-        book.rightButton = Btn("EnemyBookRight", canvas.transform);
-        Btn("EnemyBookBack", canvas.transform, ui.OnBack);
-        return canvas;
-    }
+    static GameObject EnemyBookCanvas(GameUI ui, Transform root) =>
+        BookCanvas<EnemyBook>(ui, root, "Enemy", "Enemy Book", (book, t) => {
+            book.enemyDic = Asset<EnemyDic>("EnemyDic");
+            book.enemyDic.cfgs = enemyCfgs.ToArray();
+            book.currentPage = Asset<IntValue>("enemyBookPage");
+            book.leftPage = EnemyPage("EnemyLeft", t);
+            book.rightPage = EnemyPage("EnemyRight", t);
+        }, (book, left, right) => { book.leftButton = left; book.rightButton = right; });
 
     static EnemyBookPage EnemyPage(string name, Transform parent) {
         var p = Go(name, parent).AddComponent<EnemyBookPage>();
@@ -378,7 +383,8 @@ public static partial class World {
         var slots = gameUI.weaponScroll.GetComponentsInChildren<WeaponOnUI>().Where(w => w.cfg != null)
             .Select(w => w.cfg.name + " " + w.countTxt.text + (w.selectObj.activeSelf ? " (selected)" : ""));
         return "hud: hp bar " + F(gameUI.hpBar.fillAmount) + ", exp bar " + F(gameUI.expBar.fillAmount)
-            + ", weapon icon " + icon + ", weapon bar: " + string.Join(", ", slots);
+            + ", weapon icon " + icon + ", weapon bar: " + string.Join(", ", slots)
+            + ", move stick " + (gameUI.joysticKCanvas.GetComponent<BoolValueSwitch>().onObj.activeSelf ? "fixed" : "floating");
     }
 
     static string ShowSettings() {

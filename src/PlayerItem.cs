@@ -36,35 +36,40 @@ public class PlayerItem : MonoBehaviour
     /// </summary>
     void LaunchItems()
     {
-        var rocket = Find(typeof(RocketCfg));
-        if (rocket != null && Time.time >= nextRocketTime)
+        var rocket = (RocketCfg)Find(typeof(RocketCfg))?.cfg;
+        var target = rocket == null ? null : LaunchTarget(rocket.range, rocket.interval, ref nextRocketTime);
+        if (target != null)
         {
-            var cfg = (RocketCfg)rocket.cfg;
-            var target = NearestEnemy(transform.position, cfg.range);
-            if (target != null)
+            if (launchPt == null)
             {
-                nextRocketTime = Time.time + cfg.interval;
-                if (launchPt == null)
-                {
-                    launchPt = new GameObject("LaunchPt").transform;
-                    launchPt.SetParent(transform, false);
-                }
-                Vector3 dir = target.transform.position - transform.position;
-                launchPt.rotation = Quaternion.Euler(0, 0, Mathf.Atan2(dir.y, dir.x) * Mathf.Rad2Deg);
-                cfg.Launch(launchPt, this);
+                launchPt = new GameObject("LaunchPt").transform;
+                launchPt.SetParent(transform, false);
             }
+            Vector3 dir = target.transform.position - transform.position;
+            launchPt.rotation = Quaternion.Euler(0, 0, Mathf.Atan2(dir.y, dir.x) * Mathf.Rad2Deg);
+            rocket.Launch(launchPt, this);
         }
-        var net = Find(typeof(NetCfg));
-        if (net != null && Time.time >= nextNetTime)
+        var net = (NetCfg)Find(typeof(NetCfg))?.cfg;
+        target = net == null ? null : LaunchTarget(net.range, net.interval, ref nextNetTime);
+        if (target != null)
         {
-            var cfg = (NetCfg)net.cfg;
-            var target = NearestEnemy(transform.position, cfg.range);
-            if (target != null)
-            {
-                nextNetTime = Time.time + cfg.interval;
-                cfg.Launch(target.transform.position, this);
-            }
+            net.Launch(target.transform.position, this);
         }
+    }
+
+    /// <summary>
+    /// Once nextTime has come, the nearest living enemy within range; nextTime then moves on by
+    /// interval.
+    /// </summary>
+    EnemyController LaunchTarget(float range, float interval, ref float nextTime)
+    {
+        if (Time.time < nextTime) return null;
+        var target = NearestEnemy(transform.position, range);
+        if (target != null)
+        {
+            nextTime = Time.time + interval;
+        }
+        return target;
     }
 
     /// <summary>

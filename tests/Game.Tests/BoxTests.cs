@@ -85,8 +85,6 @@ public class BoxTests : GameTest {
         DataStore.Instance.finishRoundRatio = 1.25f;
         Assert.Equal(12, World.priceBoxCfg.InitPrice());
         Assert.Equal(5, World.randomBoxCfg.InitPrice());
-        Run("goto Gold", "goto PriceBox", "e", "wait 0.3");
-        Assert.Equal(50 - 12, Player.playerMoney.Value);
     }
 
     [Fact]

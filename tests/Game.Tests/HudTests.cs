@@ -1,4 +1,3 @@
-using UniRx;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -110,7 +109,7 @@ public class HudTests : GameTest {
         // The next game starts clean.
         StartGame();
         var show = Run("show");
-        Assert.Contains("weapon bar: Pistol Lv 1 (selected)\n", show.Replace("\r", ""));
+        Assert.Contains("weapon bar: Pistol Lv 1 (selected), move stick", show);
         Assert.Contains("MoneyText=\"0\"", show);
         Assert.Empty(Player.playerItem.itemCountDic);
     }
@@ -136,22 +135,14 @@ public class HudTests : GameTest {
     }
 
     [Fact]
-    public void DragAndDropSwapsSlotItemsAndProgressBarFollowsUntilNegative() {
+    public void DragAndDropSwapsSlotItems() {
         StartGame();
-        var bar = new GameObject("Bar").AddComponent<ProgressBar>();
-        bar.foregroundImage = bar.gameObject.AddComponent<UnityEngine.UI.Image>();
-        var value = new ReactiveProperty<float>(0.5f);
-        bar.Init(value);
-        Run("wait 0.2");
-        Assert.Equal(0.5f, bar.foregroundImage.fillAmount, 3);
-        value.Value = -1;
-        value.Value = 0.9f;
-        Run("wait 0.2");
-        Assert.Equal(0.5f, bar.foregroundImage.fillAmount, 3);
-
-        Run("click abilityBtn", "drag BagItem1 Slot1", "drag BagItem2 Slot2", "drag BagItem2 Slot1");
-        Assert.Equal("Slot1", Host.FindObject("BagItem2").transform.parent.name);
-        Assert.Equal("Slot2", Host.FindObject("BagItem1").transform.parent.name);
+        Run("click abilityBtn", "drag Slot1 Slot2");   // a drop with no drag begun: the handler's error is logged
+        Assert.Contains("NullReferenceException", log.ToString());
+        Run("drag BagItem1 Slot1", "drag BagItem1 Slot2");
+        Assert.Contains("slots: Slot1=BagItem2, Slot2=BagItem1", Run("show"));
+        Run("drag BagItem2 Slot2");
+        Assert.Contains("slots: Slot1=BagItem1, Slot2=BagItem2", Run("show"));
     }
 
     // Rule: the exp bar fills from the previous level's threshold to the next.

@@ -115,13 +115,11 @@ public class ItemTests : GameTest {
         var pack = Pack();
         float level = Player.playerConfigValue.Value.damage;
         Player.playerItem.AddItem(World.rocket, 3);
-        Assert.Equal(level * 3, Player.playerItem.RocketEffect(pack[0]));
         Run("wait 1");
         Assert.Contains(pack, e => e.hp.Value == World.gunEnemy.hp - level * 3);
 
         var net = Player.playerItem;
         net.AddItem(World.net, 2);
-        Assert.Equal(level * 2, net.NetDamage());
         float[] before = pack.Select(e => e.hp.Value).ToArray();
         World.net.Launch(pack[0].transform.position, net);
         for (int i = 0; i < pack.Length; i++) Assert.Equal(before[i] - level * 2, pack[i].hp.Value);

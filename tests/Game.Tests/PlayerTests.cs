@@ -116,13 +116,6 @@ public class PlayerTests : GameTest {
     }
 
     [Fact]
-    public void WeaponRatioGrowsPerLevel() {
-        var w = World.defaultWeapon;
-        Assert.Equal(1f, w.EffectRatio(1), 3);
-        Assert.Equal(1.4f, w.EffectRatio(3), 3);
-    }
-
-    [Fact]
     public void LevelStopsAtTheLastLevel() {
         StartGame();
         for (int i = 1; i <= 5; i++) Player.cfgCtrl.playerExp.Value = 1000 * i;

@@ -38,14 +38,16 @@ public class SaveTests : GameTest {
     [Fact]
     public void SettingsChangedInThePauseMenuAreBackAfterARestart() {
         StartGame();
-        Run("wait 0.3", "click pauseBtn", "click Setting", "slide MusicSlider -20", "toggle Dir8 on", "toggle AutoFocus off", "esc");
+        Assert.Contains("move stick floating", Run("show"));
+        Run("wait 0.3", "click pauseBtn", "click Setting", "slide MusicSlider -20", "toggle Dir8 on", "toggle AutoFocus off", "toggle FixJoystick on", "esc");
+        Assert.Contains("move stick fixed", Run("show"));
         Relaunch();
         Assert.True(World.enable8dir.prop.Value);
         Assert.True(World.handFocus.prop.Value);
-        Assert.False(World.fixJoyStick.prop.Value);
         World.mixer.GetFloat("musicVol", out float music);
         Assert.Equal(-20f, music);
         StartGame();
+        Assert.Contains("move stick fixed", Run("show"));
         Run("wait 0.3", "click pauseBtn", "click Setting", "wait 0.1");
         Assert.True(Host.Find<UnityEngine.UI.Toggle>("Dir8").isOn);
         Assert.False(Host.Find<UnityEngine.UI.Toggle>("AutoFocus").isOn);

@@ -481,7 +481,8 @@ namespace UnityEngine
             Debug.LogError(e.GetType().Name + ": " + e.Message + "\n" + top);
         }
 
-        internal static void SafeInvoke(Action a)
+        /// <summary>Runs each handler, logging one that throws and going on (as the EventSystem does).</summary>
+        public static void SafeInvoke(Action a)
         {
             if (a == null) return;
             foreach (Action d in a.GetInvocationList())
