@@ -245,7 +245,9 @@ public static partial class World {
         boss2Gun = Asset<Boss2GunCfg>("Boss2GunCfg");
         boss2Gun.bulletPrefab = enemyBulletPrefab;
         boss2Gun.miniCfg = knifeEnemy;
-        boss2Gun.attack2bulletNum = 2;
+        // A fan of 3 shots spaced 360 / 4 degrees, so the middle one goes at the player; 4 minions.
+        boss2Gun.attack1bulletNum = 3;
+        boss2Gun.attack2bulletNum = 4;
         boss2Gun.damage = 10;
         boss2Gun.hitRange = 2;
         boss2Gun.bossAttack1Shake = Shake("Boss2Attack1Shake");
@@ -288,7 +290,8 @@ public static partial class World {
         b1.bossStartShow = Timeline("Boss1 Intro", 2); b1.bossEndShow = Timeline("Boss1 Outro", 2);
         boss1Cfg = EnemyType("Boss1", 100, 30, boss1Gun, bossMove, b1, true);
 
-        var b2 = Enemy<Boss2Control>("Boss2", bossChase, stopState);
+        // Boss 2 closes in within its hitRange, so its run-and-hit reaches the player.
+        var b2 = Enemy<Boss2Control>("Boss2", Chase("Boss2Chase", 1.5f, 12), stopState);
         var anim2 = BossBody(b2, "attack1", "attack2");
         anim2.AddState("attackgo", "Base Layer.AttackGo", 1.2f,
             new AnimationEvent { functionName = "AnimMoveTowardsPlayer", time = 0.1f },

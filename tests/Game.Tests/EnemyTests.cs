@@ -63,7 +63,26 @@ public class EnemyTests : GameTest {
         Run("wait 2.2");
         Assert.Equal(GameState.InLevel, World.gameStatus.gameState.Value);
         Assert.Equal(exp + 30, Player.cfgCtrl.playerExp.Value);
-        Assert.NotNull(Host.FindObject("ShotgunPickup"));
+        // The boss's drop lies where it died, or the player already stands on it.
+        Assert.True(Host.FindObject("ShotgunPickup") != null || Player.weaponManager.weaponList.Any(w => w.cfg == World.secondWeapon));
+    }
+
+    // Rule: Boss 2's fan and its run-and-hit each reach a player who stands still.
+    [Fact]
+    public void Boss2sOwnAttacksHitAStandingPlayer() {
+        var gun = (Boss2GunCfg)World.boss2Cfg.weaponCfg;
+        gun.attack2weight = 0;   // no minions
+        StartGame();
+        Enter(World.boss2Map);
+        Run("wait 2");
+        foreach (var (fan, go) in new[] { (1, 0), (0, 1) }) {
+            gun.attack1weight = fan;
+            gun.attackgoweight = go;
+            Run("wait 5");   // the last fan's bullets are gone
+            Player.playerHP.Value = Player.playerMaxHP.Value;
+            for (int i = 0; i < 40 && Player.playerHP.Value == Player.playerMaxHP.Value; i++) Run("wait 0.5");
+            Assert.True(Player.playerHP.Value < Player.playerMaxHP.Value, "fan " + fan + ", run-and-hit " + go);
+        }
     }
 
     [Fact]
