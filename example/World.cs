@@ -375,6 +375,7 @@ public static partial class World {
         mobile.rb = rb;
         mobile.boxCollider2D = hitBox;
         mobile.whatIsGround = LayerMask.GetMask("Wall", "Floor");
+        mobile.jumpPower = 250;   // one fixed step of it: 5 units/s up, a jump of about 1.3 units
         pc.onMobileMotion = mobile;
         var levelUp = Go("LevelUp", body.transform).AddComponent<LevelUpTrigger>();
         levelUp.anim = Go("LevelUpEffect", levelUp.transform).AddComponent<Animator>();
@@ -553,7 +554,7 @@ public static partial class World {
     /// <summary>A road ridden on the vehicle (MapCfg.playerMoveType OnMobile): ground under the born point, the exit at the end.</summary>
     static MapManager RoadMap() {
         var map = NewMap("Map 1-3", MapType.OnRoad, 30, 3, PlayerMoveType.OnMobile);
-        map.bornPt.localPosition = new Vector3(1.5f, 1f, 0);
+        map.bornPt.localPosition = new Vector3(1.5f, 1.2f, 0);
         var ground = Go("Ground", map.transform);
         ground.layer = LayerMask.NameToLayer("Floor");
         ground.transform.localPosition = new Vector3(15, 0.45f, 0);

@@ -43,8 +43,15 @@ public class PlayerTests : GameTest {
         x = Player.transform.position.x;
         Run("move 1 0", "wait 0.5");
         Assert.InRange(Player.transform.position.x - x, 0.4f * mobile.maxSpeed, 0.6f * mobile.maxSpeed);
-        Run("jump", "wait 0.1");
-        Assert.True(mobile.GetRigidbody2D().velocity.y > 0);
+        // A jump rises, falls back onto the road, stays there and can be made again.
+        Run("move 0 0");
+        float road = Player.transform.position.y;
+        for (int jump = 0; jump < 2; jump++) {
+            Run("jump", "wait 0.2");
+            Assert.True(Player.transform.position.y > road + 0.5f);
+            Run("wait 1.5");
+            Assert.Equal(road, Player.transform.position.y, 2);
+        }
     }
 
     [Fact]

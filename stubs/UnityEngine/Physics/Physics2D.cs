@@ -2,8 +2,8 @@
 // over the live colliders, under a layer mask or a ContactFilter2D, results nearest
 // first; a zero direction or zero distance tests only what overlaps the start. Also the layer
 // collision matrix (IgnoreLayerCollision; default: all layers collide) and gravity.
-// gravity defaults to zero here (a top-down game; bodies move only by velocity and forces); the
-// host may set it. Reset (EngineLoop.OnReset) clears the matrix and gravity.
+// gravity is Unity's default, (0, -9.81), applied times each body's gravityScale (top-down bodies
+// keep 0). Reset (EngineLoop.OnReset) clears the matrix and restores gravity.
 // Does not do: angles of query boxes beyond their bounding box, BoxCast/CapsuleCast/Linecast,
 // the *All/*NonAlloc variants, queriesHitTriggers/queriesStartInColliders switches (both on).
 using System;
@@ -16,7 +16,8 @@ namespace UnityEngine
         public const int IgnoreRaycastLayer = 1 << 2;
         public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
 
-        public static Vector2 gravity = Vector2.zero;
+        internal static readonly Vector2 DefaultGravity = new Vector2(0f, -9.81f);
+        public static Vector2 gravity = DefaultGravity;
 
         public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
         {

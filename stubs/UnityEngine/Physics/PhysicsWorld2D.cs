@@ -1,11 +1,14 @@
 // Part of the Physics2D stand-in (not a Unity type): the registry of colliders and bodies and the
-// fixed step run on EngineLoop.OnFixedStep. Each step: simulated Rigidbody2Ds move, then every
+// fixed step run on EngineLoop.OnFixedStep. Each step: simulated Rigidbody2Ds move; a body under
+// gravity (gravityScale not 0) that moved down onto a solid collider of a layer it collides with
+// stops there: it is set on that collider's top and its downward velocity zeroed. Then every
 // live collider (enabled, on an active scene object, its body simulated) is overlap-tested against
 // the others where at least one side has a Rigidbody2D and the two do not share it, and their layers
 // collide; then Enter/Stay/Exit messages go out by GameObject.SendMessage to the collider's object
 // and its body's object: OnTrigger*2D(Collider2D other) when either is a trigger, else
 // OnCollision*2D(Collision2D). A pair that stops touching or whose collider goes away gets Exit.
-// Does not do: collision response, continuous detection, sleeping, anything not listed above.
+// Does not do: any other collision response (nothing else is pushed apart or stopped), continuous
+// detection, sleeping, anything not listed above.
 using System;
 using System.Collections.Generic;
 
@@ -67,7 +70,7 @@ namespace UnityEngine
             ids.Clear();
             contacts.Clear();
             Array.Clear(ignoreLayers, 0, ignoreLayers.Length);
-            Physics2D.gravity = Vector2.zero;
+            Physics2D.gravity = Physics2D.DefaultGravity;
         }
 
         /// <summary>Roots of the live scene hierarchies (prefabs are not among them).</summary>
@@ -110,13 +113,18 @@ namespace UnityEngine
             float dt = Time.fixedDeltaTime;
             var scene = SceneObjects();
             bodies.RemoveAll(b => b == null);
+            var falling = new List<Rigidbody2D>();
             foreach (var rb in bodies.ToArray())
             {
                 if (rb == null || !rb.simulated || !rb.gameObject.activeInHierarchy || !InScene(rb, scene)) continue;
                 rb.Integrate(dt, Physics2D.gravity);
+                if (rb.gravityScale != 0f && Physics2D.gravity != Vector2.zero && rb.velocity.y < 0f) falling.Add(rb);
             }
 
             var live = Gather();
+            bool landed = false;
+            foreach (var rb in falling) landed |= Land(rb, live, -rb.velocity.y * dt);
+            if (landed) live = Gather();
             var now = new Dictionary<long, Pair>();
             for (int i = 0; i < live.Count; i++)
             {
@@ -156,6 +164,31 @@ namespace UnityEngine
             }
             contacts = now;
             foreach (var e in events) e();
+        }
+
+        /// <summary>
+        /// A body whose solid collider overlaps a solid collider of a colliding layer, and whose bottom
+        /// was at or above that collider's top (within tolerance) before it fell by fall this step, is
+        /// set on that top (skin inside, so it still touches) and loses its downward velocity.
+        /// </summary>
+        static bool Land(Rigidbody2D rb, List<Entry> live, float fall)
+        {
+            const float skin = 1e-3f, tolerance = 1e-2f;
+            foreach (var a in live)
+            {
+                if (!ReferenceEquals(a.body, rb) || a.trigger) continue;
+                foreach (var b in live)
+                {
+                    if (b.trigger || ReferenceEquals(b.body, rb) || ignoreLayers[a.layer & 31, b.layer & 31]) continue;
+                    if (!a.shape.Overlaps(b.shape)) continue;
+                    float lift = b.shape.max.y - a.shape.min.y;
+                    if (lift > fall + tolerance) continue;   // it was already below that top
+                    rb.position += new Vector2(0f, Math.Max(0f, lift - skin));
+                    rb.velocity = new Vector2(rb.velocity.x, 0f);
+                    return true;
+                }
+            }
+            return false;
         }
 
         static void Send(Pair p, string phase, Dictionary<object, Shape2D> shapes)

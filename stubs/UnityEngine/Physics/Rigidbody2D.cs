@@ -2,8 +2,8 @@
 // simulated: velocity += (Physics2D.gravity * gravityScale + forces / mass) * dt, then drag
 // (v *= 1 / (1 + drag * dt)), then position += velocity * dt.
 // Registers itself with the physics stand-in when created.
-// Does not do: rotation/angular motion, body types (kinematic/static), collision response
-// (nothing is pushed apart), sleeping, interpolation, constraints.
+// Does not do: rotation/angular motion, body types (kinematic/static), collision response other than
+// landing on a solid collider under gravity (see PhysicsWorld2D), sleeping, interpolation, constraints.
 using System;
 
 namespace UnityEngine
