@@ -42,9 +42,9 @@ public static partial class World {
         showLines.Add(ShowFight);
 
         var move = MoveCfg("EnemyMoveCfg", 1.5f, 3, true);
-        var gunChase = Chase("GunChase", 3, 12);
+        var gunChase = Chase("GunChase", 3);
         var gunCircle = Circle("GunCircle", 3);
-        knifeChase = Chase("KnifeChase", 1, 12);
+        knifeChase = Chase("KnifeChase", 1);
         knifeCircle = Circle("KnifeCircle", 1);
         stopState = Asset<StopMoveState>("Stop");
 
@@ -110,10 +110,10 @@ public static partial class World {
         return m;
     }
 
-    static ChaseMoveState Chase(string name, float min, float max) {
+    static ChaseMoveState Chase(string name, float min) {
         var s = Asset<ChaseMoveState>(name);
         s.minDistance = min;
-        s.maxDistance = max;
+        s.maxDistance = 12;
         return s;
     }
 
@@ -229,7 +229,7 @@ public static partial class World {
 
     static void BossAssets() {
         var bossMove = MoveCfg("BossMoveCfg", 1, 20, false);
-        var bossChase = Chase("BossChase", 4, 12);
+        var bossChase = Chase("BossChase", 4);
         var filter = Filter("Player");
 
         boss1Gun = Asset<Boss1GunCfg>("Boss1GunCfg");
@@ -291,7 +291,7 @@ public static partial class World {
         boss1Cfg = EnemyType("Boss1", 100, 30, boss1Gun, bossMove, b1, true);
 
         // Boss 2 closes in within its hitRange, so its run-and-hit reaches the player.
-        var b2 = Enemy<Boss2Control>("Boss2", Chase("Boss2Chase", 1.5f, 12), stopState);
+        var b2 = Enemy<Boss2Control>("Boss2", Chase("Boss2Chase", 1.5f), stopState);
         var anim2 = BossBody(b2, "attack1", "attack2");
         anim2.AddState("attackgo", "Base Layer.AttackGo", 1.2f,
             new AnimationEvent { functionName = "AnimMoveTowardsPlayer", time = 0.1f },

@@ -18,11 +18,10 @@ public static partial class World {
     public static IntValue fireJoystickSwitch, diamonds, score;
     public static AdsRotateAgain rotateAgain;
     public static MyNetworkManager netManager;
-    static Func<string> miscShow;
 
-    static NoiseSettings Noise(string name, float amp, float freq) {
-        var n = Asset<NoiseSettings>(name);
-        var p = new NoiseSettings.NoiseParams { Amplitude = amp, Frequency = freq };
+    static NoiseSettings Noise() {
+        var n = Asset<NoiseSettings>("FireNoise");
+        var p = new NoiseSettings.NoiseParams { Amplitude = 0.5f, Frequency = 5 };
         n.PositionNoise = new[] { new NoiseSettings.TransformNoiseParams { X = p, Y = p } };
         return n;
     }
@@ -95,7 +94,7 @@ public static partial class World {
 
     /// <summary>The generated map's counts: painted tiles, born point, prefabs placed, spawns alive.</summary>
     public static string GeneratedInfo(MapManager map) {
-        if (map == null || map.levelGenerator == null) return "";
+        if (map.levelGenerator == null) return "";
         var st = map.transform.Find("StaticObjs");
         int Named(string n) => st.Cast<Transform>().Count(c => c.name.StartsWith(n, StringComparison.Ordinal));
         string Cell(Vector3 p) => "(" + Mathf.FloorToInt(p.x) + ", " + Mathf.FloorToInt(p.y) + ")";
@@ -186,9 +185,7 @@ public static partial class World {
         rotateAgain = Asset<AdsRotateAgain>("AdsRotateAgain");
         fireJoystickSwitch = Asset<IntValue>("fireJoystickSwitch");
 
-        showLines.Remove(miscShow);
-        miscShow = MiscShow;
-        showLines.Add(miscShow);
+        showLines.Add(MiscShow);
     }
 
     static string MiscShow() {
@@ -288,10 +285,9 @@ public static partial class World {
         ab.rewardInterface = reward;
     }
 
-    /// <summary>Weapons the networked player owns besides the default gun (as its prefab would list them).</summary>
+    /// <summary>The weapon the networked player owns besides the default gun (as its prefab would list it).</summary>
     public class NetLoadout : MonoBehaviour {
-        public WeaponCfg[] weapons;
-        void Start() { foreach (var w in weapons) GetComponent<WeaponManager>().AddWeapon(w, 1); }
+        void Start() { GetComponent<WeaponManager>().AddWeapon(secondWeapon, 1); }
     }
 
     static GameObject NetPlayer() {
@@ -303,7 +299,7 @@ public static partial class World {
         net.selectWeaponId = selectWeaponId;
         net.weaponFireJoystickSwitch = fireJoystickSwitch;
         net.defaultGun = defaultWeapon;
-        go.AddComponent<NetLoadout>().weapons = new[] { secondWeapon };
+        go.AddComponent<NetLoadout>();
         AddInput(go);
         EngineLoop.MakePrefab(go);
         return go;
@@ -355,7 +351,7 @@ public static partial class World {
         // The fire button's event sets the fire noise profile.
         var noise = vcam.AddComponent<VirtualCamraNoise>();
         noise.vcam = vc;
-        noise.fire = Noise("FireNoise", 0.5f, 5);
+        noise.fire = Noise();
         firePress.prop.Where(b => b).Subscribe(_ => noise.SetNoise()).AddTo(noise);
         var mapCam = Go("MapCamera", root);
         mapCam.AddComponent<Camera>();

@@ -134,8 +134,7 @@ public static partial class World {
 
     /// <summary>An animator that starts its one-shot state as soon as it is enabled (a clip's default state).</summary>
     public class AutoPlay : MonoBehaviour {
-        public string trigger = "play";
-        void OnEnable() { var a = GetComponent<Animator>(); if (a != null) a.SetTrigger(trigger); }
+        void OnEnable() { var a = GetComponent<Animator>(); if (a != null) a.SetTrigger("play"); }
     }
 
     /// <summary>Builds the Main scene and registers the other scenes' builders.</summary>

@@ -8,7 +8,7 @@ namespace UnityEngine
         internal Collider2D m_Collider;
         internal float m_Distance;
 
-        public float distance { get { return m_Distance; } set { m_Distance = value; } }
+        public float distance { get { return m_Distance; } }
         public Rigidbody2D rigidbody => m_Collider != null ? m_Collider.attachedRigidbody : null;
     }
 }
