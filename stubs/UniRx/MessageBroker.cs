@@ -19,7 +19,7 @@ namespace UniRx
     {
     }
 
-    public class MessageBroker : IMessageBroker, IDisposable
+    public class MessageBroker : IMessageBroker
     {
         static readonly MessageBroker instance = new MessageBroker();
 
@@ -49,11 +49,6 @@ namespace UniRx
                 subjects.Add(typeof(T), s);
             }
             return System.Reactive.Linq.Observable.AsObservable((Subject<T>)s);
-        }
-
-        public void Dispose()
-        {
-            subjects.Clear();
         }
 
         internal static void ClearDefault()

@@ -158,21 +158,13 @@ namespace UniRx
             return Rx.SelectMany(source, _ => FromCoroutine(selector));
         }
 
-        /// <summary>Emits the operation once it is done, then completes (emits at once if it already is).</summary>
+        /// <summary>Emits the operation once it is done, then completes.</summary>
         public static IObservable<AsyncOperation> ToObservable(this AsyncOperation asyncOperation)
         {
             return Rx.Create<AsyncOperation>(o =>
             {
-                if (asyncOperation.isDone)
+                Action<AsyncOperation> handler = op =>
                 {
-                    o.OnNext(asyncOperation);
-                    o.OnCompleted();
-                    return System.Reactive.Disposables.Disposable.Empty;
-                }
-                Action<AsyncOperation> handler = null;
-                handler = op =>
-                {
-                    asyncOperation.completed -= handler;
                     o.OnNext(asyncOperation);
                     o.OnCompleted();
                 };

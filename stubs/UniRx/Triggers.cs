@@ -264,7 +264,7 @@ namespace UniRx
             return disposable;
         }
 
-        public static T AddTo<T>(this T disposable, System.Collections.Generic.ICollection<IDisposable> container) where T : IDisposable
+        public static T AddTo<T>(this T disposable, CompositeDisposable container) where T : IDisposable
         {
             container.Add(disposable);
             return disposable;

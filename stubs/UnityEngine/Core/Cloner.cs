@@ -3,9 +3,10 @@
 // copied: for the game's own scripts (global namespace) public and [SerializeField] fields, like Unity serialization;
 // for stand-in types (any namespace) all instance fields. References to objects inside the cloned hierarchy are
 // remapped to the clone, other UnityEngine.Object references (assets, outside objects) are shared. Arrays, List<T>
-// and [Serializable] classes/structs are deep copied; a UniRx ReactiveProperty gets a fresh instance with the same
-// Value; delegates, observables and IDisposables keep the clone's own (initializer) value.
-// Does not do: prefab links, ISerializationCallbackReceiver, [SerializeReference], multi-dimensional arrays.
+// and [Serializable] classes/structs of this assembly are deep copied; a UniRx ReactiveProperty keeps the clone's
+// own (initializer) instance, given the same Value; delegates, observables, IDisposables and other runtime
+// objects keep the clone's own (initializer) value.
+// Does not do: ScriptableObjects, prefab links, ISerializationCallbackReceiver, [SerializeReference], multi-dimensional arrays.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -25,20 +26,8 @@ namespace UnityEngine
 
         internal static Object Instantiate(Object original, Transform parent, bool placed, Vector3 position, Quaternion rotation)
         {
-            if (original is null || original.m_destroyed)
-                throw new ArgumentException("The Object you want to instantiate is null.");
             Cloner cl = new Cloner();
-            if (original is ScriptableObject so)
-            {
-                ScriptableObject copy = (ScriptableObject)New(so.GetType());
-                cl.m_map[so] = copy;
-                cl.CopyFields(so, copy);
-                copy.name = so.name + "(Clone)";
-                ScriptableObject.RunCreated(copy);
-                return copy;
-            }
-            GameObject srcGo = original as GameObject ?? (original as Component)?.gameObject;
-            if (srcGo is null) throw new ArgumentException("Cannot instantiate " + original.GetType().Name);
+            GameObject srcGo = original as GameObject ?? ((Component)original).gameObject;
 
             List<KeyValuePair<Component, Component>> pairs = new List<KeyValuePair<Component, Component>>();
             GameObject root = cl.Shell(srcGo, null, pairs);
@@ -85,21 +74,14 @@ namespace UnityEngine
             }
             foreach (Component c in src.m_components.ToArray())
             {
-                if (c.m_destroyed || c is Transform) continue;
+                if (c is Transform) continue;
                 Component nc = go.AddRaw(c.GetType());
                 if (c is Behaviour b) ((Behaviour)nc).m_enabled = b.m_enabled;
                 m_map[c] = nc;
                 pairs.Add(new KeyValuePair<Component, Component>(c, nc));
             }
-            foreach (Transform ch in st.m_children.ToArray())
-                if (!ch.m_destroyed) Shell(ch.m_gameObject, t, pairs);
+            foreach (Transform ch in st.m_children.ToArray()) Shell(ch.m_gameObject, t, pairs);
             return go;
-        }
-
-        static object New(Type t)
-        {
-            try { return Activator.CreateInstance(t, true); }
-            catch (MissingMethodException) { return RuntimeHelpers.GetUninitializedObject(t); }
         }
 
         static bool IsCore(Type t) =>
@@ -128,17 +110,12 @@ namespace UnityEngine
             foreach (FieldInfo f in Fields(src.GetType()))
             {
                 object v = f.GetValue(src);
-                object nv = v != null && IsReactive(v.GetType()) ? Reactive(v, f.GetValue(dst)) : Copy(v, f.DeclaringType.Namespace == null);
+                object nv = v != null && IsReactive(v.GetType()) ? Reactive(v, f.GetValue(dst)) : Copy(v);
                 if (nv != Skip) f.SetValue(dst, nv);
             }
         }
 
-        static bool IsReactive(Type t)
-        {
-            for (; t != null; t = t.BaseType)
-                if (t.IsGenericType && t.GetGenericTypeDefinition().FullName == "UniRx.ReactiveProperty`1") return true;
-            return false;
-        }
+        static bool IsReactive(Type t) => ValueProperty(t) != null;
 
         static PropertyInfo ValueProperty(Type t)
         {
@@ -148,29 +125,22 @@ namespace UnityEngine
             return null;
         }
 
-        // A fresh ReactiveProperty (the clone's own from its initializer if it has one) holding the same Value.
+        // The clone's own ReactiveProperty (from its initializer) given the same Value.
         object Reactive(object v, object existing)
         {
             PropertyInfo p = ValueProperty(v.GetType());
-            object target = existing != null && existing.GetType() == v.GetType() && !ReferenceEquals(existing, v) ? existing : null;
-            if (target == null)
-            {
-                try { target = Activator.CreateInstance(v.GetType()); }
-                catch (MissingMethodException) { return Skip; }
-            }
-            object value = Copy(p.GetValue(v), true);
-            if (value != Skip) p.SetValue(target, value);
-            return target;
+            object value = Copy(p.GetValue(v));
+            if (value != Skip) p.SetValue(existing, value);
+            return existing;
         }
 
-        object Copy(object v, bool own)
+        object Copy(object v)
         {
             if (v == null) return null;
             if (v is Object uo) return m_map.TryGetValue(uo, out object m) ? m : uo;
             Type t = v.GetType();
             if (t.IsPrimitive || t.IsEnum || v is string || v is decimal) return v;
             if (v is Delegate) return Skip;
-            if (IsReactive(t)) return Reactive(v, null);
             if (v is IDisposable || IsObservable(t)) return Skip;
             if (t.IsValueType) return CopyStruct(v, t);
             if (m_map.TryGetValue(v, out object seen)) return seen;
@@ -178,12 +148,11 @@ namespace UnityEngine
             if (t.IsArray)
             {
                 Array a = (Array)v;
-                if (a.Rank != 1) return v;
                 Array na = Array.CreateInstance(t.GetElementType(), a.Length);
                 m_map[v] = na;
                 for (int i = 0; i < a.Length; i++)
                 {
-                    object e = Copy(a.GetValue(i), own);
+                    object e = Copy(a.GetValue(i));
                     na.SetValue(e == Skip ? null : e, i);
                 }
                 return na;
@@ -194,32 +163,15 @@ namespace UnityEngine
                 m_map[v] = nl;
                 foreach (object e in (IList)v)
                 {
-                    object c = Copy(e, own);
+                    object c = Copy(e);
                     nl.Add(c == Skip ? null : c);
                 }
                 return nl;
             }
-            if (t.Assembly != s_game)
-            {
-                if (own) return Skip;                // Unity does not serialize other collections/classes
-                if (v is IDictionary d && t.GetConstructor(Type.EmptyTypes) != null)
-                {
-                    IDictionary nd = (IDictionary)Activator.CreateInstance(t);
-                    m_map[v] = nd;
-                    foreach (DictionaryEntry e in d)
-                    {
-                        object k = Copy(e.Key, false), val = Copy(e.Value, false);
-                        if (k != Skip && k != null) nd[k] = val == Skip ? null : val;
-                    }
-                    return nd;
-                }
-                if (v is IEnumerable && t.GetConstructor(Type.EmptyTypes) != null)
-                    return Activator.CreateInstance(t);  // other runtime collections (sets, queues): fresh and empty
-                return v;                                // other runtime objects are shared
-            }
+            if (t.Assembly != s_game) return Skip;  // Unity does not serialize other collections/classes
             bool ownType = t.Namespace == null;
             if (ownType && !t.IsDefined(typeof(SerializableAttribute), false)) return Skip;
-            object n = New(t);
+            object n = Activator.CreateInstance(t, true);
             m_map[v] = n;
             CopyFields(v, n);
             return n;
@@ -227,7 +179,6 @@ namespace UnityEngine
 
         object CopyStruct(object boxed, Type t)
         {
-            if (t.Assembly != s_game) return boxed;
             if (!s_plainStruct.TryGetValue(t, out bool plain))
             {
                 plain = true;

@@ -1,6 +1,7 @@
-// Stand-in for Unity's yield instructions: YieldInstruction, WaitForSeconds (scaled time), Coroutine (handle,
-// yieldable: waits until it ends) and AsyncOperation (isDone, completed). EngineLoop runs them.
-// Does not do: WaitForEndOfFrame, WaitForFixedUpdate, WaitUntil/WaitWhile, CustomYieldInstruction, priority.
+// Stand-in for Unity's yield instructions: YieldInstruction, WaitForSeconds (scaled time), Coroutine (handle)
+// and AsyncOperation (completed). EngineLoop runs them.
+// Does not do: yielding a Coroutine or an AsyncOperation, WaitForEndOfFrame, WaitForFixedUpdate,
+// WaitUntil/WaitWhile, CustomYieldInstruction, isDone, priority.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -18,9 +19,7 @@ namespace UnityEngine
     public sealed class Coroutine : YieldInstruction
     {
         internal readonly MonoBehaviour m_owner;
-        internal readonly IEnumerator m_routine;
         internal readonly Stack<IEnumerator> m_stack = new Stack<IEnumerator>();
-        internal object m_wait;
         internal double m_resumeAt;
         internal int m_lastFrame = -1;
         internal bool m_done;
@@ -28,35 +27,14 @@ namespace UnityEngine
         internal Coroutine(MonoBehaviour owner, IEnumerator routine)
         {
             m_owner = owner;
-            m_routine = routine;
             m_stack.Push(routine);
         }
     }
 
     public class AsyncOperation : YieldInstruction
     {
-        Action<AsyncOperation> m_completed;
+        public event Action<AsyncOperation> completed;
 
-        public bool isDone { get; private set; }
-
-        // A handler added after completion is called at once (as in Unity).
-        public event Action<AsyncOperation> completed
-        {
-            add
-            {
-                if (isDone) value?.Invoke(this);
-                else m_completed += value;
-            }
-            remove { m_completed -= value; }
-        }
-
-        internal void Complete()
-        {
-            if (isDone) return;
-            isDone = true;
-            Action<AsyncOperation> handlers = m_completed;
-            m_completed = null;
-            EngineLoop.SafeInvoke(handlers, this);
-        }
+        internal void Complete() => EngineLoop.SafeInvoke(completed, this);
     }
 }

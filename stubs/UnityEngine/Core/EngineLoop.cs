@@ -1,7 +1,8 @@
 // Host API (not in Unity): the frame loop and lifecycle that the Unity player runs. Keeps the live objects and
 // components, calls Awake/OnEnable/Start/FixedUpdate/Update/LateUpdate/OnDisable/OnDestroy by name (reflection,
-// cached per type, private methods too), runs coroutines, processes Destroy at the end of the frame, scene loads
-// at the start of the next one. Exceptions from scripts are logged with Debug.LogError and the loop goes on.
+// cached per type, private methods too), runs coroutines (yielding null, WaitForSeconds or an IEnumerator),
+// processes Destroy at the end of the frame, scene loads at the start of the next one. Exceptions from scripts
+// are logged with Debug.LogError and the loop goes on.
 // Does not do: script execution order, WaitForEndOfFrame, multiple scenes as objects, threading.
 using System;
 using System.Collections;
@@ -19,8 +20,8 @@ namespace UnityEngine
         static readonly List<Component> s_startPending = new List<Component>();
         static readonly List<Component> s_deferred = new List<Component>();
         static readonly List<Coroutine> s_coroutines = new List<Coroutine>();
-        static readonly List<KeyValuePair<Object, double>> s_destroyQueue = new List<KeyValuePair<Object, double>>();
-        static readonly List<KeyValuePair<AsyncOperation, int>> s_pendingOps = new List<KeyValuePair<AsyncOperation, int>>();
+        static readonly List<GameObject> s_destroyQueue = new List<GameObject>();
+        static readonly List<AsyncOperation> s_pendingOps = new List<AsyncOperation>();
         static int s_buildDepth;
         static double s_fixedAccum;
 
@@ -74,7 +75,7 @@ namespace UnityEngine
             // fixed steps in scaled time
             s_fixedAccum += Time.s_deltaTime;
             float frameDelta = Time.s_deltaTime;
-            while (Time.s_fixedDeltaTime > 0f && s_fixedAccum + 1e-6 >= Time.s_fixedDeltaTime)
+            while (s_fixedAccum + 1e-6 >= Time.s_fixedDeltaTime)
             {
                 s_fixedAccum -= Time.s_fixedDeltaTime;
                 Time.s_deltaTime = Time.s_fixedDeltaTime;
@@ -152,7 +153,7 @@ namespace UnityEngine
             if (c.m_destroyed || c.m_destroying || c is Transform || c.m_awakeRunning) return;
             GameObject go = c.m_gameObject;
             bool active = go.activeInHierarchy && !IsAsset(go);
-            if (!active && c is MonoBehaviour mb) StopCoroutines(mb, null);
+            if (!active && c is MonoBehaviour mb) StopCoroutines(mb);
             if (active && !c.m_awoken)
             {
                 if (s_buildDepth > 0) { s_deferred.Add(c); return; }
@@ -215,73 +216,44 @@ namespace UnityEngine
         }
 
         // ---------------- destroy ----------------
-        internal static void QueueDestroy(Object obj, float t)
-        {
-            s_destroyQueue.Add(new KeyValuePair<Object, double>(obj, Time.s_time + Math.Max(0f, t)));
-        }
+        internal static void QueueDestroy(GameObject go) => s_destroyQueue.Add(go);
 
         static void ProcessDestroyQueue()
         {
             if (s_destroyQueue.Count == 0) return;
-            KeyValuePair<Object, double>[] list = s_destroyQueue.ToArray();
+            GameObject[] list = s_destroyQueue.ToArray();
             s_destroyQueue.Clear();
-            foreach (KeyValuePair<Object, double> e in list)
-            {
-                if (e.Value <= Time.s_time + 1e-6) DestroyNow(e.Key);
-                else s_destroyQueue.Add(e);
-            }
+            foreach (GameObject go in list) DestroyNow(go);
         }
 
-        internal static void DestroyNow(Object obj)
+        internal static void DestroyNow(GameObject go)
         {
-            if (obj is null || obj.m_destroyed || obj.m_destroying) return;
-            if (obj is GameObject go)
+            if (go is null || go.m_destroyed || go.m_destroying) return;
+            List<GameObject> all = new List<GameObject>();
+            CollectTree(go, all);
+            foreach (GameObject g in all)
             {
-                List<GameObject> all = new List<GameObject>();
-                CollectTree(go, all);
-                foreach (GameObject g in all)
-                {
-                    g.m_destroying = true;
-                    foreach (Component c in g.m_components) c.m_destroying = true;
-                }
-                foreach (GameObject g in all)
-                    foreach (Component c in g.m_components.ToArray()) DisableForDestroy(c);
-                foreach (GameObject g in all)
-                    foreach (Component c in g.m_components.ToArray())
-                        if (c.m_awoken) Call(c, Methods(c.GetType()).OnDestroy);
-                Transform p = go.m_transform.m_parent;
-                if (!(p is null)) p.m_children.Remove(go.m_transform);
-                foreach (GameObject g in all)
-                {
-                    foreach (Component c in g.m_components) MarkDestroyed(c);
-                    g.m_destroyed = true;
-                    s_objects.Remove(g);
-                }
+                g.m_destroying = true;
+                foreach (Component c in g.m_components) c.m_destroying = true;
             }
-            else if (obj is Transform)
+            foreach (GameObject g in all)
+                foreach (Component c in g.m_components.ToArray()) DisableForDestroy(c);
+            foreach (GameObject g in all)
+                foreach (Component c in g.m_components.ToArray())
+                    if (c.m_awoken) Call(c, Methods(c.GetType()).OnDestroy);
+            Transform p = go.m_transform.m_parent;
+            if (!(p is null)) p.m_children.Remove(go.m_transform);
+            foreach (GameObject g in all)
             {
-                Debug.LogError("Destroying the transform component is not permitted. Destroy the GameObject instead.");
-            }
-            else if (obj is Component c)
-            {
-                c.m_destroying = true;
-                DisableForDestroy(c);
-                if (c.m_awoken) Call(c, Methods(c.GetType()).OnDestroy);
-                c.m_gameObject.m_components.Remove(c);
-                MarkDestroyed(c);
-            }
-            else
-            {
-                obj.m_destroying = true;
-                CallByName(obj, "OnDisable");
-                CallByName(obj, "OnDestroy");
-                obj.m_destroyed = true;
+                foreach (Component c in g.m_components) MarkDestroyed(c);
+                g.m_destroyed = true;
+                s_objects.Remove(g);
             }
         }
 
         static void DisableForDestroy(Component c)
         {
-            if (c is MonoBehaviour mb) StopCoroutines(mb, null);
+            if (c is MonoBehaviour mb) StopCoroutines(mb);
             if (!c.m_enabledState) return;
             c.m_enabledState = false;
             Call(c, Methods(c.GetType()).OnDisable);
@@ -291,7 +263,7 @@ namespace UnityEngine
         {
             c.m_destroyed = true;
             s_components.Remove(c);
-            if (c is MonoBehaviour mb) StopCoroutines(mb, null);
+            if (c is MonoBehaviour mb) StopCoroutines(mb);
         }
 
         static void CollectTree(GameObject go, List<GameObject> all)
@@ -317,11 +289,10 @@ namespace UnityEngine
             return co;
         }
 
-        internal static void StopCoroutines(MonoBehaviour owner, IEnumerator routine)
+        internal static void StopCoroutines(MonoBehaviour owner)
         {
             foreach (Coroutine co in s_coroutines)
-                if (ReferenceEquals(co.m_owner, owner) && (routine == null || ReferenceEquals(co.m_routine, routine)))
-                    co.m_done = true;
+                if (ReferenceEquals(co.m_owner, owner)) co.m_done = true;
         }
 
         static void Advance(Coroutine co)
@@ -351,20 +322,9 @@ namespace UnityEngine
                     co.m_stack.Push(nested);
                     continue;
                 }
-                co.m_wait = cur;
-                if (cur is WaitForSeconds w) co.m_resumeAt = Time.s_time + w.m_Seconds;
+                co.m_resumeAt = cur is WaitForSeconds w ? Time.s_time + w.m_Seconds : 0;
                 return;
             }
-        }
-
-        static bool Ready(Coroutine co)
-        {
-            object w = co.m_wait;
-            if (w == null) return true;
-            if (w is WaitForSeconds) return Time.s_time + 1e-6 >= co.m_resumeAt;
-            if (w is Coroutine other) return other.m_done;
-            if (w is AsyncOperation op) return op.isDone;
-            return true;
         }
 
         static void TickCoroutines()
@@ -374,28 +334,20 @@ namespace UnityEngine
                 if (co.m_done || co.m_lastFrame == Time.s_frameCount) continue;
                 MonoBehaviour owner = co.m_owner;
                 if (owner.m_destroyed || !owner.m_gameObject.activeInHierarchy) { co.m_done = true; continue; }
-                if (Ready(co)) Advance(co);
+                if (Time.s_time + 1e-6 >= co.m_resumeAt) Advance(co);
             }
             s_coroutines.RemoveAll(c => c.m_done);
         }
 
         // ---------------- async operations ----------------
         // Completes op at the start of the next frame.
-        internal static void CompleteNextFrame(AsyncOperation op)
-        {
-            s_pendingOps.Add(new KeyValuePair<AsyncOperation, int>(op, Time.s_frameCount + 1));
-        }
+        internal static void CompleteNextFrame(AsyncOperation op) => s_pendingOps.Add(op);
 
         static void CompletePendingOps()
         {
-            if (s_pendingOps.Count == 0) return;
-            KeyValuePair<AsyncOperation, int>[] list = s_pendingOps.ToArray();
+            AsyncOperation[] list = s_pendingOps.ToArray();
             s_pendingOps.Clear();
-            foreach (KeyValuePair<AsyncOperation, int> e in list)
-            {
-                if (e.Value <= Time.s_frameCount) e.Key.Complete();
-                else s_pendingOps.Add(e);
-            }
+            foreach (AsyncOperation op in list) op.Complete();
         }
 
         // ---------------- reflection ----------------

@@ -61,9 +61,7 @@ namespace UnityEngine
         {
             foreach (RequireComponent rc in type.GetCustomAttributes(typeof(RequireComponent), true))
             {
-                Type req = rc.m_Type0;
-                if (req != null && req != type && GetComponent(req) is null && !req.IsAbstract && !req.IsInterface)
-                    AddComponent(req);
+                if (GetComponent(rc.m_Type0) is null) AddComponent(rc.m_Type0);
             }
 
             if (typeof(Transform).IsAssignableFrom(type))
@@ -79,9 +77,7 @@ namespace UnityEngine
         // Creates and attaches a component without lifecycle calls or [RequireComponent] (used by AddComponent and Cloner).
         internal Component AddRaw(Type type)
         {
-            Component c;
-            try { c = (Component)Activator.CreateInstance(type, true); }
-            catch (MissingMethodException) { c = (Component)System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type); }
+            Component c = (Component)Activator.CreateInstance(type, true);
             c.m_gameObject = this;
             m_components.Add(c);
             EngineLoop.RegisterComponent(c);

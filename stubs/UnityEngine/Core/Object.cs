@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.Object: name, Unity's null semantics (a destroyed object compares equal to null),
-// Instantiate (deep clone, see Cloner.cs), Destroy (at the end of the frame),
+// Instantiate (deep clone, see Cloner.cs), Destroy (of a GameObject, at the end of the frame),
 // DontDestroyOnLoad, FindObjectsOfType. Does not do: hideFlags, instance IDs shared with native code, asset loading.
 using System;
 using System.Collections.Generic;
@@ -24,8 +24,6 @@ namespace UnityEngine
         internal virtual void SetName(string value) => m_name = value ?? "";
 
         public override string ToString() => name + " (" + GetType().FullName + ")";
-
-        static bool IsNullOrDestroyed(Object o) => o is null || o.m_destroyed;
 
         public static bool operator ==(Object a, Object b)
         {
@@ -63,21 +61,9 @@ namespace UnityEngine
         }
 
         // ---- Destroy ----
-        public static void Destroy(Object obj) => Destroy(obj, 0f);
+        public static void Destroy(Object obj) => EngineLoop.QueueDestroy((GameObject)obj);
 
-        public static void Destroy(Object obj, float t)
-        {
-            if (IsNullOrDestroyed(obj)) return;
-            EngineLoop.QueueDestroy(obj, t);
-        }
-
-        public static void DontDestroyOnLoad(Object target)
-        {
-            GameObject go = target as GameObject;
-            if (go is null && target is Component c) go = c.gameObject;
-            if (go is null) return;
-            go.transform.root.gameObject.m_dontDestroy = true;
-        }
+        public static void DontDestroyOnLoad(Object target) => ((GameObject)target).transform.root.gameObject.m_dontDestroy = true;
 
         // ---- Find ----
         public static T[] FindObjectsOfType<T>() where T : Object

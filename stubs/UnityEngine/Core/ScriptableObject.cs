@@ -6,20 +6,12 @@ namespace UnityEngine
 {
     public class ScriptableObject : Object
     {
-        public static T CreateInstance<T>() where T : ScriptableObject => (T)CreateInstance(typeof(T));
-
-        public static ScriptableObject CreateInstance(Type type)
+        public static T CreateInstance<T>() where T : ScriptableObject
         {
-            ScriptableObject so = (ScriptableObject)Activator.CreateInstance(type, true);
-            so.name = "";
-            RunCreated(so);
-            return so;
-        }
-
-        internal static void RunCreated(ScriptableObject so)
-        {
+            T so = (T)Activator.CreateInstance(typeof(T), true);
             EngineLoop.CallByName(so, "Awake");
             EngineLoop.CallByName(so, "OnEnable");
+            return so;
         }
     }
 }

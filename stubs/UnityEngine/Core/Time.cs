@@ -21,11 +21,7 @@ namespace UnityEngine
             set { s_timeScale = Math.Max(0f, value); }
         }
 
-        public static float fixedDeltaTime
-        {
-            get { return s_fixedDeltaTime; }
-            set { s_fixedDeltaTime = value; }
-        }
+        public static float fixedDeltaTime => s_fixedDeltaTime;
 
         internal static void Reset()
         {

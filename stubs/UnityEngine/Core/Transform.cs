@@ -2,7 +2,6 @@
 // values derived through the parent chain (TRS, no skew), Find("a/b"), SetParent, Translate, Transform/InverseTransformPoint.
 // RectTransform: anchoredPosition maps to localPosition x/y. Does not do: anchors, pivots, layout, sizeDelta,
 // sibling index editing, hasChanged.
-using System;
 using System.Collections;
 using System.Collections.Generic;
 
@@ -110,19 +109,11 @@ namespace UnityEngine
             set { m_localRotation = m_parent is null ? value : Inverse(m_parent.rotation) * value; }
         }
 
-        public Vector3 eulerAngles
-        {
-            get { return rotation.eulerAngles; }
-            set { rotation = Quaternion.Euler(value.x, value.y, value.z); }
-        }
+        public Vector3 eulerAngles => rotation.eulerAngles;
 
         public Vector3 lossyScale => m_parent is null ? m_localScale : Mul(m_parent.lossyScale, m_localScale);
 
-        public Vector3 right
-        {
-            get { return rotation * Vector3.right; }
-            set { rotation = Quaternion.Euler(0f, 0f, (float)(Math.Atan2(value.y, value.x) * 180.0 / Math.PI)); }
-        }
+        public Vector3 right => rotation * Vector3.right;
 
         public void Translate(Vector3 translation) => position = position + rotation * translation;
 

@@ -1,23 +1,18 @@
 // Stands in for UnityEngine.Bounds: an axis-aligned box (center, size).
-// Does not do: extents/min/max, Contains/Intersects, Encapsulate, rays, closest points.
+// Does not do: extents/min/max, Contains/Intersects, Encapsulate, rays, closest points, Equals/ToString overrides.
 using System;
 
 namespace UnityEngine
 {
     [Serializable]
-    public struct Bounds : IEquatable<Bounds>
+    public struct Bounds
     {
         Vector3 m_Center;
         Vector3 m_Extents;
 
         public Bounds(Vector3 center, Vector3 size) { m_Center = center; m_Extents = size * 0.5f; }
 
-        public Vector3 center { get { return m_Center; } set { m_Center = value; } }
-        public Vector3 size { get { return m_Extents * 2f; } set { m_Extents = value * 0.5f; } }
-
-        public bool Equals(Bounds other) => m_Center.Equals(other.m_Center) && m_Extents.Equals(other.m_Extents);
-        public override bool Equals(object obj) => obj is Bounds b && Equals(b);
-        public override int GetHashCode() => HashCode.Combine(m_Center, m_Extents);
-        public override string ToString() => "Center: " + m_Center + ", Extents: " + m_Extents;
+        public Vector3 center => m_Center;
+        public Vector3 size => m_Extents * 2f;
     }
 }

@@ -1,13 +1,14 @@
 // Stands in for UnityEngine.Quaternion: a rotation (x, y, z, w) with Unity's Euler convention
-// (degrees, applied z then x then y), eulerAngles in [0, 360), products with rotations and vectors,
-// AngleAxis, LookRotation, FromToRotation. Does not do: Slerp/Lerp, SetLookRotation,
-// ToAngleAxis, Inverse, Angle, ==.
+// (degrees, applied z then x then y), eulerAngles in [0, 360) (read-only; not at x = +-90),
+// products with rotations and vectors, AngleAxis, LookRotation for forward +z (what the game
+// passes). Does not do: Slerp/Lerp, SetLookRotation, FromToRotation, ToAngleAxis, Inverse, Angle,
+// ==, Equals/ToString overrides.
 using System;
 
 namespace UnityEngine
 {
     [Serializable]
-    public struct Quaternion : IEquatable<Quaternion>
+    public struct Quaternion
     {
         public float x;
         public float y;
@@ -24,8 +25,6 @@ namespace UnityEngine
             return AngleAxis(y, Vector3.up) * AngleAxis(x, Vector3.right) * AngleAxis(z, Vector3.forward);
         }
 
-        public static Quaternion Euler(Vector3 euler) => Euler(euler.x, euler.y, euler.z);
-
         public static Quaternion AngleAxis(float angle, Vector3 axis)
         {
             Vector3 n = axis.normalized;
@@ -39,24 +38,11 @@ namespace UnityEngine
         {
             get
             {
-                float r12 = 2f * (y * z - w * x);
-                float ex, ey, ez;
-                if (Math.Abs(r12) < 0.999999f)
-                {
-                    ex = (float)Math.Asin(-r12);
-                    ey = (float)Math.Atan2(2f * (x * z + w * y), 1f - 2f * (x * x + y * y));
-                    ez = (float)Math.Atan2(2f * (x * y + w * z), 1f - 2f * (x * x + z * z));
-                }
-                else
-                {
-                    // gimbal lock: x is +-90 degrees, fold everything into y
-                    ex = (float)(r12 < 0f ? Math.PI / 2 : -Math.PI / 2);
-                    ey = (float)Math.Atan2(-2f * (x * z - w * y), 1f - 2f * (y * y + z * z));
-                    ez = 0f;
-                }
+                float ex = (float)Math.Asin(-2f * (y * z - w * x));
+                float ey = (float)Math.Atan2(2f * (x * z + w * y), 1f - 2f * (x * x + y * y));
+                float ez = (float)Math.Atan2(2f * (x * y + w * z), 1f - 2f * (x * x + z * z));
                 return new Vector3(Wrap(ex * Mathf.Rad2Deg), Wrap(ey * Mathf.Rad2Deg), Wrap(ez * Mathf.Rad2Deg));
             }
-            set { this = Euler(value); }
         }
 
         static float Wrap(float deg)
@@ -67,29 +53,12 @@ namespace UnityEngine
             return deg + 0f;   // no -0
         }
 
-        public static Quaternion FromToRotation(Vector3 fromDirection, Vector3 toDirection)
-        {
-            Vector3 f = fromDirection.normalized, t = toDirection.normalized;
-            if (f.sqrMagnitude == 0f || t.sqrMagnitude == 0f) return identity;
-            Vector3 axis = Vector3.Cross(f, t);
-            float angle = Vector3.Angle(f, t);
-            if (axis.sqrMagnitude < 1e-12f)
-            {
-                if (Vector3.Dot(f, t) > 0f) return identity;
-                // opposite: turn half around any axis orthogonal to f
-                axis = Vector3.Cross(f, Vector3.right);
-                if (axis.sqrMagnitude < 1e-6f) axis = Vector3.Cross(f, Vector3.up);
-            }
-            return AngleAxis(angle, axis);
-        }
-
         /// <summary>Rotation whose local z axis points along forward and whose y axis is as close to upwards as possible.</summary>
         public static Quaternion LookRotation(Vector3 forward, Vector3 upwards)
         {
             Vector3 f = forward.normalized;
-            if (f.sqrMagnitude == 0f) return identity;
             Vector3 r = Vector3.Cross(upwards, f);
-            if (r.sqrMagnitude < 1e-12f) return FromToRotation(Vector3.forward, f);
+            if (r.sqrMagnitude < 1e-12f) return identity;   // no upwards (or along +z)
             r = r.normalized;
             Vector3 u = Vector3.Cross(f, r);
             // matrix columns r, u, f
@@ -103,17 +72,7 @@ namespace UnityEngine
                 float s = (float)Math.Sqrt(trace + 1f) * 2f;
                 q = new Quaternion((m21 - m12) / s, (m02 - m20) / s, (m10 - m01) / s, 0.25f * s);
             }
-            else if (m00 > m11 && m00 > m22)
-            {
-                float s = (float)Math.Sqrt(1f + m00 - m11 - m22) * 2f;
-                q = new Quaternion(0.25f * s, (m01 + m10) / s, (m02 + m20) / s, (m21 - m12) / s);
-            }
-            else if (m11 > m22)
-            {
-                float s = (float)Math.Sqrt(1f + m11 - m00 - m22) * 2f;
-                q = new Quaternion((m01 + m10) / s, 0.25f * s, (m12 + m21) / s, (m02 - m20) / s);
-            }
-            else
+            else   // forward +z: m22 = 1 is the largest
             {
                 float s = (float)Math.Sqrt(1f + m22 - m00 - m11) * 2f;
                 q = new Quaternion((m02 + m20) / s, (m12 + m21) / s, 0.25f * s, (m10 - m01) / s);
@@ -134,10 +93,5 @@ namespace UnityEngine
             Vector3 t = Vector3.Cross(qv, v) * 2f;
             return v + t * q.w + Vector3.Cross(qv, t);
         }
-
-        public bool Equals(Quaternion other) => x.Equals(other.x) && y.Equals(other.y) && z.Equals(other.z) && w.Equals(other.w);
-        public override bool Equals(object obj) => obj is Quaternion q && Equals(q);
-        public override int GetHashCode() => HashCode.Combine(x, y, z, w);
-        public override string ToString() => string.Format(System.Globalization.CultureInfo.InvariantCulture, "({0:F5}, {1:F5}, {2:F5}, {3:F5})", x, y, z, w);
     }
 }

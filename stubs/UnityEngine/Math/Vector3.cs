@@ -1,5 +1,5 @@
 // Stands in for UnityEngine.Vector3: a 3D float vector with Unity's operators and the static
-// helpers the scripts call (Cross, SmoothDamp, ClampMagnitude, Angle, ...).
+// helpers the scripts call (Cross, SmoothDamp, ClampMagnitude, ...).
 // Does not do: swizzles, Slerp, OrthoNormalize, Reflect, Project.
 using System;
 
@@ -46,14 +46,6 @@ namespace UnityEngine
         {
             float m = v.magnitude;
             return m > maxLength && m > 0f ? v / m * maxLength : v;
-        }
-
-        public static float Angle(Vector3 from, Vector3 to)
-        {
-            float denom = (float)Math.Sqrt(from.sqrMagnitude * to.sqrMagnitude);
-            if (denom < 1e-15f) return 0f;
-            float dot = Mathf.Clamp(Dot(from, to) / denom, -1f, 1f);
-            return (float)Math.Acos(dot) * Mathf.Rad2Deg;
         }
 
         public static Vector3 SmoothDamp(Vector3 current, Vector3 target, ref Vector3 currentVelocity, float smoothTime) =>

@@ -16,7 +16,6 @@ namespace UnityEngine.Networking
         public GameObject playerPrefab;
         [NonSerialized] public bool isNetworkActive;
         [NonSerialized] NetworkClient localClient;
-        [NonSerialized] GameObject localPlayer;
 
         public virtual NetworkClient StartHost()
         {
@@ -44,16 +43,11 @@ namespace UnityEngine.Networking
         /// <summary>Readies the connection and asks for player 0.</summary>
         public virtual void OnClientConnect(NetworkConnection conn)
         {
-            if (!conn.isReady) OnServerReady(conn);
+            OnServerReady(conn);
             OnServerAddPlayer(conn, 0);
         }
 
-        /// <summary>Same as OnClientConnect, for a scene change.</summary>
-        public virtual void OnClientSceneChanged(NetworkConnection conn)
-        {
-            if (!conn.isReady) OnServerReady(conn);
-            if (localPlayer == null) OnServerAddPlayer(conn, 0);
-        }
+        public virtual void OnClientSceneChanged(NetworkConnection conn) { }
 
         public virtual void OnServerReady(NetworkConnection conn)
         {
@@ -62,23 +56,13 @@ namespace UnityEngine.Networking
 
         public virtual void OnServerAddPlayer(NetworkConnection conn, short playerControllerId)
         {
-            if (playerPrefab == null)
-            {
-                Debug.LogError("The PlayerPrefab is empty on the NetworkManager.");
-                return;
-            }
             var player = Instantiate(playerPrefab);
-            localPlayer = player;
             var nbs = player.transform.GetComponentsInChildren<NetworkBehaviour>(true);
             foreach (var nb in nbs) nb.isLocalPlayer = true;
             StartLocalPlayerLater(nbs);
         }
 
-        public virtual void OnServerDisconnect(NetworkConnection conn)
-        {
-            if (localPlayer != null) Destroy(localPlayer);
-            localPlayer = null;
-        }
+        public virtual void OnServerDisconnect(NetworkConnection conn) { }
 
         // OnStartLocalPlayer after Start: Start runs at the beginning of the frame after the one in
         // which the player was made, so wait for an OnAfterUpdate of a later frame.

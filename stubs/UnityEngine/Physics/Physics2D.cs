@@ -61,7 +61,7 @@ namespace UnityEngine
             foreach (var e in PhysicsWorld2D.Gather())
             {
                 if (!accept(e.collider)) continue;
-                float t = e.shape.Cast(origin, radius, dir, distance, out _, out _);
+                float t = e.shape.Cast(origin, radius, dir, distance);
                 if (t < 0f) continue;
                 hits.Add(new RaycastHit2D
                 {

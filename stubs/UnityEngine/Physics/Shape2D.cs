@@ -1,6 +1,7 @@
 // Part of the Physics2D stand-in (not a Unity type): a collider in world space as an axis-aligned
 // box (center, half extents) or a circle (center, radius), with the overlap, contact and cast maths
-// the fixed step and Physics2D queries use. Touching counts as overlapping.
+// the fixed step and Physics2D queries use. Touching counts as overlapping. A circle only meets
+// boxes: the game's circles are bullets, whose layers never meet each other or take queries.
 using System;
 
 namespace UnityEngine
@@ -24,15 +25,9 @@ namespace UnityEngine
         public bool AabbOverlaps(Shape2D o) =>
             Math.Abs(center.x - o.center.x) <= half.x + o.half.x && Math.Abs(center.y - o.center.y) <= half.y + o.half.y;
 
-        /// <summary>Nearest point of this shape to p (p itself when inside).</summary>
+        /// <summary>Nearest point of this box to p (p itself when inside).</summary>
         public Vector2 ClosestPoint(Vector2 p)
         {
-            if (circle)
-            {
-                Vector2 d = p - center;
-                float m = d.magnitude;
-                return m <= radius ? p : center + d / m * radius;
-            }
             return new Vector2(Mathf.Clamp(p.x, center.x - half.x, center.x + half.x), Mathf.Clamp(p.y, center.y - half.y, center.y + half.y));
         }
 
@@ -40,11 +35,6 @@ namespace UnityEngine
         {
             if (!AabbOverlaps(o)) return false;
             if (!circle && !o.circle) return true;
-            if (circle && o.circle)
-            {
-                float r = radius + o.radius;
-                return (center - o.center).sqrMagnitude <= r * r;
-            }
             Shape2D box = circle ? o : this, c = circle ? this : o;
             return (box.ClosestPoint(c.center) - c.center).sqrMagnitude <= c.radius * c.radius;
         }
@@ -60,8 +50,7 @@ namespace UnityEngine
             point = new Vector2(Mathf.Clamp(mid.x, Math.Min(lo.x, hi.x), Math.Max(lo.x, hi.x)), Mathf.Clamp(mid.y, Math.Min(lo.y, hi.y), Math.Max(lo.y, hi.y)));
 
             Vector2 n;
-            if (circle && other.circle) n = center - other.center;
-            else if (circle) n = center - other.ClosestPoint(center);       // other is a box
+            if (circle) n = center - other.ClosestPoint(center);       // other is a box
             else if (other.circle) n = ClosestPoint(other.center) - other.center;
             else n = Vector2.zero;
             if (n.sqrMagnitude < 1e-12f)
@@ -77,18 +66,15 @@ namespace UnityEngine
 
         /// <summary>
         /// Sweeps a circle of castRadius (0 = a ray) from origin along unit dir up to maxDist; returns
-        /// the first distance at which it touches this shape, or -1. Starting inside counts as 0.
-        /// Also gives the point on this shape and the surface normal there.
+        /// the first distance at which it touches this box, or -1. Starting inside counts as 0.
         /// </summary>
-        public float Cast(Vector2 origin, float castRadius, Vector2 dir, float maxDist, out Vector2 point, out Vector2 normal)
+        public float Cast(Vector2 origin, float castRadius, Vector2 dir, float maxDist)
         {
             float t;
             if (Overlaps(Circle(origin, castRadius)))
                 t = 0f;
             else if (dir.sqrMagnitude == 0f || maxDist <= 0f)
                 t = -1f;
-            else if (circle)
-                t = RayCircle(origin, dir, center, radius + castRadius);
             else
             {
                 t = Earliest(-1f, RayBox(origin, dir, center, new Vector2(half.x + castRadius, half.y)));
@@ -100,23 +86,7 @@ namespace UnityEngine
                         t = Earliest(t, RayCircle(origin, dir, corner, castRadius));
                     }
             }
-            if (t < 0f || t > maxDist)
-            {
-                point = Vector2.zero; normal = Vector2.zero;
-                return -1f;
-            }
-            Vector2 at = origin + dir * t;
-            point = ClosestPoint(at);
-            normal = (at - point).normalized;
-            if (normal.sqrMagnitude == 0f)
-            {
-                Vector2 d = point - center;
-                if (t <= 0f) normal = -dir.normalized;
-                else if (circle) normal = d.normalized;
-                else if (Math.Abs(d.x) * half.y >= Math.Abs(d.y) * half.x) normal = new Vector2(d.x >= 0f ? 1f : -1f, 0f);
-                else normal = new Vector2(0f, d.y >= 0f ? 1f : -1f);
-            }
-            return t;
+            return t > maxDist ? -1f : t;
         }
 
         static float Earliest(float a, float b) => a < 0f ? b : b < 0f ? a : Math.Min(a, b);

@@ -5,7 +5,7 @@ namespace UnityEngine
     public class Sprite : Object
     {
         /// <summary>Extra: settable for the host, as sprite art is not loaded.</summary>
-        public Bounds bounds { get; set; } = new Bounds { center = Vector3.zero, size = new Vector3(1f, 1f, 0f) };
+        public Bounds bounds { get; set; } = new Bounds(Vector3.zero, new Vector3(1f, 1f, 0f));
 
         /// <summary>Extra: a blank placeholder sprite.</summary>
         public Sprite(string name) { this.name = name; }

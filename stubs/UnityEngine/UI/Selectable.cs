@@ -17,11 +17,7 @@ namespace UnityEngine.UI
 
         [NonSerialized] ButtonClickedEvent m_OnClick = new ButtonClickedEvent();
 
-        public ButtonClickedEvent onClick
-        {
-            get => m_OnClick;
-            set => m_OnClick = value;
-        }
+        public ButtonClickedEvent onClick => m_OnClick;
     }
 
     public class Toggle : Selectable
@@ -31,11 +27,7 @@ namespace UnityEngine.UI
         [NonSerialized] ToggleEvent m_OnValueChanged = new ToggleEvent();
         [SerializeField] bool m_IsOn = true;
 
-        public ToggleEvent onValueChanged
-        {
-            get => m_OnValueChanged;
-            set => m_OnValueChanged = value;
-        }
+        public ToggleEvent onValueChanged => m_OnValueChanged;
 
         public bool isOn
         {
@@ -59,11 +51,7 @@ namespace UnityEngine.UI
         [SerializeField] bool m_WholeNumbers;
         [SerializeField] float m_Value;
 
-        public SliderEvent onValueChanged
-        {
-            get => m_OnValueChanged;
-            set => m_OnValueChanged = value;
-        }
+        public SliderEvent onValueChanged => m_OnValueChanged;
 
         public float minValue { get => m_MinValue; set { m_MinValue = value; Set(m_Value); } }
         public float maxValue { get => m_MaxValue; set { m_MaxValue = value; Set(m_Value); } }
