@@ -11,7 +11,6 @@ using UnityEngine.Tilemaps;
 using UnityEngine.UI;
 
 public static partial class World {
-    public static MapSettings genSettings;
     public static AdsManager adsManager;
     public static AdsYomob adsYomob;
     public static AnalyticManager analytics;

@@ -417,9 +417,7 @@ public static partial class World {
         levelModel = Asset<LevelModel>("LevelModel");
         menuCover = MenuCover();
         var covers = DoorCfg("CutSceneDoor", CoverMap("FireBaseCover", MapType.FireBase), CoverMap("OnRoadCover", MapType.OnRoad), CoverMap("LiftCover", MapType.Lift));
-        var generated = GeneratedMap("Map 1-2", Algorithm.CellularAutomata);
-        genSettings = generated.levelGenerator.mapSetting;
-        var ch1 = new[] { DoorCfg("Door 1-1", FirstMap()), DoorCfg("Door 1-2", generated), DoorCfg("Door 1-3", RoadMap()) };
+        var ch1 = new[] { DoorCfg("Door 1-1", FirstMap()), DoorCfg("Door 1-2", GeneratedMap("Map 1-2", Algorithm.CellularAutomata)), DoorCfg("Door 1-3", RoadMap()) };
         var ch2 = new[] { DoorCfg("Door 2-1", SwarmMap()), DoorCfg("Door 2-2", GeneratedMap("Map 2-2", Algorithm.DungeonRoom)) }.Concat(BossMaps().Select(m => DoorCfg(m.name + " door", m))).ToArray();
         levelModel.chapterNum = new IntReactiveProperty();
         levelModel.travelBossCount = new IntReactiveProperty();

@@ -118,13 +118,13 @@ public class MapGenTests : GameTest {
 
     [Fact]
     public void TheSameSeedGivesTheSameGroundAndAnotherSeedAnother() {
-        var a = World.genSettings.GenerateMap(40, 40, 7);
-        Assert.Equal(a, World.genSettings.GenerateMap(40, 40, 7));
-        Assert.NotEqual(a, World.genSettings.GenerateMap(40, 40, 8));
+        var a = Prefab.levelGenerator.mapSetting.GenerateMap(40, 40, 7);
+        Assert.Equal(a, Prefab.levelGenerator.mapSetting.GenerateMap(40, 40, 7));
+        Assert.NotEqual(a, Prefab.levelGenerator.mapSetting.GenerateMap(40, 40, 8));
         string Ground(MapManager m) => string.Join(";", m.transform.Find("sandFloor").GetComponent<Tilemap>().GetUsedPositions().OrderBy(p => p.x * 100 + p.y));
         var first = Ground(Generate());
         Assert.Equal(first, Ground(Generate()));
-        World.genSettings.seed = 8;
+        Prefab.levelGenerator.mapSetting.seed = 8;
         Assert.NotEqual(first, Ground(Generate()));
     }
 }
