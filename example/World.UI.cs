@@ -234,14 +234,15 @@ public static partial class World {
         return note;
     }
 
-    /// <summary>Item slots the player rearranges by drag and drop, each holding a bag item.</summary>
+    /// <summary>Item slots the player rearranges by drag and drop: two holding a bag item, one empty.</summary>
     static void DragSlots(Transform parent) {
         var from = Asset<DropSlotValue>("dragFromSlot");
         var item = Asset<ItemOnUIValue>("dragItemOnUI");
-        for (int i = 1; i <= 2; i++) {
+        for (int i = 1; i <= 3; i++) {
             var slot = Go("Slot" + i, parent).AddComponent<DropSlot>();
             slot.dragFromSlot = from;
             slot.dragItemOnUI = item;
+            if (i == 3) break;
             var ui = Go("BagItem" + i, parent).AddComponent<ItemOnUI>();
             ui.pic = ui.gameObject.AddComponent<Image>();
             ui.button = ui.gameObject.AddComponent<Button>();

@@ -12,6 +12,8 @@ public class AbillityImg : MonoBehaviour
 		var rect = GetComponent<RectTransform>();
 		icon.sprite = cfg.icon;
 
+		// An earlier flight still under way stops, so its end does not hide this one.
+		rect.DOKill();
 		// Jumps to endValue with power 30, one bounce, over one second.
 		rect.DOJumpAnchorPos(endValue, 30, 1, 1).OnComplete(() =>
 		{

@@ -17,7 +17,7 @@ public class AdsBox : Box
         base.Start();
         if (AdsManager.Instance != null)
         {
-            AdsManager.Instance.AdsStateResutOb(adsType)
+            AdsManager.Instance.AdsStateResutOb(AdsType.AdBox)
                 .Subscribe(t => { OnAdsStateChange(t.Item1, t.Item2); })
                 .AddTo(this);
         }

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using UniRx;
 using UnityEngine;
 
@@ -67,7 +68,10 @@ public class AdsManager : AdsBase
     /// </summary>
     public override void ShowAd(AdsType adsType)
     {
-        AnalyticManager.Instance.AdStart(adsType);
+        if (AnalyticManager.Instance != null)
+        {
+            AnalyticManager.Instance.AdStart(adsType);
+        }
         currentAdsType = adsType;
         GetAds(adsType).ShowAd(adsType);
     }
@@ -94,12 +98,15 @@ public class AdsManager : AdsBase
     }
 
     /// <summary>
-    /// Logs an offer on every subscription. The provider is picked at subscribe time, so a later
-    /// ShowAd that picks another provider is not seen by this stream.
+    /// Logs an offer on every subscription. Listens to every provider, so whichever one a later
+    /// ShowAd picks is seen by this stream.
     /// </summary>
     public override IObservable<UniRx.Tuple<AdsState, AdsResult>> AdsStateResutOb(AdsType adsType)
     {
-        AnalyticManager.Instance.AdOffer(adsType);
-        return GetAds(adsType).AdsStateResutOb(adsType).Where(_ => IsCurrent(adsType));
+        if (AnalyticManager.Instance != null)
+        {
+            AnalyticManager.Instance.AdOffer(adsType);
+        }
+        return Observable.Merge(ads.Select(a => a.AdsStateResutOb(adsType)).ToArray()).Where(_ => IsCurrent(adsType));
     }
 }

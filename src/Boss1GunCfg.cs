@@ -70,7 +70,7 @@ public class Boss1GunCfg : EnemyWeaponCfg
     private void attack1(EnemyWeapon gun)
     {
         gun.anim.SetTrigger(attack1Id);
-        Observable.Timer(TimeSpan.FromSeconds(attack1delay)).Subscribe(_ =>
+        Observable.Timer(TimeSpan.FromSeconds(attack1delay)).TakeUntilDisable(gun).Subscribe(_ =>
         {
             Attack1fire( gun);
         });
@@ -86,7 +86,7 @@ public class Boss1GunCfg : EnemyWeaponCfg
         //使用了async-reactive-extensions匹配的响应式编程技术
         //目标是: 每0.1s发射一个子弹, 共发射attack1bulletNum次
         Observable.Interval(TimeSpan.FromSeconds(0.1f))
-            .Take(attack1bulletNum).Subscribe(n =>
+            .Take(attack1bulletNum).TakeUntilDisable(gun).Subscribe(n =>
         {
             Attack1FireOne(gun, (int)n);
         });
@@ -121,6 +121,7 @@ public class Boss1GunCfg : EnemyWeaponCfg
         Observable.Timer(TimeSpan.FromSeconds(0.8f))
             .SelectMany(MoveThenShakeCamera(gun))
             .SelectMany(Attack2Fire(gun))
+            .TakeUntilDisable(gun)
             .Subscribe();
     }
 

@@ -72,7 +72,7 @@ public class Boss2GunCfg : EnemyWeaponCfg
     private void attack1(EnemyWeapon gun)
     {
         gun.anim.SetTrigger(attack1Id);
-        Observable.Timer(TimeSpan.FromSeconds(attack1delay)).Subscribe(_ =>
+        Observable.Timer(TimeSpan.FromSeconds(attack1delay)).TakeUntilDisable(gun).Subscribe(_ =>
         {
             Attack1fire( gun);
         });
@@ -84,7 +84,7 @@ public class Boss2GunCfg : EnemyWeaponCfg
         //使用了async-reactive-extensions匹配的响应式编程技术
         //目标是: 每0.1s发射一个子弹, 共发射attack1bulletNum次
         Observable.Interval(TimeSpan.FromSeconds(0.1f))
-            .Take(attack1bulletNum).Subscribe(n =>
+            .Take(attack1bulletNum).TakeUntilDisable(gun).Subscribe(n =>
         {
             Attack1FireOne(gun, (int)n);
         });
@@ -106,9 +106,8 @@ public class Boss2GunCfg : EnemyWeaponCfg
     //类似时钟指针,按指针指的方向放置子弹
     private void PutOneItemAttack1(GameObject obj, float radius, Transform center,  int count, int i)
     {
-        // Integer division: with count 10 this gives 36 degrees, and with count 7 it gives 51
-        // rather than 51.43.
-        float angleBetweenBullet = 360 / count;
+        // With count 10 this gives 36 degrees, and with count 7 it gives 51.43.
+        float angleBetweenBullet = 360f / count;
         float angle = GetAngle(i, angleBetweenBullet, attack1bulletNum);
         obj.transform.rotation = Quaternion.Euler(0, 0, center.eulerAngles.z + angle);
         obj.transform.position = center.position+obj.transform.right*radius;
@@ -131,7 +130,7 @@ public class Boss2GunCfg : EnemyWeaponCfg
         // The map is captured at trigger time so the delayed spawn uses the boss's current map.
         MapManager map = gun.GetComponentInParent<MapManager>();
         gun.anim.SetTrigger(attack2Id);
-        Observable.Timer(TimeSpan.FromSeconds(attack2delay)).Subscribe(_ =>
+        Observable.Timer(TimeSpan.FromSeconds(attack2delay)).TakeUntilDisable(gun).Subscribe(_ =>
         {
             Attack2Fire(gun, map);
         });

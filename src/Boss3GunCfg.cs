@@ -74,7 +74,7 @@ public class Boss3GunCfg : EnemyWeaponCfg
     private void attack1(EnemyWeapon gun)
     {
         gun.anim.SetTrigger(attack1Id);
-        Observable.Timer(TimeSpan.FromSeconds(attack1delay)).Subscribe(_ =>
+        Observable.Timer(TimeSpan.FromSeconds(attack1delay)).TakeUntilDisable(gun).Subscribe(_ =>
         {
             Attack1fire( gun);
         });
@@ -85,7 +85,7 @@ public class Boss3GunCfg : EnemyWeaponCfg
         gun.weapon = gun.transform.Find("BossBody/attack1firept");
         // Drops one bomb every 0.3s, attack1bulletNum times in total.
         Observable.Interval(TimeSpan.FromSeconds(0.3f))
-            .Take(attack1bulletNum).Subscribe(n =>
+            .Take(attack1bulletNum).TakeUntilDisable(gun).Subscribe(n =>
         {
             Attack1FireOne(gun, (int)n);
         });
@@ -150,7 +150,7 @@ public class Boss3GunCfg : EnemyWeaponCfg
         gun.anim.SetTrigger(attack2Id);
         // Sound, shake, slam damage and the bullet ring all happen together, 0.3s after the
         // animation trigger.
-        Observable.Timer(TimeSpan.FromSeconds(0.3f)).Subscribe(_=> Attack2Fire(gun));
+        Observable.Timer(TimeSpan.FromSeconds(0.3f)).TakeUntilDisable(gun).Subscribe(_=> Attack2Fire(gun));
     }
 
     private void Attack2Fire(EnemyWeapon gun)

@@ -4,6 +4,7 @@ using UnityEngine;
 public class CoverScrollObj : PoolableBase {
     private float speedRatio = 1f;
     private float speed = 1f;
+    private CompositeDisposable disposables = new CompositeDisposable();
 
     public void Init(float aspeedRatio) {
         speedRatio = aspeedRatio;
@@ -13,11 +14,12 @@ public class CoverScrollObj : PoolableBase {
     }
 
     public override void OnBeforeRent() {
-        // Each rent adds one subscription tied to this object's life.
-        CoverManager.Instance.camSpeed.Subscribe((s) => { OnCamSpeedChange(s); }).AddTo(this);
+        // Each rent adds one subscription, which ends when the object is returned or destroyed.
+        CoverManager.Instance.camSpeed.Subscribe((s) => { OnCamSpeedChange(s); }).AddTo(disposables).AddTo(this);
     }
 
     public override void OnBeforeReturn() {
+        disposables.Clear();
     }
 
     private void OnCamSpeedChange(float s) {

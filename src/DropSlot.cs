@@ -20,7 +20,8 @@ public class DropSlot : MonoBehaviour, IDropHandler
     }
 
     /// <summary>
-    /// On drop, an item already here moves to the slot the drag started from, so the two swap.
+    /// On drop, an item already here moves to the slot the drag started from, so the two swap;
+    /// otherwise that slot is left empty.
     /// </summary>
     public void OnDrop(PointerEventData eventData)
     {
@@ -28,6 +29,10 @@ public class DropSlot : MonoBehaviour, IDropHandler
         {
             //change
             dragFromSlot.prop.Value.SetItem(itemOnUI);
+        }
+        else
+        {
+            dragFromSlot.prop.Value.itemOnUI = null;
         }
         SetItem(dragItemOnUI.prop.Value);
     }

@@ -17,7 +17,7 @@ public class EnemyBook : MonoBehaviour
 
 	void Start()
 	{
-		currentPage.prop.Value = Mathf.Clamp(currentPage.prop.Value, 0, enemyDic.cfgs.Length / 2);
+		currentPage.prop.Value = Mathf.Clamp(currentPage.prop.Value, 0, (enemyDic.cfgs.Length - 1) / 2);
 		// ThrottleFirstFrame(2) drops repeat clicks in the two frames after one that was handled.
 		leftButton.OnClickAsObservable().ThrottleFirstFrame(2).Subscribe(_ => OnLeftClick()).AddTo(this);
 		rightButton.OnClickAsObservable().ThrottleFirstFrame(2).Subscribe(_ => OnRightClick()).AddTo(this);

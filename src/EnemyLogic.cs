@@ -98,10 +98,14 @@ public class EnemyController : EnemyBase, IAttackable
 
     /// <summary>
     /// Big attacks scale damage by one plus the ratio, e.g. 10 with ratio 0.5 removes 15. Life
-    /// steal uses the unscaled attack.
+    /// steal uses the unscaled attack. A dead enemy, waiting to go back to its pool, takes no hits.
     /// </summary>
     public void OnAttacked(float attack, PlayerItem playerItem)
     {
+        if (state.Value == EnemyState.dead)
+        {
+            return;
+        }
         float oldHp = hp.Value;
         Color hurtColor = Color.white;
         if (playerItem.IsBigAttack())

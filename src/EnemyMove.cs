@@ -62,12 +62,12 @@ public class EnemyMove : MonoBehaviour
         }
         if (targetTrans != null)
         {
-            targetPos = targetTrans.ObserveEveryValueChanged(s => s.position).ToReactiveProperty();
+            targetPos = targetTrans.ObserveEveryValueChanged(s => s.position).ToReactiveProperty().AddTo(controller.disposables);
         }
         // The state stream ends once hp reaches zero, freezing movement choice at death.
         stateStream = PlayerDistanceStream(acontroller).Select(d => ChooseStateBaseOnUtility(d)).DistinctUntilChanged()
             .TakeWhile(_ => controller.hp.Value > 0)
-            .ToReactiveProperty();
+            .ToReactiveProperty().AddTo(controller.disposables);
 
         // Each state supplies its own tick signal; Switch drops the previous state's signal on
         // change.
@@ -76,7 +76,7 @@ public class EnemyMove : MonoBehaviour
             .Switch()
             .Where(_ => cfg.gameStatus.gameState.Value == GameState.InLevel)
             .Select(_=>stateStream.Value.SpeedMap(this))
-            .ToReactiveProperty();
+            .ToReactiveProperty().AddTo(controller.disposables);
         speedVectorStream.Subscribe(
                 v => SetVelocity(v)
             ).AddTo(controller.disposables).AddTo(controller);

@@ -62,7 +62,7 @@ public class GuideUI : MonoBehaviour
         Observable.Timer(TimeSpan.FromSeconds(1)).Subscribe(_ =>
         {
             nextButton.gameObject.SetActive(true);
-        });
+        }).AddTo(this);
 
     }
 

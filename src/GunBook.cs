@@ -19,7 +19,7 @@ public class GunBook : MonoBehaviour
 
 	void Start()
 	{
-		currentPage.prop.Value = Mathf.Clamp(currentPage.prop.Value, 0, weaponDic.cfgs.Length / 2);
+		currentPage.prop.Value = Mathf.Clamp(currentPage.prop.Value, 0, (weaponDic.cfgs.Length - 1) / 2);
 		// ThrottleFirstFrame(2) ignores extra clicks in the two frames after a handled one.
 		leftButton.OnClickAsObservable().ThrottleFirstFrame(2).Subscribe(_ => OnLeftClick()).AddTo(this);
 		rightButton.OnClickAsObservable().ThrottleFirstFrame(2).Subscribe(_ => OnRightClick()).AddTo(this);

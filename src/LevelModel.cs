@@ -10,12 +10,15 @@ public class LevelModel : ScriptableObject
     public OneLevel[] levels;
 
     public ReactiveProperty<OneLevel> mapLevel;
+    private CompositeDisposable disposables = new CompositeDisposable();
 
     public void Init() {
+        // An earlier Init's mapping and chapter subscriptions end here.
+        disposables.Clear();
         // mapLevel must exist before the forced notify below, so its first value is computed from
         // chapter 0; the clamp means a chapter past the last still maps to the last level.
-        mapLevel = chapterNum.Select(n => GetLevel(n)).ToReactiveProperty();
-        chapterNum.Subscribe(c => OnChapterChange(c));
+        mapLevel = chapterNum.Select(n => GetLevel(n)).ToReactiveProperty().AddTo(disposables);
+        chapterNum.Subscribe(c => OnChapterChange(c)).AddTo(disposables);
 
         // Forces a notify even when the value is already 0, so mapLevel and the travel count reset
         // on every Init.

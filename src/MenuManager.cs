@@ -11,7 +11,7 @@ public class MenuManager : MonoBehaviour {
 	}
 
 	protected void OnDestroy () {
-		if(menuManager != null) {
+		if(menuManager == this) {
 			menuManager = null;
 		}
 	}

@@ -18,7 +18,7 @@ public class WeaponFireJoystickSwitch : MonoBehaviour
     /// </summary>
     private void OnSwitch(int type)
     {
-        int t = Mathf.Clamp(type, 0, objs.Length);
+        int t = Mathf.Clamp(type, -1, objs.Length);
         for (int i = 0; i < objs.Length; ++i)
         {
             objs[i].SetActive(t == i);

@@ -1,6 +1,6 @@
 // Stand-in for the DOTween shortcuts the game calls: Transform.DOMove/DOMoveY/DOScale/DOShakePosition,
-// Material.DOFloat/DOFade, Module UI's Image.DOFillAmount/DOFade and RectTransform.DOJumpAnchorPos, and
-// DOTween Pro's TMP_Text.DOFade. Linear interpolation from the value at start to the end value.
+// Material.DOFloat/DOFade, Module UI's Image.DOFillAmount/DOFade and RectTransform.DOJumpAnchorPos,
+// DOTween Pro's TMP_Text.DOFade, and Component.DOKill. Linear interpolation from the value at start to the end value.
 // Does not do the other shortcuts, easing, snapping or vibrato/randomness settings of the shake.
 using TMPro;
 using UnityEngine;
@@ -103,6 +103,12 @@ namespace DG.Tweening
         public static Tweener DOFade(this Image target, float endValue, float duration)
         {
             return ShortcutExtensions.Fade(target, endValue, duration, () => target.color, c => target.color = c);
+        }
+
+        /// <summary>Stops the target's tweens where they are; their OnComplete does not run.</summary>
+        public static int DOKill(this Component target)
+        {
+            return TweenRunner.Kill(target);
         }
 
         /// <summary>Moves anchoredPosition linearly to endValue with numJumps upward hops of height jumpPower.</summary>

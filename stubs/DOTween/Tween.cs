@@ -2,7 +2,8 @@
 // OnComplete, WaitForCompletion. Tweens advance each frame on the scaled Time.deltaTime in EngineLoop.OnAfterUpdate,
 // interpolate linearly (no easing), capture their start value when they start (after the delay), and stop
 // silently (no OnComplete) when their target Object is destroyed. All tweens are dropped on EngineLoop.OnReset.
-// Does not do easing curves, Sequences, Kill/Pause/Rewind, speed-based or relative tweens.
+// DOKill stops a target's tweens without OnComplete. Does not do easing curves, Sequences, Pause/Rewind, speed-based or
+// relative tweens.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -115,6 +116,13 @@ namespace DG.Tweening
             foreach (var t in tweens) t.active = false;
             tweens.Clear();
             Ensure();
+        }
+
+        internal static int Kill(UnityEngine.Object target)
+        {
+            var killed = tweens.FindAll(t => t.target == target);
+            foreach (var t in killed) Remove(t);
+            return killed.Count;
         }
 
         static void Remove(Tween t)

@@ -59,6 +59,20 @@ public class AdsTests : GameTest {
         Assert.False(World.adsManager.IsReady(AdsType.replayLevel));
         World.adsManager.ShowAd(AdsType.replayLevel);
         Assert.Contains("Scene YOUR_REPLAY_LEVEL_GP_SCENE_ID could not to show", log.ToString());
+        // With no analytics in the scene, a listener from before any provider was ready hears the
+        // one that shows.
+        AnalyticManager.Instance = null;
+        var late = World.adsManager.gameObject.AddComponent<LateAds>();
+        World.adsManager.ads = new AdsBase[] { World.adsYomob, late };
+        var rewards = Record(World.adsManager.AdsStateResutOb(AdsType.AdBox));
+        late.ready = true;
+        World.adsManager.ShowAd(AdsType.AdBox);
+        Assert.Equal(new[] { "Closed Rewarded" }, rewards);
+    }
+
+    class LateAds : NoAds {
+        public bool ready;
+        public override bool IsReady(AdsType adsType) => ready;
     }
 
     [Fact]

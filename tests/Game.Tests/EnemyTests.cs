@@ -115,6 +115,12 @@ public class EnemyTests : GameTest {
         cfg.attack2weight = 1;
         cfg.Fire(gun);
         Assert.Equal(PlayState.Playing, slam.state);
+        // Killed with both attacks under way, it fires nothing more.
+        boss.OnAttacked(1000, Player.playerItem);
+        Run("wait 0.1");
+        int bullets = EngineLoop.AllObjects.Count(g => g.activeInHierarchy && g.GetComponent<EnemyBullet>() != null);
+        Run("wait 2");
+        Assert.True(EngineLoop.AllObjects.Count(g => g.activeInHierarchy && g.GetComponent<EnemyBullet>() != null) <= bullets);
     }
 
     [Fact]
@@ -132,12 +138,20 @@ public class EnemyTests : GameTest {
 
     [Fact]
     public void RestartReturnsEnemiesToThePool() {
+        World.knifeEnemy.preloadNum = 1;   // the next game rents the same one
         StartGame();
         var enemy = Enemies().Single();
+        var oldState = enemy.GetComponent<EnemyMove>().stateStream;
         Assert.NotNull(enemy.GetComponentInParent<MapManager>());
         World.gameStatus.gameState.Value = GameState.Restart;
         Assert.Equal(EnemyState.InPool, enemy.state.Value);
         Assert.False(enemy.gameObject.activeSelf);
         Assert.Null(enemy.GetComponentInParent<MapManager>());
+        // Only its new move state follows the player.
+        Run("wait 2", "click Start", "wait 2");
+        Assert.Same(enemy, Enemies().Single());
+        Run("move 1 0", "wait 1", "move 0 0", "wait 2");
+        Assert.Same(World.knifeChase, enemy.GetComponent<EnemyMove>().stateStream.Value);
+        Assert.Same(World.stopState, oldState.Value);
     }
 }

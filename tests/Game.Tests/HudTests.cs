@@ -143,6 +143,9 @@ public class HudTests : GameTest {
         Assert.Contains("slots: Slot1=BagItem2, Slot2=BagItem1", Run("show"));
         Run("drag BagItem2 Slot2");
         Assert.Contains("slots: Slot1=BagItem1, Slot2=BagItem2", Run("show"));
+        // Into the empty slot, then another item onto the slot it left.
+        Run("drag BagItem1 Slot3", "drag BagItem2 Slot1");
+        Assert.Contains("slots: Slot1=BagItem2, Slot2=, Slot3=BagItem1", Run("show"));
     }
 
     // Rule: the exp bar fills from the previous level's threshold to the next.
