@@ -1,4 +1,5 @@
 using System.Linq;
+using UniRx;
 using UnityEngine;
 using Xunit;
 
@@ -119,7 +120,10 @@ public class HudTests : GameTest {
         StartGame();
         Player.cfgCtrl.playerExp.Value = 25;   // level 1
         Player.OnHit(1000);
+        var rewards = new System.Collections.Generic.List<bool>();
+        GameManager.Instance.gameUI.endLose.ReliveBtn.OnAdsClickRewardObservable().Subscribe(b => rewards.Add(b));
         Run("wait 0.5", "click Relive");
+        Assert.Equal(new[] { true }, rewards);   // one reward for one ad
         Assert.Equal(GameState.InLevel, World.gameStatus.gameState.Value);
         Assert.Equal(1, Player.cfgCtrl.playerLevel.Value);
         Assert.Equal(25, Player.cfgCtrl.playerExp.Value);
