@@ -10,6 +10,8 @@ public class EnemyTests : GameTest {
     static List<EnemyController> Enemies() =>
         EngineLoop.AllObjects.Where(g => g.activeInHierarchy).Select(g => g.GetComponent<EnemyController>()).Where(e => e != null).ToList();
 
+    static int BulletsFlying() => EngineLoop.AllObjects.Count(g => g.activeInHierarchy && g.GetComponent<EnemyBullet>() != null);
+
     static int OilOnMap() => EngineLoop.AllObjects.Count(g => g.activeInHierarchy && g.GetComponent<GoldOnMap>() != null && g.name.StartsWith("Oil"));
 
     /// <summary>Loads a map into the Game scene as the level flow does.</summary>
@@ -118,9 +120,9 @@ public class EnemyTests : GameTest {
         // Killed with both attacks under way, it fires nothing more.
         boss.OnAttacked(1000, Player.playerItem);
         Run("wait 0.1");
-        int bullets = EngineLoop.AllObjects.Count(g => g.activeInHierarchy && g.GetComponent<EnemyBullet>() != null);
+        int bullets = BulletsFlying();
         Run("wait 2");
-        Assert.True(EngineLoop.AllObjects.Count(g => g.activeInHierarchy && g.GetComponent<EnemyBullet>() != null) <= bullets);
+        Assert.True(BulletsFlying() <= bullets);
     }
 
     [Fact]
