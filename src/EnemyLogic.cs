@@ -193,7 +193,8 @@ public class EnemyController : EnemyBase, IAttackable
     }
 
     /// <summary>
-    /// The dead state guard makes a second lethal hit drop nothing more.
+    /// Runs once: OnAttacked ignores hits on a dead enemy, and the dead state guard makes a repeat
+    /// call drop nothing more.
     /// </summary>
     protected virtual void OnDead(PlayerControl player)
     {
