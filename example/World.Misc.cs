@@ -1,5 +1,5 @@
-// The host's world, misc part: the generated map (issue 8), ads and analytics (issue 11), the UNET
-// host in the menu (issue 12), and the camera, sound and small widgets (issue 13).
+// The host's world, misc part: the generated map, ads and analytics, the UNET host in the menu, and
+// the camera, sound and small widgets.
 using System;
 using System.Globalization;
 using System.Linq;
@@ -34,7 +34,7 @@ public static partial class World {
         return go;
     }
 
-    // ---------------- Issue 8: the generated map ----------------
+    // ---------------- the generated map ----------------
 
     static MapManager GeneratedMap(string name, Algorithm algorithm) {
         var map = NewMap(name, MapType.Outside, 0, 0);
@@ -104,7 +104,7 @@ public static partial class World {
             + " objects " + st.GetComponentsInChildren<ObjExplode>().Length;
     }
 
-    // ---------------- Issue 11: ads and analytics ----------------
+    // ---------------- ads and analytics ----------------
 
     static AdsBox adsBoxPrefab;
 
@@ -235,7 +235,7 @@ public static partial class World {
         return string.Join("\n", lines.Where(l => l.Length > 0));
     }
 
-    // ---------------- Issues 11 and 12: the menu's extras ----------------
+    // ---------------- the menu's extras ----------------
 
     static partial void MenuExtras(Transform root) {
         // The network HUD, opened by the Multi button (as the lobby would be).
@@ -304,7 +304,7 @@ public static partial class World {
         return go;
     }
 
-    // ---------------- Issue 13: camera, sound and widgets ----------------
+    // ---------------- camera, sound and widgets ----------------
 
     static partial void PlayerExtras(GameObject player) {
         var body = player.transform.Find("Body");

@@ -1,4 +1,4 @@
-// The Game scene's UI (issues 9 and 10): the HUD (GameUI with its canvases and buttons), the
+// The Game scene's UI: the HUD (GameUI with its canvases and buttons), the
 // pause canvas with its settings panel, the books and the ability panel, the lose screen with its
 // relive ad button, the guide, the item note, the boss bar, the eaten-item icon, the E-button note
 // and the weapon frames. Labels hold i18n keys and translate through SettingUIText(Pro) and

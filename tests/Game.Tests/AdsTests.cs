@@ -6,7 +6,7 @@ using UniRx;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Issue 11: rewarded ads and analytics.</summary>
+/// <summary>Rewarded ads and analytics.</summary>
 public class AdsTests : GameTest {
     static List<string> Record(IObservable<UniRx.Tuple<AdsState, AdsResult>> ob) {
         var l = new List<string>();

@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Issue 7: paid, random, shop and console boxes; breakable boxes and objects.</summary>
+/// <summary>Paid, random, shop and console boxes; breakable boxes and objects.</summary>
 public class BoxTests : GameTest {
     static GameObject[] Active(string name) => EngineLoop.AllObjects
         .Where(g => g.activeInHierarchy && (g.name == name || g.name == name + "(Clone)")).ToArray();

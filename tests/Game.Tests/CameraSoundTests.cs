@@ -3,7 +3,7 @@ using Cinemachine;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Issue 13: camera, sound and the scene's small widgets.</summary>
+/// <summary>Camera, sound and the scene's small widgets.</summary>
 public class CameraSoundTests : GameTest {
     static GameObject Obj(string name) => EngineLoop.AllObjects.Single(g => g.name == name);
 

@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.Playables;
 using Xunit;
 
-/// <summary>Issue 6: enemies and the three bosses.</summary>
+/// <summary>Enemies and the three bosses.</summary>
 public class EnemyTests : GameTest {
     static List<EnemyController> Enemies() =>
         EngineLoop.AllObjects.Where(g => g.activeInHierarchy).Select(g => g.GetComponent<EnemyController>()).Where(e => e != null).ToList();

@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-/// <summary>Issue 3: launch, menu, new game, doors, cutscenes, chapters, end.</summary>
+/// <summary>Launch, menu, new game, doors, cutscenes, chapters, end.</summary>
 public class FlowTests : GameTest {
     [Fact]
     public void LaunchShowsTheMenuWithItsCoverAfterTheSplash() {

@@ -3,7 +3,7 @@ using UniRx;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Issue 10: HUD, pause, books and panels, lose and relive.</summary>
+/// <summary>HUD, pause, books and panels, lose and relive.</summary>
 public class HudTests : GameTest {
     static GameObject Obj(string name) => Host.FindObject(name);
     static bool Open(string canvas) => Obj(canvas) != null;

@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Issue 5: drops and pickups, owned items, item effects in combat.</summary>
+/// <summary>Drops and pickups, owned items, item effects in combat.</summary>
 public class ItemTests : GameTest {
     static ItemOnMap[] Pickups(string name) => EngineLoop.AllObjects
         .Where(g => g.activeInHierarchy && g.name == name + "(Clone)").Select(g => g.GetComponent<ItemOnMap>()).ToArray();

@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.Tilemaps;
 using Xunit;
 
-/// <summary>Issue 8: the generated map (Map 1-2).</summary>
+/// <summary>The generated map (Map 1-2).</summary>
 public class MapGenTests : GameTest {
     static MapManager Prefab => World.levelModel.levels[0].MapDoors[1].maps[0];
 

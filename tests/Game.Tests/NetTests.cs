@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Issue 12: the UNET host and the networked player's weapon sync.</summary>
+/// <summary>The UNET host and the networked player's weapon sync.</summary>
 public class NetTests : GameTest {
     WeaponManager NetWeapons => Object.FindObjectsOfType<WeaponManagerNet>().Single().GetComponent<WeaponManager>();
 

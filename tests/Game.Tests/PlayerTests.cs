@@ -3,7 +3,7 @@ using UniRx;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Issue 4: the player moves, dodge-jumps, shoots, takes hits, dies and levels up.</summary>
+/// <summary>The player moves, dodge-jumps, shoots, takes hits, dies and levels up.</summary>
 public class PlayerTests : GameTest {
     /// <summary>The knife enemy the first map places (15 units right of the born point).</summary>
     static EnemyController Target() =>

@@ -4,7 +4,7 @@ using TMPro;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Issue 9: save and continue, settings, localisation, guide, weapon frames.</summary>
+/// <summary>Save and continue, settings, localisation, guide, weapon frames.</summary>
 public class SaveTests : GameTest {
     static bool Open(string name) => Host.FindObject(name) != null;
     static string TextOf(string name) => Host.FindObject(name).GetComponent<TMP_Text>().text;
