@@ -55,17 +55,17 @@ public class AdDoor : EKeyDoor
     /// <summary>
     /// Acts only on Closed. Any result other than Rewarded gives nothing.
     /// </summary>
-    private void OnAdsStateChange(AdsState item1, AdsResult item2)
+    private void OnAdsStateChange(AdsState state, AdsResult result)
     {
-        Debug.Log("OnAdsStateChange " + item1 + " " + item2);
-        if (item1 == AdsState.Closed)
+        Debug.Log("OnAdsStateChange " + state + " " + result);
+        if (state == AdsState.Closed)
         {
             if (AnalyticManager.Instance != null)
             {
                 AnalyticManager.Instance.AdFinish(AdsType.replayLevel);
             }
 
-            if (item2 == AdsResult.Rewarded)
+            if (result == AdsResult.Rewarded)
             {
                 OnAdsRewarded();
             }

@@ -85,16 +85,16 @@ public class AdsBox : Box
     /// On Closed with Rewarded, the reward is granted 0.5 s later. Logging AdFinish uses AdBox
     /// regardless of adsType.
     /// </summary>
-    private void OnAdsStateChange(AdsState item1, AdsResult item2)
+    private void OnAdsStateChange(AdsState state, AdsResult result)
     {
-        if (item1 == AdsState.Closed)
+        if (state == AdsState.Closed)
         {
             if (AnalyticManager.Instance != null)
             {
                 AnalyticManager.Instance.AdFinish(AdsType.AdBox);
             }
 
-            if (item2 == AdsResult.Rewarded)
+            if (result == AdsResult.Rewarded)
             {
                 Observable.Timer(TimeSpan.FromSeconds(0.5f))
                     .Subscribe(_ => { OnAdsRewarded(); });

@@ -54,20 +54,20 @@ public class AdsButtonObservable : MonoBehaviour
     /// <summary>
     /// Each Closed emits once: true when rewarded, false on Error or Skip, nothing for newRound.
     /// </summary>
-    private void OnAdsStateChange(AdsState item1, AdsResult item2)
+    private void OnAdsStateChange(AdsState state, AdsResult result)
     {
-        if (item1 == AdsState.Closed)
+        if (state == AdsState.Closed)
         {
             if (AnalyticManager.Instance != null)
             {
                 AnalyticManager.Instance.AdFinish(adsType);
             }
 
-            if (item2 == AdsResult.Rewarded)
+            if (result == AdsResult.Rewarded)
             {
                 rewardSignal.OnNext(true);
             }
-            else if (item2 == AdsResult.Error || item2 == AdsResult.Skip)
+            else if (result == AdsResult.Error || result == AdsResult.Skip)
             {
                 rewardSignal.OnNext(false);
             }
