@@ -24,7 +24,7 @@ public class GoldCfg : ItemCfg
         {
             Debug.Log("goldPool init");
             goldPool= new ActorPooler<GoldOnMap>(
-                itemOnMapPrefab as GoldOnMap);
+                gold);
             // Subscribe is needed to start the preload.
             goldPool.PreloadAsync(3, 1).Subscribe();
         }

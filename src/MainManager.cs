@@ -257,7 +257,7 @@ public class MainManager : MonoBehaviour {
 
     void UpdateScenePostload(string sceneName, MapManager nextMap) {
         if (nextMap != null) {
-            var map = Instantiate(nextMap) as MapManager;
+            var map = Instantiate(nextMap);
             map.GenerateMap();
             var offset = map.bornPt.localPosition;
             // Places the map so its born point lands on the player's current position.

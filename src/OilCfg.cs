@@ -20,7 +20,7 @@ public class OilCfg : ItemCfg
         if (oilPool== null && oil!= null)
         {
             oilPool= new ActorPooler<GoldOnMap>(
-                itemOnMapPrefab as GoldOnMap);
+                oil);
             oilPool.PreloadAsync(3, 1).Subscribe();
         }
     }
