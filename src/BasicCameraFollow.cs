@@ -37,10 +37,8 @@ public class BasicCameraFollow : MonoBehaviour
     /// </summary>
     private float ProxmitPPU(float cameraSize)
     {
-        float temp = 8;
-        temp = Screen.height / (cameraSize * 2);
-        temp = ppusList.OrderByDescending(x => Mathf.Abs(x - temp)).Last();
-        return temp;
+        float screenPPU = Screen.height / (cameraSize * 2);
+        return ppusList.OrderByDescending(x => Mathf.Abs(x - screenPPU)).Last();
     }
 
     void FixedUpdate()

@@ -1,4 +1,5 @@
 using Cinemachine;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
@@ -15,12 +16,8 @@ public class PixelDensityVCamera : MonoBehaviour {
     /// Same nearest-PPU pick as PixelDensityCamera: 1080px and a size of 8 give 64.
     /// </summary>
     private float ProxmitPPU(float cameraSize) {
-        var temp = 60f;
-        temp = (float)Screen.height / (cameraSize * 2);
-        temp = System.Linq.Enumerable.Last(System.Linq.Enumerable.OrderByDescending(ppusList, (int x) => {
-            return Mathf.Abs(x - temp);
-        }));
-        return temp;
+        var screenPPU = Screen.height / (cameraSize * 2);
+        return ppusList.OrderByDescending(x => Mathf.Abs(x - screenPPU)).Last();
     }
 
     void ChangeOrthographicSize() {
