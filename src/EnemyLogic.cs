@@ -110,8 +110,7 @@ public class EnemyController : EnemyBase, IAttackable
         Color hurtColor = Color.white;
         if (playerItem.IsBigAttack())
         {
-            var num = attack * (1 + playerItem.BigAttackRatio());
-            hp.Value -= num;
+            hp.Value -= attack * (1 + playerItem.BigAttackRatio());
             hurtColor = Color.yellow;
         }
         else

@@ -339,8 +339,7 @@ public class GameUI : MonoBehaviour
     /// </summary>
     public void ShowGuide()
     {
-        int g = PlayerPrefs.GetInt("Guide", 0);
-        if (g== 0) 
+        if (PlayerPrefs.GetInt("Guide", 0) == 0)
         {
             guide.gameObject.SetActive(true);
         }

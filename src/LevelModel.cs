@@ -53,11 +53,7 @@ public class LevelModel : ScriptableObject
     }
 
     public MapManager GetGameMap() {
-        int mapLevel0 = this.travelBossCount.Value;
-        OneLevel level = this.mapLevel.Value;
-        MapDoorCfg mapDoorCfg = level.GetMapDoorCfg(mapLevel0);
-        MapManager nextMap = mapDoorCfg.RandomMap();
-        return nextMap;
+        return mapLevel.Value.GetMapDoorCfg(travelBossCount.Value).RandomMap();
     }
 }
 

@@ -10,8 +10,7 @@ public class MapDoorCfg : ScriptableObject {
 
     public MapManager RandomMap() {
         int index = UnityEngine.Random.Range(0, maps.Length);
-        MapManager map = maps[index];
-        return map;
+        return maps[index];
     }
 
     public MapManager GetCoverMap(MapType toMapType) {

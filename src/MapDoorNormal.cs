@@ -46,7 +46,6 @@ public class MapDoorNormal : MonoBehaviour {
         
         var xMul = cfg.direction.x == 0 ? 2 : 1;
         var yMul = cfg.direction.y == 0 ? 2 : 1;
-        var ret = Mathf.Max(Mathf.Abs(v1.x - v2.x) / xMul, Mathf.Abs(v1.y - v2.y) / yMul);
-        return ret;
+        return Mathf.Max(Mathf.Abs(v1.x - v2.x) / xMul, Mathf.Abs(v1.y - v2.y) / yMul);
     }
 }

@@ -48,13 +48,11 @@ public class ObjExplode : MonoBehaviour, IAttackable
     public IObservable<Unit> InitOnMap(MapManager map)
     {
         Init();
-        var b = MessageBroker
+        return MessageBroker
             .Default
             .Receive<GameState>()
             .Where(s => s == GameState.Restart || s == GameState.PreLoading)
             .Select(_ => Unit.Default);
-
-        return b;
     }
 
 

@@ -44,7 +44,7 @@ public class PlayerBullet : PlayerBulletBase
         }
         else if(other.gameObject.layer == LayerMask.NameToLayer("MoveItem"))
         {
-            var moveItem = other.gameObject.GetComponent<IAttackable>(); ;
+            var moveItem = other.gameObject.GetComponent<IAttackable>();
             // Movable objects take only the bullet and weapon ratios, without StickEffect.
             float damage = cfg.damageRatio * weaponRatio;
             cfg.ShowHitWall(hitPt);

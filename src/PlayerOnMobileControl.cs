@@ -63,7 +63,6 @@ public class PlayerOnMobileControl : PlayerMotion
 
     private void FixedUpdate()
     {
-        Vector2 pos = transform.position;
         // The overlap box matches the collider's bounds, so ground counts only when a whatIsGround
         // collider touches or overlaps it.
         _isGround = Physics2D.OverlapBox(boxCollider2D.bounds.center, boxCollider2D.bounds.size,0,whatIsGround) != null;

@@ -26,10 +26,8 @@ public class SettingUIMobile : MonoBehaviour
     private void OnEnable()
     {
         // Slider values are mixer decibels; 0 is full volume when nothing has been saved yet.
-        var mVol = PlayerPrefs.GetFloat("musicVol", 0);
-        musicSlider.value = mVol;
-        var sfxVol = PlayerPrefs.GetFloat("sfxVol", 0);
-        sfxSlider.value = sfxVol;
+        musicSlider.value = PlayerPrefs.GetFloat("musicVol", 0);
+        sfxSlider.value = PlayerPrefs.GetFloat("sfxVol", 0);
     }
 
     /// <summary>

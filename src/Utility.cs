@@ -43,7 +43,6 @@ public static class Utility {
     public static float MyNormal(Vector3 v1, Vector3 v2)
     {
         // Z is ignored; (0,0) to (3,-5) gives 5.
-        float n = Mathf.Max(Mathf.Abs(v1.x - v2.x), Mathf.Abs(v1.y - v2.y));
-        return n;
+        return Mathf.Max(Mathf.Abs(v1.x - v2.x), Mathf.Abs(v1.y - v2.y));
     }
 }

@@ -92,11 +92,9 @@ public class WeaponManagerNet : NetworkBehaviour
     /// </summary>
     int V2Int(Vector2 v)
     {
-        int i = 0;
         byte x = (byte)(Mathf.RoundToInt(v.x * 100) + 128);
         byte y = (byte)(Mathf.RoundToInt(v.y * 100) + 128);
-        i = (x << 8) | y;
-        return i;
+        return (x << 8) | y;
     }
     /// <summary>
     /// Inverse of V2Int with 0.01 precision per axis, so 45596 decodes back to (0.5, -1).
