@@ -15,8 +15,7 @@ public class AbillityPanel : MonoBehaviour
     /// </summary>
     public void Show()
     {
-        // This local shadows the itemDic field and holds the player's owned counts by item id.
-        var itemDic = this.localPlayer.prop.Value.playerItem.itemCountDic;
+        var itemCountDic = this.localPlayer.prop.Value.playerItem.itemCountDic;
         if (items.Count < this.itemDic.cfgs.Length)
         {
             int amount = this.itemDic.cfgs.Length - items.Count;
@@ -36,9 +35,9 @@ public class AbillityPanel : MonoBehaviour
             {
                 int num = 0;
                 // Items the player does not own get count zero.
-                if (itemDic.ContainsKey(cfg.id))
+                if (itemCountDic.ContainsKey(cfg.id))
                 {
-                    num = itemDic[cfg.id].num.Value;
+                    num = itemCountDic[cfg.id].num.Value;
                 }
                 items[index].Init(localPlayer.prop.Value.playerConfigValue.Value, cfg, num);
                 index++;

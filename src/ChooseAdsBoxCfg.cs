@@ -12,9 +12,9 @@ public class ChooseAdsBoxCfg:ChooseBoxCfg
         if(AdsManager.Instance!=null && AdsManager.Instance.IsReady(AdsType.AdBox))
         {
             Box dropBox = prefabs[0].prefab;
-            Box temp = Instantiate(dropBox, parent);
-            temp.transform.localPosition = pos;
-            temp.Init();
+            Box box = Instantiate(dropBox, parent);
+            box.transform.localPosition = pos;
+            box.Init();
         }
     }
 }

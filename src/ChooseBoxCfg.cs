@@ -13,9 +13,9 @@ public class ChooseBoxCfg : ScriptableObject
 
     public virtual void PutOnMap(Transform parent, Vector3 pos){
         Box dropBox = this.RandomBox(prefabs);
-        Box temp = Instantiate(dropBox,parent);
-        temp.transform.localPosition = pos;
-        temp.Init();
+        Box box = Instantiate(dropBox,parent);
+        box.transform.localPosition = pos;
+        box.Init();
     }
 
     /// <summary>

@@ -48,9 +48,9 @@ public class EKeyDoor : MonoBehaviour {
         }
         // The note stream is optional; without an EButtonNote component EnterMap skips the haptic
         // and note reset.
-        EButtonNote escnote = this.GetComponent<EButtonNote>();
-        if (escnote != null) {
-            this.ebuttonNote = escnote.showNoteStream;
+        EButtonNote buttonNote = this.GetComponent<EButtonNote>();
+        if (buttonNote != null) {
+            this.ebuttonNote = buttonNote.showNoteStream;
         }
     }
 

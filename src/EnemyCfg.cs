@@ -80,8 +80,8 @@ public class EnemyCfg : ScriptableObject
     {
         if (deadAnimPool != null)
         {
-            var dipole = deadAnimPool.Rent();
-            dipole.Init(deadAnimPool, pos);
+            var effect = deadAnimPool.Rent();
+            effect.Init(deadAnimPool, pos);
         }
     }
     /// <summary>

@@ -118,7 +118,7 @@ public class EnemyMove : MonoBehaviour
     void HitWallStream()
     {
         this.OnCollisionStay2DAsObservable().Where(col => col.CheckLayer(wallMask)).Subscribe(SetReflectVector).AddTo(controller.disposables).AddTo(controller);
-        this.OnCollisionExit2DAsObservable().Where(col => col.CheckLayer(wallMask)).Subscribe(ClearReflectector).AddTo(controller.disposables).AddTo(controller);
+        this.OnCollisionExit2DAsObservable().Where(col => col.CheckLayer(wallMask)).Subscribe(ClearReflectVector).AddTo(controller.disposables).AddTo(controller);
     }
 
     void SetReflectVector(Collision2D col)
@@ -131,7 +131,7 @@ public class EnemyMove : MonoBehaviour
             }
         }
     }
-    void ClearReflectector(Collision2D col)
+    void ClearReflectVector(Collision2D col)
     {
         reflectVectorStream.Value=Vector2.zero;    
     }

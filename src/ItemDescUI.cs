@@ -15,7 +15,7 @@ public class ItemDescUI : MonoBehaviour
         itemDescSignal.count.Value = 0;
         // Nulls are skipped and repeats are ignored, so the same item is not redrawn.
         itemDescSignal.prop
-            .Where(t => !(t == null))
+            .Where(t => t != null)
             .DistinctUntilChanged()
             .Subscribe(t =>
             {

@@ -9,11 +9,11 @@ public class LevelUpTrigger : MonoBehaviour
 
     private void Start()
     {
-        var config = GetComponentInParent<PlayerControl>();
+        var player = GetComponentInParent<PlayerControl>();
         // Pairs each level with the previous value so only a rise fires; the subscription is not
         // tied to this object's life.
-        config.cfgCtrl.playerLevel.Skip(1)
-            .CombineLatest(config.cfgCtrl.playerLevel, (a, b) => a - b)
+        player.cfgCtrl.playerLevel.Skip(1)
+            .CombineLatest(player.cfgCtrl.playerLevel, (a, b) => a - b)
             .Where(n => n > 0)
             .Subscribe(l => 
             {

@@ -137,11 +137,11 @@ public class MapManager : MonoBehaviour {
 
     bool RayHitWall(Vector3 pos) {
         // Zero direction tests only colliders overlapping the point itself.
-        var num = Physics2D.Raycast (pos, Vector2.zero, wallfilter2D, hit2Ds);
-        if (num > 0) {
+        var hitCount = Physics2D.Raycast (pos, Vector2.zero, wallfilter2D, hit2Ds);
+        if (hitCount > 0) {
             Debug.Log ("hit wall");
         }
-        return num > 0;
+        return hitCount > 0;
     }
 
     public bool IsWall(Vector3 pos) {

@@ -380,7 +380,7 @@ public class OutSideBrush : IMapBrush
     {
         int range = (gridL * gridL);
 
-        var rost = Enumerable.Range(0, gridL * gridL)
+        var sectors = Enumerable.Range(0, gridL * gridL)
             .Where((i) => (i != 0 && i != gridL - 1 && i != (gridL - 1) * gridL && i != range - 1));
 
         List<Vector2Int> resList = new List<Vector2Int>();
@@ -391,10 +391,10 @@ public class OutSideBrush : IMapBrush
         // returned.
         if (rangeC <= timeC)
         {
-            return rost.Select(i => GridIntToVector2Int(i, gridL)).ToList();
+            return sectors.Select(i => GridIntToVector2Int(i, gridL)).ToList();
         }
 
-        foreach (var i in rost)
+        foreach (var i in sectors)
         {
             float rand = (float)randS.NextDouble();
             // Picks each remaining sector with chance remaining-wanted over remaining-sectors,

@@ -25,12 +25,12 @@ public class PlayerBullet : PlayerBulletBase
         else if(other.gameObject.layer == LayerMask.NameToLayer("Enemy"))
         {
             // 攻击
-            var ene = other.gameObject.GetComponent<EnemyController>();
-            if (ene != null)
+            var enemy = other.gameObject.GetComponent<EnemyController>();
+            if (enemy != null)
             {
                 // Enemy damage is the item's StickEffect result times the bullet and weapon
                 // ratios.
-                float damage = playerItem.StickEffect(ene) * cfg.damageRatio * weaponRatio;
+                float damage = playerItem.StickEffect(enemy) * cfg.damageRatio * weaponRatio;
 
 
                 if (other.contacts != null && other.contacts.Length > 0)
@@ -39,7 +39,7 @@ public class PlayerBullet : PlayerBulletBase
                     cfg.ShowHitEnemy(other.contacts[0]);
                 }
 
-                ene.OnAttacked(damage, playerItem);
+                enemy.OnAttacked(damage, playerItem);
             }
         }
         else if(other.gameObject.layer == LayerMask.NameToLayer("MoveItem"))

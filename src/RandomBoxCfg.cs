@@ -6,16 +6,16 @@ public class RandomBoxCfg:ScriptableObject
     public BoxCfg boxCfg;
     public Box boxPrefab;
 
-    public void PutOnMap(Transform box, MapManager map)
+    public void PutOnMap(Transform spawnPt, MapManager map)
     {
         // The box is made with no parent first, then parented and moved to the world position of
         // the spawn point.
-        Box temp = Instantiate(boxPrefab);
+        Box box = Instantiate(boxPrefab);
         // The config is set before Init so the item roll uses this asset.
-        temp.boxCfg = boxCfg;
-        temp.transform.SetParent(box);
-        temp.transform.position = box.position;
+        box.boxCfg = boxCfg;
+        box.transform.SetParent(spawnPt);
+        box.transform.position = spawnPt.position;
 
-        temp.Init();
+        box.Init();
     }
 }

@@ -9,12 +9,12 @@ public class SoundStateBehaviour : StateMachineBehaviour
     {
         // Each state entry restarts the Animator's own AudioSource with this clip; nothing happens
         // without one.
-        var soure = animator.GetComponent<AudioSource>();
-        if(soure != null)
+        var source = animator.GetComponent<AudioSource>();
+        if(source != null)
         {
-            soure.loop = loop;
-            soure.clip = clip;
-            soure.Play();
+            source.loop = loop;
+            source.clip = clip;
+            source.Play();
         }
     }
 }
