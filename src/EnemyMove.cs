@@ -262,8 +262,7 @@ public class EnemyMove : MonoBehaviour
     public Vector3 PlayerTangent()
     {
         Vector3 dir = targetPos.Value - trans.position;
-        Vector3 rgt = Vector3.Cross(dir, Vector3.forward).normalized;
-        return rgt;
+        return Vector3.Cross(dir, Vector3.forward).normalized;
     }
 
     public void AnimMoveTowardsPlayer()
