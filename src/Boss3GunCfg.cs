@@ -219,11 +219,11 @@ public class Boss3GunCfg : EnemyWeaponCfg
     }
 
     //将一堆对象让它们从center点冒出来，每个各自展开成一个圈
-    private void MakeItemsOnCircle(List<EnemyBullet> gameObjcects, float radius, Transform center, int count)
+    private void MakeItemsOnCircle(List<EnemyBullet> bullets, float radius, Transform center, int count)
     {
-        for (int i = 0; i < gameObjcects.Count; i++)
+        for (int i = 0; i < bullets.Count; i++)
         {
-            PutOneItem(gameObjcects[i].gameObject, radius, center, count, i);
+            PutOneItem(bullets[i].gameObject, radius, center, count, i);
         }
     }
 

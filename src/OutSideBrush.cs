@@ -276,7 +276,7 @@ public class OutSideBrush : IMapBrush
 
             for (int i = 0; i < housePosList.Count; i++)
             {
-                EaraseWall((housePosList[i] + (Vector3Int.up * wallUp)), wallr, map);
+                EraseWall((housePosList[i] + (Vector3Int.up * wallUp)), wallr, map);
             }
         }
     }
@@ -296,14 +296,14 @@ public class OutSideBrush : IMapBrush
     /// <summary>
     /// Only the inside of the ring is cleared; the ring itself (offset wallr) stays.
     /// </summary>
-    private void EaraseWall(Vector3Int posInt, int wallr, int[,] map)
+    private void EraseWall(Vector3Int posInt, int wallr, int[,] map)
     {
         for (int i = -wallr + 1; i < wallr; i++)
         {
             for (int j = -wallr + 1; j < wallr; j++)
             {
                 var pos = posInt + (Vector3Int.right * i) + (Vector3Int.up * j);
-                if (CanEarase(map, pos))
+                if (CanErase(map, pos))
                 {
                     wall.SetTile(pos, null);
                 }
@@ -314,7 +314,7 @@ public class OutSideBrush : IMapBrush
     /// <summary>
     /// Tiles are cleared only inside the one-cell margin and only where the map holds 2.
     /// </summary>
-    private bool CanEarase(int[,] map, Vector3Int pos)
+    private bool CanErase(int[,] map, Vector3Int pos)
     {
         int width = map.GetUpperBound(0);
         int height = map.GetUpperBound(1);
@@ -427,7 +427,7 @@ public class OutSideBrush : IMapBrush
 
     /// <summary>
     /// rand 0 to 3 picks the corner: bottom-left, bottom-right, top-right, top-left, each
-    /// cornerDistnce cells in.
+    /// cornerDistance cells in.
     /// </summary>
     private Vector3Int GetCornerPosInt(int width, int height, int rand)
     {
@@ -438,23 +438,23 @@ public class OutSideBrush : IMapBrush
 
         if (rand == 0)
         {
-            return new Vector3Int(cornerDistnce, cornerDistnce, 0);
+            return new Vector3Int(cornerDistance, cornerDistance, 0);
         }
         else if (rand == 1)
         {
-            return new Vector3Int(width - cornerDistnce - 1, cornerDistnce, 0);
+            return new Vector3Int(width - cornerDistance - 1, cornerDistance, 0);
         }
         else if (rand == 2)
         {
-            return new Vector3Int(width - cornerDistnce - 1, height - cornerDistnce - 1, 0);
+            return new Vector3Int(width - cornerDistance - 1, height - cornerDistance - 1, 0);
         }
         else
         {
-            return new Vector3Int(cornerDistnce, height - cornerDistnce - 1, 0);
+            return new Vector3Int(cornerDistance, height - cornerDistance - 1, 0);
         }
     }
 
-    int cornerDistnce = 5;
+    int cornerDistance = 5;
 
     private void SetTrees(int[,] map, Grid grid, int width, int height)
     {
