@@ -380,7 +380,7 @@ public class OutSideBrush : IMapBrush
     {
         int range = (gridL * gridL);
 
-        var sectors = Enumerable.Range(0, gridL * gridL)
+        var sectors = Enumerable.Range(0, range)
             .Where((i) => (i != 0 && i != gridL - 1 && i != (gridL - 1) * gridL && i != range - 1));
 
         List<Vector2Int> resList = new List<Vector2Int>();
