@@ -238,11 +238,14 @@ public static partial class World {
     static void DragSlots(Transform parent) {
         var from = Asset<DropSlotValue>("dragFromSlot");
         var item = Asset<ItemOnUIValue>("dragItemOnUI");
-        for (int i = 1; i <= 3; i++) {
+        DropSlot Slot(int i) {
             var slot = Go("Slot" + i, parent).AddComponent<DropSlot>();
             slot.dragFromSlot = from;
             slot.dragItemOnUI = item;
-            if (i == 3) break;
+            return slot;
+        }
+        for (int i = 1; i <= 2; i++) {
+            var slot = Slot(i);
             var ui = Go("BagItem" + i, parent).AddComponent<ItemOnUI>();
             ui.pic = ui.gameObject.AddComponent<Image>();
             ui.button = ui.gameObject.AddComponent<Button>();
@@ -251,6 +254,7 @@ public static partial class World {
             drag.dragItemOnUI = item;
             slot.SetItem(ui);
         }
+        Slot(3);
     }
 
     static AbillityPanel AbilityPanel(Transform parent) {
